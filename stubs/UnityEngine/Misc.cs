@@ -63,10 +63,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No input device: the pointer stays where the host's last tap was (the origin).</summary>
+    /// <summary>No input device: a tap of the host has no screen position, so the pointer never moves.</summary>
     public static class Input
     {
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 
     public struct LayerMask
