@@ -115,29 +115,21 @@ public static class UICamera
     }
 }
 
-/// <summary>Runs from its start value to its end over its duration while enabled, forward or in reverse.</summary>
+/// <summary>Runs from its start value to its end over its duration while enabled, forward, or back after PlayReverse.</summary>
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public float delay;
     float mFactor;
-    float mDelayLeft;
     int mDirection = 1;
 
-    public void PlayForward() { Play(1); }
-
-    public void PlayReverse() { Play(-1); }
-
-    void Play(int direction)
+    public void PlayReverse()
     {
-        mDirection = direction;
-        mDelayLeft = delay;
+        mDirection = -1;
         enabled = true;
     }
 
     void Update()
     {
-        if (mDelayLeft > 0f) { mDelayLeft -= Time.deltaTime; return; }
         mFactor = Mathf.Clamp01(mFactor + mDirection * (duration > 0f ? Time.deltaTime / duration : 1f));
         OnUpdate(mFactor);
         if (mFactor == (mDirection > 0 ? 1f : 0f)) enabled = false;
