@@ -88,6 +88,9 @@ public class TaskConfigVO : BaseConfigVO
 
     public List<TaskData> GetTaskByType(int type)
     {
+        if (!LocalConfiged)
+            Config();
+
         if (mLocalDic.ContainsKey(type))
         {
             return mLocalDic[type];

@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Xml;
+
+public class GameConfigVO : BaseConfigVO
+{
+    private int mBabyId;
+
+    private int mBabyNum;
+
+    private Dictionary<string, UpGradeData> mUpGradeDic;
+
+    public GameConfigVO() : base("game_conf")
+    {
+    }
+
+    public override void Config()
+    {
+        if (!LocalConfiged)
+        {
+            XmlDocument xml = Load();
+
+            //<baby id="3000004" num="3" />
+            XmlNode baby = xml.SelectSingleNode("config/baby");
+            mBabyId = Int(baby, "id");
+            mBabyNum = Int(baby, "num");
+
+            //<upgrade><field type="1" level="2" coin="200" gold="0" gift="0" /></upgrade>
+            mUpGradeDic = new Dictionary<string, UpGradeData>();
+            foreach (XmlNode xn in xml.SelectNodes("config/upgrade/field"))
+            {
+                UpGradeData ud = new UpGradeData();
+                ud.coin = Int(xn, "coin");
+                ud.gold = Int(xn, "gold");
+                ud.upgradeEvent = new UpGradeEvent();
+                ud.upgradeEvent.gift = Int(xn, "gift");
+                mUpGradeDic.Add(Str(xn, "type") + "-" + Str(xn, "level"), ud);
+            }
+
+            LocalConfiged = true;
+        }
+    }
+
+    public int GetBabyId()
+    {
+        if (!LocalConfiged)
+            Config();
+
+        return mBabyId;
+    }
+
+    public int GetBabyNum()
+    {
+        if (!LocalConfiged)
+            Config();
+
+        return mBabyNum;
+    }
+
+    // the cost of reaching level; type 1 = hero
+    public UpGradeData GetUpdateCost(int type, int level)
+    {
+        if (!LocalConfiged)
+            Config();
+
+        UpGradeData ud;
+        mUpGradeDic.TryGetValue(type + "-" + level, out ud);
+        return ud;
+    }
+}
+
+public class UpGradeData
+{
+    public int coin;
+    public int gold;
+    public UpGradeEvent upgradeEvent;
+}
+
+public class UpGradeEvent
+{
+    // the gift pack (chargeshop id) that reaching this level opens, 0 = none
+    public int gift;
+}
