@@ -24,7 +24,7 @@ public class GameConfigVO : BaseConfigVO
             mBabyId = Int(baby, "id");
             mBabyNum = Int(baby, "num");
 
-            //<upgrade><field type="1" level="2" coin="200" gold="0" gift="0" /></upgrade>
+            //<upgrade><field type="1" level="2" coin="200" gold="0" /></upgrade>
             mUpGradeDic = new Dictionary<string, UpGradeData>();
             foreach (XmlNode xn in xml.SelectNodes("config/upgrade/field"))
             {
@@ -32,7 +32,6 @@ public class GameConfigVO : BaseConfigVO
                 ud.coin = Int(xn, "coin");
                 ud.gold = Int(xn, "gold");
                 ud.upgradeEvent = new UpGradeEvent();
-                ud.upgradeEvent.gift = Int(xn, "gift");
                 mUpGradeDic.Add(Str(xn, "type") + "-" + Str(xn, "level"), ud);
             }
 
@@ -75,8 +74,7 @@ public class UpGradeData
     public UpGradeEvent upgradeEvent;
 }
 
+// what reaching a level sets off; its CheckLevelGift comes with the settle screens that call it
 public class UpGradeEvent
 {
-    // the gift pack (chargeshop id) that reaching this level opens, 0 = none
-    public int gift;
 }
