@@ -21,7 +21,7 @@ public static class SdkStandIn
     /// <summary>For tests only: the next payment of this id goes through.</summary>
     public static void MarkPaid(string payId) { paidIds.Add(payId); }
 
-    internal static void Write(string call)
+    public static void Write(string call)
     {
         Calls.Add(call);
         Console.WriteLine("[SDK] " + call);

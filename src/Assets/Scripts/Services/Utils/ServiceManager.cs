@@ -751,7 +751,7 @@ public static class ServiceManager
         if (npc.level > maxlevel)
         {
             ServiceScene.GetMainRole().SetHeroMaxLevel(npc.level);
-            CSharpRoot.Instance.SetUserLevel(maxlevel);
+            CSharpRoot.Instance.SetUserLevel(npc.level);
         }
         DBUserInfoManager.UpdateInfo("UserNpcTable", new string[] { "npcid", "strengthlevel", "isfight", "isformation" },
                                      new string[] { npc.npcId.ToString(), npc.level.ToString(), npc.isFight.ToString(), npc.isFormation.ToString(), }, "id", npc.id.ToString(), false);
