@@ -145,6 +145,7 @@ namespace UnityEngine
     {
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int Min(int a, int b) { return a < b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Abs(int v) { return Math.Abs(v); }
         public static float Abs(float v) { return Math.Abs(v); }

@@ -119,12 +119,19 @@ namespace UnityEngine
             return tokens;
         }
 
+        /// <summary>A component type of a loaded assembly, or of one they reference (loaded on first use, as NGUI's).</summary>
         static Type FindType(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            for (int pass = 0; pass < 2; pass++)
             {
-                Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-                if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
+                    if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
+                }
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                    foreach (AssemblyName r in a.GetReferencedAssemblies())
+                        try { Assembly.Load(r); } catch (System.IO.IOException) { }
             }
             throw new InvalidOperationException("view: no component type " + name);
         }
