@@ -17,7 +17,7 @@ public class ScreenTests : GameHost
         Assert.Equal("哈哈哈,你终于来了!", Text("storyui", "content/CB/content/Label"));
         Tap("storyui", "content/CB/content/Next");
         Assert.Equal("勇者", Text("storyui", "content/CB/content/Name"));
-        Run(1f);
+        Run(2f);
         Tap("storyui", "content/CB/content/Next");
         Run(1f);
         Assert.Null(View("storyui"));
