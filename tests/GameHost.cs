@@ -19,14 +19,14 @@ public class GameHost : IDisposable
         IClientEventManager.Init();
         UIManager.Init();
         ConfigManager.Instance.Init();
+        Application.LoadLevel(scene);
+        Run(0f);
         if (CSharpRoot.Instance == null)
         {
             GameObject root = new GameObject("CSharpRoot");
             UnityEngine.Object.DontDestroyOnLoad(root);
             root.AddComponent<CSharpRoot>();
         }
-        Application.LoadLevel(scene);
-        Run(0f);
         SwitchLevel.SetCurrentSceneName(scene);
         UIManager.SetContainer();
         MsgHintController.getInstance().Init(Resources.Load("force/ui/msgboxui/hintui"));
