@@ -23,4 +23,45 @@ public class ScreenTests : GameHost
         Assert.Null(View("storyui"));
         Assert.Equal(1, calls);
     }
+
+    [Fact]
+    public void TheHeroPopupShowsTheHeroAndItsUnloadButtonTakesItOffTheFormation()
+    {
+        NpcObject hero = ServiceManager.AddNPC(3000016);
+        hero.isFormation = 2;
+        HeroData data = ConfigManager.Instance.HeroConfigClass.GetHeroData(hero.npcId);
+        HeroDetailController.getInstance().SetType((int)HERODETAILTYPE.HERODETAIL_FORMATION_LIST);
+        HeroDetailController.getInstance().SetData(hero);
+        HeroDetailController.getInstance().InitUi();
+        Assert.Equal(data.name, Text("herodetailui", "content/CC/content/carditem/name"));
+        Assert.Equal(Role.GetHeroAttack(hero).ToString(), Text("herodetailui", "content/CC/content/prop/attack/num"));
+        Tap("herodetailui", "content/CC/content/btn/unload");
+        Assert.Null(View("herodetailui"));
+        Assert.DoesNotContain(hero, Role.GetFormationNpc());
+    }
+
+    [Fact]
+    public void ThePropPopupNamesCoinsAndItsMaskClosesIt()
+    {
+        PropDetailController.getInstance().SetType(2);
+        PropDetailController.getInstance().SetData(500);
+        PropDetailController.getInstance().InitUi();
+        Assert.Equal("金币×500", Text("itemdetailui", "content/CC/name"));
+        Tap("itemdetailui", "mask");
+        Assert.Null(View("itemdetailui"));
+    }
+
+    [Fact]
+    public void TheDiamondMallListsItsGoodsAndAnUnpaidPurchaseGrantsNothing()
+    {
+        DiamondShopController.getInstance().InitUi();
+        Assert.Equal("60", Text("diamondshopui", "content/CC/content/ItemList/uiGrid/0/num"));
+        Assert.Equal("1280", Text("diamondshopui", "content/CC/content/ItemList/uiGrid/3/num"));
+        int gold = Role.GetGold();
+        Tap("diamondshopui", "content/CC/content/ItemList/uiGrid/1/btn");
+        Assert.Equal("DXIGame.Pay Gold_300", SdkStandIn.Calls[SdkStandIn.Calls.Count - 1]);
+        Assert.Equal(gold, Role.GetGold());
+        Tap("diamondshopui", "content/CC/content/btn/closebtn");
+        Assert.Null(View("diamondshopui"));
+    }
 }

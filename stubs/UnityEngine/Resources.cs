@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources.Load over <dataPath>/Resources, the assets it returns,
 // and the view text format that stands for prefabs and scenes (one node a line: path, component types, field=value;
-// a Vector3 value is written x,y,z).
+// a Vector3 value is written x,y,z; the path "." is the prefab's root).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -61,7 +61,7 @@ namespace UnityEngine
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 List<string> tokens = Tokens(line);
-                GameObject node = asset ? Node(root.transform, tokens[0]) : SceneNode(tokens[0]);
+                GameObject node = asset && tokens[0] == "." ? root : asset ? Node(root.transform, tokens[0]) : SceneNode(tokens[0]);
                 for (int i = 1; i < tokens.Count; i++)
                 {
                     int eq = tokens[i].IndexOf('=');

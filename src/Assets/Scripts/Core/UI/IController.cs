@@ -8,6 +8,7 @@ using UnityEngine;
 public class IController : EventDispatcher
 {
     private UIBase mUI;
+    private VoidDelegate mCloseCallBack;
 
     public IController()
     {
@@ -60,6 +61,12 @@ public class IController : EventDispatcher
         ui.OnInit();
     }
 
+    /// <summary>Called once when the window closes.</summary>
+    public void SetCloseCallBack(VoidDelegate callBack)
+    {
+        mCloseCallBack = callBack;
+    }
+
     public virtual void DestroyUI()
     {
         if (mUI == null)
@@ -70,6 +77,12 @@ public class IController : EventDispatcher
         mUI = null;
         UIManager.Closed(this);
         ui.Destroy();
+        VoidDelegate callBack = mCloseCallBack;
+        mCloseCallBack = null;
+        if (callBack != null)
+        {
+            callBack();
+        }
     }
 }
 

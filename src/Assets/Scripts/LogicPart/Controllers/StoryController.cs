@@ -5,7 +5,6 @@ public class StoryController : IController
 {
     static StoryController _self = null;
     private int mStoryId;
-    private VoidDelegate mCallBack;
 
     public static StoryController getInstance()
     {
@@ -29,7 +28,7 @@ public class StoryController : IController
     public void SetStoryId(int id, VoidDelegate callBack)
     {
         mStoryId = id;
-        mCallBack = callBack;
+        SetCloseCallBack(callBack);
     }
 
     public int GetStoryId()
@@ -44,17 +43,5 @@ public class StoryController : IController
             return;
         }
         base.InitUI(new UIStory());
-    }
-
-    public override void DestroyUI()
-    {
-        bool open = GetUIInited;
-        base.DestroyUI();
-        VoidDelegate callBack = mCallBack;
-        mCallBack = null;
-        if (open && callBack != null)
-        {
-            callBack();
-        }
     }
 }

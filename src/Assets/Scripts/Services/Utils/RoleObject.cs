@@ -599,7 +599,7 @@ public class RoleObject
         List<NpcObject> npcs = GetFormationNpc();
         for (int i = 0; i < npcs.Count; i++)
         {
-            power += GetHeroAttack(npcs[i]) * 10 + GetHeroHp(npcs[i]);
+            power += LHelp.GetHeroPower(GetHeroAttack(npcs[i]), GetHeroHp(npcs[i]));
         }
         return power;
     }
