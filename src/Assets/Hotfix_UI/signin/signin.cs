@@ -68,7 +68,7 @@ public class signin : UIDragItem
             {
                 OccData occdata = ConfigManager.Instance.OccConfigClass.GetOccData(signdata.item);
                 mIcon.SetData(occdata.icon, Vector3.one);
-                int quality = itemdata.quality;
+                int quality = occdata.quality;
                 mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(quality);
                 mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(quality);
             }

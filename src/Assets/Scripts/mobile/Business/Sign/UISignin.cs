@@ -153,6 +153,7 @@ public class UISignin : UIBase
                 ServiceManager.ServiceScene.GetMainRole().SetFirstSign(mNowWeekInt);
                 ServiceManager.ServiceScene.GetMainRole().SetLastSign(mNowWeekInt);
             }
+            if (ServiceManager.ServiceScene.GetMainRole().GetFirstSign() == mNowWeekInt) ServiceManager.ServiceScene.GetMainRole().GetSign().Clear();
             if (mConSign == 7)
             {
                 mConSign = 7;

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// A screen that the files open but whose window is not in this assembly: one instance (getInstance) whose view,
+/// the path it is made with, opens as a plain window.
+/// </summary>
+public class BlankScreenController<T> : IController where T : BlankScreenController<T>, new()
+{
+    static T _self = null;
+    private string mPath;
+
+    public static T getInstance()
+    {
+        if (_self == null)
+        {
+            _self = new T();
+        }
+        return _self;
+    }
+
+    protected BlankScreenController(string path)
+    {
+        mPath = path;
+    }
+
+    public override string GetUIPath()
+    {
+        return mPath;
+    }
+
+    protected void OpenBlank()
+    {
+        if (GetUIInited)
+        {
+            return;
+        }
+        base.InitUI(new UIBase());
+    }
+}
