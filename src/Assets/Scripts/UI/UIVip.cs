@@ -281,14 +281,14 @@ public class UIVip : UITop
                             VipData data = ConfigManager.Instance.VipConfigClass.GetVipData(s2);
                             if (data.item1 == 1)
                             {
-                                ServiceManager.ServiceScene.GetMainRole().AddCoin(data.num);
-                                string str = TextItemManager.getInstance().GetText("gold");
+                                ServiceManager.ServiceScene.GetMainRole().AddGold(data.num);
+                                string str = TextItemManager.getInstance().GetText("diamond");
                                 VipController.getInstance().ShowVipEffect(texture, str);
                             }
                             else if (data.item1 == 2)
                             {
                                 ServiceManager.ServiceScene.GetMainRole().AddCoin(data.num);
-                                string str = TextItemManager.getInstance().GetText("diamond");
+                                string str = TextItemManager.getInstance().GetText("gold");
                                 VipController.getInstance().ShowVipEffect(texture, str);
                             }
                             else if (data.item1 == 4000007)

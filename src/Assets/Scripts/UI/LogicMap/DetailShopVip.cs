@@ -226,7 +226,7 @@ public class DetailShopVip
 			{
 				OccData mTransformCardData = ConfigManager.Instance.OccConfigClass.GetOccData(vipdata.item1);
 				mRewardicon.SetData(mTransformCardData.icon, Vector3.one);
-				int quality = itemdata.quality;
+				int quality = mTransformCardData.quality;
 				mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(quality);
 				mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(quality);
 			}

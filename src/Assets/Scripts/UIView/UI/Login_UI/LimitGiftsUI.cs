@@ -265,7 +265,6 @@ public class UIholidaygifts : UIBase
     {
         string _ItemName = string.Empty;
         PlayBuySuccessedSound();
-        ServiceManager.ServiceScene.GetMainRole().SetAstrictshop(m_Id + string.Empty);
         for (int i = 0; i < m_ListGiftData.Count; i++)
         {
             CarbonReward _CarbonReward = m_ListGiftData[i];

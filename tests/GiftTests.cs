@@ -1,0 +1,237 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The VIP, gift pack, holiday gift, suit bag and notice screens, opened through their controllers and tapped.</summary>
+public class GiftTests : GameHost
+{
+    const string Page = "content/CC/content/scrollview/uigrid/";
+    const string Info = "content/CC/content/info/itemlist/uigrid/";
+    const string Tab = "content/CC/content/tab/itemlist/uigrid/gifttab/";
+    const string Bags = "content/CC/content/scrollview/uigrid1/";
+
+    static string LastSdkCall()
+    {
+        return SdkStandIn.Calls[SdkStandIn.Calls.Count - 1];
+    }
+
+    static void PayCallBack(string payId)
+    {
+        IClientEventManager.ClientDispatcher.DispatchEvent("Event_PayCallBack", payId);
+        Run(0.1f);
+    }
+
+    /// <summary>The texts of the floating hints on screen.</summary>
+    static List<string> Hints()
+    {
+        List<string> hints = new List<string>();
+        Transform root = IHelp.GetUICamera().transform.parent;
+        for (int i = 0; i < root.childCount; i++)
+        {
+            Transform hint = root.GetChild(i).FindChild("hint/Label");
+            if (root.GetChild(i).name == "hintui" && hint.gameObject.activeInHierarchy)
+            {
+                hints.Add(hint.GetComponent<UILabel>().text);
+            }
+        }
+        return hints;
+    }
+
+    static int Bought(string giftId)
+    {
+        return Role.GetAstrictshops().FindAll(id => id == giftId).Count;
+    }
+
+    [Fact]
+    public void TheVipWindowShowsEachLevelsRewardsAndTheLevelReachedAndAnUnpaidLevelChangesNothing()
+    {
+        Role.SetVip(2);
+        VipController.getInstance().InitUI();
+        Assert.Equal("5000", Text("vipui", Page + "1/info/d/1/num"));
+        Assert.Equal("force/icons/item/gold", Node("vipui", Page + "1/info/d/2/icon").GetComponent<AsynTexture>().path);
+        // the partner card of level 4 is framed by the partner's quality
+        Assert.Equal(LHelp.GetFrameSpriteNameByQuality(5), Node("vipui", Page + "4/info/d/7/kuang").GetComponent<UISprite>().spriteName);
+        Assert.True(Node("vipui", Page + "2/become").activeSelf);
+        Assert.False(Node("vipui", Page + "2/tcom").activeSelf);
+        Assert.Equal("再充值60元即可成为", Text("vipui", Page + "3/tcom/table"));
+        Tap("vipui", Page + "3/tcom/btn/btn");
+        Assert.Contains("RENBENEXGame.Pay Vip_3", SdkStandIn.Calls);
+        Assert.Equal(2, Role.GetVip());
+        Tap("vipui", "top/close");
+        Assert.Null(View("vipui"));
+    }
+
+    [Fact]
+    public void APaidVipLevelRaisesOnlyThatPagesLevelShowsItsHeroAndPaysTheMissedVipSignInRewards()
+    {
+        Role.MarkSign("2-0");
+        int coin = Role.GetCoin();
+        int gold = Role.GetGold();
+        VipController.getInstance().InitUI();
+        SdkStandIn.MarkPaid("Vip_1");
+        Tap("vipui", Page + "1/tcom/btn/btn");
+        PayCallBack("Vip_1");
+        Assert.Equal(1, Role.GetVip());
+        Assert.Equal("寒冰法师", Text("vipui", "content/CC/content/getcomposepanel/card/name"));
+        Run(4.6f);
+        // days 1 and 2 of VIP 1: 5000 coins and 20 diamonds
+        Assert.Equal(new List<string> { "获得金币", "获得钻石" }, Hints());
+        Assert.Equal(coin + 5000, Role.GetCoin());
+        Assert.Equal(gold + 20, Role.GetGold());
+        Assert.Contains("2-1", Role.GetSign());
+        Assert.False(Node("vipui", "content/CC/content/getcomposepanel").activeSelf);
+        Assert.True(Node("vipui", Page + "1/become").activeSelf);
+    }
+
+    [Fact]
+    public void TheGiftShopShowsThePacksTabsPricesAndLimitsAndAnUnpaidPackChangesNothing()
+    {
+        GiftShoppingController.getInstance().SetGiftShopTab(1025);
+        GiftShoppingController.getInstance().InitUI();
+        Assert.Equal("超值豪华礼包", Text("giftshopping", Tab + "1025/on/Label"));
+        Assert.True(Node("giftshopping", Tab + "1025/on").activeSelf);
+        Assert.True(Node("giftshopping", Info + "1025").activeSelf);
+        Assert.Equal("现价：10元", Text("giftshopping", Info + "1025/type1/xiangouxia/sprite/now"));
+        Assert.Equal("h1", Node("giftshopping", Info + "1025/type1/xiangouxia/astrict/num").GetComponent<UISprite>().spriteName);
+        Tap("giftshopping", Tab + "1028/off");
+        Assert.False(Node("giftshopping", Info + "1025").activeSelf);
+        Assert.Equal("复活药剂x5", Text("giftshopping", Info + "1028/type3/0/num"));
+        int items = Role.GetItemNum(4005);
+        Tap("giftshopping", Info + "1028/type3/btn");
+        Assert.Equal("DXIGame.Pay Gift_1028", LastSdkCall());
+        Assert.Equal(items, Role.GetItemNum(4005));
+        Assert.Empty(Role.GetAstrictshops());
+        Tap("giftshopping", "content/CC/content/bg/btn/closebtn");
+        Assert.Null(View("giftshopping"));
+    }
+
+    [Fact]
+    public void APaidPackGrantsItsGoodsOnceRecordsThePurchaseAndIsThenBoughtOut()
+    {
+        GiftShoppingController.getInstance().SetGiftShopTab(1025);
+        GiftShoppingController.getInstance().InitUI();
+        int heroes = Role.GetNpcs().Count;
+        int items = Role.GetItemNum(4005);
+        SdkStandIn.MarkPaid("Gift_1025");
+        Tap("giftshopping", Info + "1025/type1/btn");
+        PayCallBack("Gift_1025");
+        Assert.Equal(heroes + 1, Role.GetNpcs().Count);
+        Assert.Equal(items + 5, Role.GetItemNum(4005));
+        Assert.Equal(1, Bought("1025"));
+        Assert.False(Node("giftshopping", Info + "1025/type1/btn").GetComponent<BoxCollider>().enabled);
+        Assert.False(Node("giftshopping", Info + "1025/type1/xiangouxia/astrict").activeSelf);
+        Assert.True(Role.CheckSuitLimt());
+    }
+
+    [Fact]
+    public void APackBoughtUpToItsLimitOpensBoughtOutAndAnUnlimitedOneStaysBuyable()
+    {
+        Role.SetAstrictshop("1024");
+        Role.SetAstrictshop("1028");
+        Role.SetAstrictshop("1028");
+        GiftShoppingController.getInstance().SetGiftShopTab(1024);
+        GiftShoppingController.getInstance().InitUI();
+        Assert.False(Node("giftshopping", Info + "1024/type1/btn").GetComponent<BoxCollider>().enabled);
+        Assert.True(Node("giftshopping", Info + "1028/type3/btn").GetComponent<BoxCollider>().enabled);
+        Assert.Equal("h1", Node("giftshopping", Info + "1025/type1/xiangouxia/astrict/num").GetComponent<UISprite>().spriteName);
+        Assert.False(Role.CheckGiftShopOverCount("1024", 1));
+    }
+
+    [Fact]
+    public void TheHolidayGiftListsItsGoodsWithQualityStarsAndAnUnpaidBuyChangesNothing()
+    {
+        HolidaygiftsController.getInstance().Id = 1025;
+        HolidaygiftsController.getInstance().InitUi();
+        Assert.Equal("暗影刺客", Text("holidaygiftsui", "content/CC/content/itemList/0/num"));
+        Assert.True(Node("holidaygiftsui", "content/CC/content/itemList/0/star/3").activeSelf);
+        Assert.False(Node("holidaygiftsui", "content/CC/content/itemList/0/star/4").activeSelf);
+        Assert.Equal("复活药剂x5", Text("holidaygiftsui", "content/CC/content/itemList/2/num"));
+        Assert.Equal("原价：20元", Text("holidaygiftsui", "content/CC/content/xiangouxia/sprite/before"));
+        Tap("holidaygiftsui", "content/CC/content/buybtn");
+        Assert.Equal("RENBENEXGame.Pay Gift_1025", LastSdkCall());
+        Assert.Empty(Role.GetAstrictshops());
+        Tap("holidaygiftsui", "content/CC/content/btn/closebtn");
+        Assert.Null(View("holidaygiftsui"));
+    }
+
+    [Fact]
+    public void APaidHolidayGiftIsRecordedOnceGrantsItsGoodsCallsBackAndCloses()
+    {
+        int paid = 0;
+        HolidaygiftsController.getInstance().Id = 1025;
+        HolidaygiftsController.getInstance().Pay = () => paid++;
+        HolidaygiftsController.getInstance().InitUi();
+        int items = Role.GetItemNum(4005);
+        SdkStandIn.MarkPaid("Gift_1025");
+        Tap("holidaygiftsui", "content/CC/content/buybtn");
+        PayCallBack("Gift_1025");
+        Assert.Equal(1, Bought("1025"));
+        Assert.Equal(items + 5, Role.GetItemNum(4005));
+        Assert.Equal(1, paid);
+        Assert.Null(View("holidaygiftsui"));
+    }
+
+    [Fact]
+    public void TheSuitBagCarouselTurnsCountsDownToTheNextBagAndAsksPaymentToBuy()
+    {
+        SuitgiftbagController.getInstance().InitUI();
+        Assert.Equal("烈焰之剑x1", Text("suitgiftbagui", Bags + "0/0/num"));
+        Assert.True(Node("suitgiftbagui", Bags + "0/2/effect").activeSelf);
+        Assert.False(Node("suitgiftbagui", Bags + "1/2/effect").activeSelf);
+        Tap("suitgiftbagui", "content/CC/content/btn/Rbtn");
+        Run(1f);
+        Assert.Equal(-500f, Node("suitgiftbagui", "content/CC/content/scrollview/uigrid1").transform.localPosition.x);
+        Assert.True(Node("suitgiftbagui", Bags + "1/2/effect").activeSelf);
+        Assert.Equal(299, SuitgiftbagController.getInstance().GetTime());
+        Run(299f);
+        Assert.True(Node("suitgiftbagui", Bags + "2/2/effect").activeSelf);
+        Assert.False(Node("suitgiftbagui", Bags + "1/2/effect").activeSelf);
+        Assert.InRange(SuitgiftbagController.getInstance().GetTime(), 298, 300);
+        Tap("suitgiftbagui", "content/CC/content/btn/btn");
+        Assert.Equal("DXIGame.Pay Suit_Charge", LastSdkCall());
+        Assert.Empty(Role.GetAstrictshops());
+        Tap("suitgiftbagui", "content/CC/content/bg/btn/closebtn");
+        SuitgiftbagController.getInstance().InitUI();
+        Tap("suitgiftbagui", "content/CC/content/btn/Lbtn");
+        Run(1f);
+        Assert.Equal(500f, Node("suitgiftbagui", "content/CC/content/scrollview/uigrid1").transform.localPosition.x);
+        Assert.Equal(-500f, Node("suitgiftbagui", Bags + "1").transform.localPosition.x);
+    }
+
+    [Fact]
+    public void TheNoticeShowsItsTextsTheGiftsGoodsAndTheCashTiers()
+    {
+        NoticeController.getInstance().InitUI();
+        Assert.Equal("公告", Text("noticeui", "content/CC/GameObject/LabelTitle"));
+        Assert.StartsWith("欢迎来到游戏", Text("noticeui", "content/CC/GameObject/LabelContent"));
+        Assert.Equal("force/icons/item/4005", Node("noticeui", "content/CC/type1/head/icon").GetComponent<AsynTexture>().path);
+        Assert.Equal("force/icons/hero/3000017", Node("noticeui", "content/CC/type1/0/headpic").GetComponent<AsynTexture>().path);
+        Assert.Equal("force/icons/item/4102", Node("noticeui", "content/CC/type1/1/headpic").GetComponent<AsynTexture>().path);
+        Assert.Equal("150", Text("noticeui", "content/CC/btns/treasurebox/box3Label"));
+        Assert.Equal("0", Text("noticeui", "content/CC/btns/treasurebox/Label 2"));
+        Assert.False(Node("noticeui", "content/CC/btns/treasurebox/getBtn").GetComponent<BoxCollider>().enabled);
+        Assert.False(Node("noticeui", "content/CC/btns/buyBtn").activeSelf);
+        Tap("noticeui", "content/CC/btnclose");
+        Assert.Null(View("noticeui"));
+    }
+
+    [Fact]
+    public void ACashTierReachedGivesItsRewardOnceAndOpensTheHolidayGift()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            Role.SetAstrictshop("1023");
+        }
+        int coin = Role.GetCoin();
+        NoticeController.getInstance().InitUI();
+        Assert.Equal(108, Node("noticeui", "content/CC/btns/treasurebox/line/lineon").GetComponent<UISprite>().width);
+        Tap("noticeui", "content/CC/btns/treasurebox/getBtn");
+        Assert.Equal(coin + 10000, Role.GetCoin());
+        Assert.Equal(50, Role.GetUserCashIndex());
+        Assert.Null(View("noticeui"));
+        Assert.NotNull(View("holidaygiftsui"));
+        NoticeController.getInstance().InitUI();
+        Assert.False(Node("noticeui", "content/CC/btns/treasurebox/getBtn").GetComponent<BoxCollider>().enabled);
+        Assert.Equal("已领取", Text("noticeui", "content/CC/btns/treasurebox/box1Label"));
+    }
+}
