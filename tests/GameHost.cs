@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -90,6 +91,22 @@ public class GameHost : IDisposable
     {
         Assert.True(UICamera.Tap(Node(view, path)), "nobody listens on " + view + "/" + path);
         Run(0.1f);
+    }
+
+    /// <summary>The texts of the floating hints on screen, oldest first.</summary>
+    public static List<string> Hints()
+    {
+        List<string> hints = new List<string>();
+        Transform root = IHelp.GetUICamera().transform.parent;
+        for (int i = 0; i < root.childCount; i++)
+        {
+            Transform hint = root.GetChild(i).FindChild("hint/Label");
+            if (root.GetChild(i).name == "hintui" && hint.gameObject.activeInHierarchy)
+            {
+                hints.Add(hint.GetComponent<UILabel>().text);
+            }
+        }
+        return hints;
     }
 
     public static string Text(string view, string path)

@@ -21,21 +21,6 @@ public class GiftTests : GameHost
         Run(0.1f);
     }
 
-    /// <summary>The texts of the floating hints on screen.</summary>
-    static List<string> Hints()
-    {
-        List<string> hints = new List<string>();
-        Transform root = IHelp.GetUICamera().transform.parent;
-        for (int i = 0; i < root.childCount; i++)
-        {
-            Transform hint = root.GetChild(i).FindChild("hint/Label");
-            if (root.GetChild(i).name == "hintui" && hint.gameObject.activeInHierarchy)
-            {
-                hints.Add(hint.GetComponent<UILabel>().text);
-            }
-        }
-        return hints;
-    }
 
     static int Bought(string giftId)
     {

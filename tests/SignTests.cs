@@ -13,21 +13,6 @@ public class SignTests : GameHost
         return DateTime.Now.AddDays(-daysAgo).DayOfWeek.ToString();
     }
 
-    /// <summary>The hints shown now, oldest first.</summary>
-    static List<string> Hints()
-    {
-        List<string> hints = new List<string>();
-        Transform root = IHelp.GetUICamera().transform.parent;
-        for (int i = 0; i < root.childCount; i++)
-        {
-            Transform hint = root.GetChild(i).FindChild("hint/Label");
-            if (root.GetChild(i).name == "hintui" && hint.gameObject.activeInHierarchy)
-            {
-                hints.Add(hint.GetComponent<UILabel>().text);
-            }
-        }
-        return hints;
-    }
 
     /// <summary>The player signed the days before today in a row, starting that many days ago, VIP 0.</summary>
     static void SignedBefore(int days)
