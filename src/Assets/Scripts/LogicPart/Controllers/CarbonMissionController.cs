@@ -28,4 +28,19 @@ public class CarbonMissionController
         mType = type;
         mStar = star;
     }
+
+    public int GetChapter()
+    {
+        return mChapter;
+    }
+
+    public int GetSection()
+    {
+        return mSection;
+    }
+
+    public int GetCarbonType()
+    {
+        return mType;
+    }
 }

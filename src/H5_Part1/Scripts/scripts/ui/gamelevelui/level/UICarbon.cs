@@ -814,7 +814,7 @@ public class CarbonChapter
         int chapter = mMission.chapter;
         int type = mMission.type;
         UnityEngine.Debug.LogError("chapterType:" + type);
-        CarbonMissionController.getInstance().SetClickCarbonInfo(chapter, stage, type,mMission.sections[stage-1].star);
+        CarbonMissionController.getInstance().SetClickCarbonInfo(chapter, stage, type,stage <= mMission.sections.Count ? mMission.sections[stage-1].star : 0);
         TeamFormationController.getInstance().SetType(2);
         TeamFormationController.getInstance().InitUI();
     }
