@@ -158,6 +158,7 @@ namespace UnityEngine
         static readonly System.Random generator = new System.Random();
         /// <summary>An int from min (included) to max (excluded), as Unity's int overload.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
+        public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 
     }
 }

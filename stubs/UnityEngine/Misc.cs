@@ -84,7 +84,10 @@ namespace UnityEngine
         }
     }
 
-    public class Camera : Behaviour { }
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+    }
 
     public class ParticleSystem : Component
     {
@@ -100,6 +103,7 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void PlayDelayed(float delay) { isPlaying = true; }
+        public void Pause() { isPlaying = false; }
     }
 
     public class Material : Object

@@ -50,4 +50,19 @@ public class SceneBGSoundManager
             Source.Play();
         }
     }
+
+    public void Pause()
+    {
+        Source.Pause();
+    }
+
+    /// <summary>Drops the music's object; the next Play makes a new one.</summary>
+    public void Destroy()
+    {
+        if (mSource != null)
+        {
+            Object.Destroy(mSource.gameObject);
+            mSource = null;
+        }
+    }
 }

@@ -106,6 +106,9 @@ public static class IHelp
 {
     private static int mSound = 1;
     private static bool mGamePause;
+    private static bool mFightOver;
+    // true while the hero plays the win pose
+    private static bool mPlayWinAction;
 
     /// <summary>Applies the saved settings (PlayerPrefs "sound": 1 on, 0 off).</summary>
     public static void SetSettings()
@@ -128,10 +131,36 @@ public static class IHelp
         return mGamePause;
     }
 
+    public static void SetFightOver(bool over)
+    {
+        mFightOver = over;
+    }
+
+    public static bool GetFightOver()
+    {
+        return mFightOver;
+    }
+
+    public static void SetPlayWinAction(bool play)
+    {
+        mPlayWinAction = play;
+    }
+
     /// <summary>The camera of the scene's UI root ("UI Root/Camera").</summary>
     public static Camera GetUICamera()
     {
-        GameObject go = GameObject.Find("UI Root/Camera");
+        return FindCamera("UI Root/Camera");
+    }
+
+    /// <summary>The scene's camera ("Main Camera").</summary>
+    public static Camera GetMainCamera()
+    {
+        return FindCamera("Main Camera");
+    }
+
+    private static Camera FindCamera(string path)
+    {
+        GameObject go = GameObject.Find(path);
         return go == null ? null : go.GetComponent<Camera>();
     }
 
