@@ -74,7 +74,11 @@ public class UpGradeData
     public UpGradeEvent upgradeEvent;
 }
 
-// what reaching a level sets off; its CheckLevelGift comes with the settle screens that call it
+// what reaching a level sets off: a level's gift pack, which none of game_conf's upgrade rows names
 public class UpGradeEvent
 {
+    /// <summary>A hero reached the level, upgraded from a screen (3: a settle screen); no level holds a gift to open.</summary>
+    public void CheckLevelGift(int from)
+    {
+    }
 }

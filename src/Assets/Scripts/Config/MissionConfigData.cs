@@ -131,7 +131,7 @@ public class MStoryData
     public int storyid;
 }
 
-public class MEnemyInfoData
+public partial class MEnemyInfoData
 {
     public int round;
     public int npcid;

@@ -469,7 +469,7 @@ public class UISettleLabel : UITop
         {
             PlayerUpgradeSuccessedSound();
 
-            int index = SettleFightController.getInstance().GetFightNpcNum();
+            int index = SettleLabelController.getInstance().GetFightNpcNum();
             NpcObject npc = mFormationNpcs[index];
             int oldlevel = npc.level;
             npc.level = 60;
@@ -484,7 +484,7 @@ public class UISettleLabel : UITop
 
     private void SuperUpGrade()
     {
-		int index = SettleFightController.getInstance().GetFightNpcNum();
+		int index = SettleLabelController.getInstance().GetFightNpcNum();
 		NpcObject npc = mFormationNpcs[index];
 		if(npc.level < 60)
 		{
