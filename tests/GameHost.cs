@@ -2,49 +2,71 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using LSharpDLL;
 using Xunit;
 
 /// <summary>
-/// Starts the game on the engine stand-in as the host does (a fresh save folder, the CSharpRoot object, the scene),
-/// runs frames, and reads and taps the open windows' nodes.
+/// Starts the game as the host does (a fresh save folder, the CSharpRoot object: boot, loading, the login screen),
+/// enters the main city through the login screen, runs frames, and reads and taps the open windows' nodes.
 /// </summary>
 public class GameHost : IDisposable
 {
     public readonly string Save = Path.Combine(Path.GetTempPath(), "lsharp-save-" + Guid.NewGuid().ToString("N"));
 
-    public GameHost(string scene = "Main")
+    public GameHost() : this(true)
     {
-        Application.persistentDataPath = Save;
-        IHelp.SetSettings();
-        SceneScriptManager.Init();
-        IClientEventManager.Init();
-        UIManager.Init();
-        ConfigManager.Instance.Init();
-        Application.LoadLevel(scene);
-        Run(0f);
-        if (CSharpRoot.Instance == null)
-        {
-            GameObject root = new GameObject("CSharpRoot");
-            UnityEngine.Object.DontDestroyOnLoad(root);
-            root.AddComponent<CSharpRoot>();
-        }
-        SwitchLevel.SetCurrentSceneName(scene);
-        UIManager.SetContainer();
-        MsgHintController.getInstance().Init(Resources.Load("force/ui/msgboxui/hintui"));
-        MsgHintController.getInstance().SetRoot(IHelp.GetUICamera().transform.parent);
-        ServiceManager.InitService();
     }
 
-    public void Dispose()
+    protected GameHost(bool enter)
     {
+        Application.persistentDataPath = Save;
+        Boot();
+        if (enter)
+        {
+            Enter();
+        }
+    }
+
+    /// <summary>The host starts: the CSharpRoot object, frames until the login screen is up.</summary>
+    public static void Boot()
+    {
+        new GameObject("CSharpRoot").AddComponent<CSharpRoot>();
+        RunUntil(() => View("loginui") != null);
+    }
+
+    /// <summary>The login screen's start, frames until the main city is up.</summary>
+    public static void Enter()
+    {
+        Tap("loginui", "content/start");
+        RunUntil(() => View("uimaincity") != null);
+    }
+
+    /// <summary>The host stops: quit, the CSharpRoot object and the open windows gone.</summary>
+    public static void Stop()
+    {
+        LSharpInterface.Quit();
         foreach (string path in UIManager.GetOpenPaths())
         {
             UIManager.CloseUI(path);
         }
         SceneScriptManager.Init();
-        DBUserInfoManager.CloseLocalDB();
+        UnityEngine.Object.Destroy(CSharpRoot.Instance.gameObject);
         Run(0f);
+    }
+
+    public void Dispose()
+    {
+        Stop();
         Directory.Delete(Save, true);
+    }
+
+    public static void RunUntil(Func<bool> done)
+    {
+        for (int frame = 0; frame < 900 && !done(); frame++)
+        {
+            Run(0f);
+        }
+        Assert.True(done(), "still waiting after 30 s");
     }
 
     public static RoleObject Role
@@ -66,8 +88,9 @@ public class GameHost : IDisposable
     /// <summary>The root of the open window of that view (its file name), or null.</summary>
     public static Transform View(string name)
     {
-        Transform camera = IHelp.GetUICamera().transform;
-        for (int i = 0; i < camera.childCount; i++)
+        Camera ui = IHelp.GetUICamera();
+        Transform camera = ui == null ? null : ui.transform;
+        for (int i = 0; camera != null && i < camera.childCount; i++)
         {
             Transform view = camera.GetChild(i).FindChild(name);
             if (view != null)

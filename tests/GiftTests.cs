@@ -15,12 +15,6 @@ public class GiftTests : GameHost
         return SdkStandIn.Calls[SdkStandIn.Calls.Count - 1];
     }
 
-    static void PayCallBack(string payId)
-    {
-        IClientEventManager.ClientDispatcher.DispatchEvent("Event_PayCallBack", payId);
-        Run(0.1f);
-    }
-
 
     static int Bought(string giftId)
     {
@@ -55,7 +49,6 @@ public class GiftTests : GameHost
         VipController.getInstance().InitUI();
         SdkStandIn.MarkPaid("Vip_1");
         Tap("vipui", Page + "1/tcom/btn/btn");
-        PayCallBack("Vip_1");
         Assert.Equal(1, Role.GetVip());
         Assert.Equal("寒冰法师", Text("vipui", "content/CC/content/getcomposepanel/card/name"));
         Run(4.6f);
@@ -99,7 +92,6 @@ public class GiftTests : GameHost
         int items = Role.GetItemNum(4005);
         SdkStandIn.MarkPaid("Gift_1025");
         Tap("giftshopping", Info + "1025/type1/btn");
-        PayCallBack("Gift_1025");
         Assert.Equal(heroes + 1, Role.GetNpcs().Count);
         Assert.Equal(items + 5, Role.GetItemNum(4005));
         Assert.Equal(1, Bought("1025"));
@@ -149,7 +141,6 @@ public class GiftTests : GameHost
         int items = Role.GetItemNum(4005);
         SdkStandIn.MarkPaid("Gift_1025");
         Tap("holidaygiftsui", "content/CC/content/buybtn");
-        PayCallBack("Gift_1025");
         Assert.Equal(1, Bought("1025"));
         Assert.Equal(items + 5, Role.GetItemNum(4005));
         Assert.Equal(1, paid);

@@ -17,15 +17,11 @@ public class SaveTests : IDisposable
     public SaveTests()
     {
         Application.persistentDataPath = mSave;
-        ConfigManager.Instance.Init();
-        IClientEventManager.Init();
+        // the host's start: the configs and the events are set up
+        new GameObject("CSharpRoot").AddComponent<CSharpRoot>();
         foreach (string e in new[] { "Event_MainPropertyChange", "Event_VipChange", "Event_OccChange" })
         {
             IClientEventManager.ClientDispatcher.AddEventListener(e, args => mEvents.Add(e));
-        }
-        if (CSharpRoot.Instance == null)
-        {
-            new GameObject("CSharpRoot").AddComponent<CSharpRoot>();
         }
         ServiceManager.InitService();
     }
@@ -33,6 +29,8 @@ public class SaveTests : IDisposable
     public void Dispose()
     {
         DBUserInfoManager.CloseLocalDB();
+        UnityEngine.Object.Destroy(CSharpRoot.Instance.gameObject);
+        PlayerLoop.RunFrame();
         Directory.Delete(mSave, true);
     }
 

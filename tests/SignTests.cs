@@ -203,6 +203,7 @@ public class SignTests : GameHost
     [Fact]
     public void TheOtherMainCityButtonsOpenTheirScreens()
     {
+        int open = UIManager.GetOpenPaths().Count;
         BackpackController.getInstance().InitUi();
         AdjustmentsController.getInstance().InitUi();
         TasksController.getInstance().InitUi();
@@ -214,7 +215,7 @@ public class SignTests : GameHost
         IntegralShopController.getInstance().InitUI();
         IntegralRankController.getInstance().SetRank(Role.GetPassNum(), Role.GetPassTime());
         IntegralRankController.getInstance().InitUI();
-        Assert.Equal(10, UIManager.GetOpenPaths().Count);
+        Assert.Equal(open + 10, UIManager.GetOpenPaths().Count);
         foreach (string path in UIManager.GetOpenPaths())
         {
             Assert.NotNull(View(path.Substring(path.LastIndexOf('/') + 1)));

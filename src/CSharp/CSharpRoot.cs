@@ -1,3 +1,4 @@
+using LSharpDLL;
 using UnityEngine;
 
 /// <summary>
@@ -11,17 +12,34 @@ public class CSharpRoot : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        DontDestroyOnLoad(gameObject);
+        SdkStandIn.Paid = LSharpInterface.PlayCallBack;
+        LSharpInterface.Init();
+    }
+
+    void Start()
+    {
+        LSharpInterface.AllLoaded();
     }
 
     void Update()
     {
-        SceneScriptManager.OnUpdate();
-        DBUserInfoManager.Update();
+        LSharpInterface.Update();
     }
 
     void FixedUpdate()
     {
-        SceneScriptManager.OnFixedUpdate();
+        LSharpInterface.FixedUpdate();
+    }
+
+    void LateUpdate()
+    {
+        LSharpInterface.LateUpdate();
+    }
+
+    void OnLevelWasLoaded(int level)
+    {
+        LSharpInterface.FunctionType(0, Application.loadedLevelName);
     }
 
     public void ProfileSignIn(string userId)

@@ -36,30 +36,34 @@ public class IResManager
         return res;
     }
 
-    /// <summary>Loads the paths one a frame, then raises the event, as the host reports a finished load.</summary>
+    /// <summary>Loads the paths one a frame, then reports the event as the host does when a load has finished.</summary>
     public void AddResTask(List<string> paths, string completeEvent)
     {
         List<string> list = new List<string>(paths);
-        mTaskCount = list.Count;
-        mTaskLoaded = 0;
-        LoadNext(list, completeEvent);
+        mTaskCount += list.Count;
+        LoadNext(list, 0, completeEvent);
     }
 
-    private void LoadNext(List<string> paths, string completeEvent)
+    private void LoadNext(List<string> paths, int index, string completeEvent)
     {
         CSharpEnumerator.Instance.YieldReturn(0f, delegate
         {
-            if (mTaskLoaded < paths.Count)
+            if (index < paths.Count)
             {
-                GetRes(paths[mTaskLoaded], ComTool.GetABNameByPath(paths[mTaskLoaded]));
+                GetRes(paths[index], ComTool.GetABNameByPath(paths[index]));
                 mTaskLoaded++;
-                LoadNext(paths, completeEvent);
+                LoadNext(paths, index + 1, completeEvent);
                 return;
             }
-            IClientEventManager.ClientDispatcher.DispatchEvent(completeEvent, null);
+            if (mTaskLoaded == mTaskCount)
+            {
+                mTaskCount = mTaskLoaded = 0;
+            }
+            LSharpDLL.LSharpInterface.AssetsLoadComplete(completeEvent);
         });
     }
 
+    /// <summary>The share of the paths of the running loads that are loaded.</summary>
     public float GetProgress()
     {
         return mTaskCount == 0 ? 1f : (float)mTaskLoaded / mTaskCount;

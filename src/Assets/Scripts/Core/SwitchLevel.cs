@@ -14,6 +14,14 @@ public static class SwitchLevel
         {
             LoginSceneManager.GetInstance().UnLoad();
         }
+        else if (mCurrent == "Main")
+        {
+            MainSceneManager.GetInstance().UnLoad();
+        }
+        else if (mCurrent.Contains("Fight"))
+        {
+            FightManager.GetInstance().UnLoad();
+        }
         Application.LoadLevel("Loading");
     }
 
@@ -45,6 +53,14 @@ public class LoadingWatch : IMonoBase
         if (sceneName == "Login")
         {
             mLoader = new LoadingLogin();
+        }
+        else if (sceneName == "Main")
+        {
+            mLoader = new LoadingMain();
+        }
+        else if (sceneName.Contains("Fight"))
+        {
+            mLoader = new LoadingFight();
         }
     }
 

@@ -174,6 +174,23 @@ public static class UIManager
         }
     }
 
+    /// <summary>The open windows hidden (the win pose is shown without them), and shown again.</summary>
+    public static void HideAllUI()
+    {
+        foreach (OpenUI open in mOpen)
+        {
+            open.ui.transform.gameObject.SetActive(false);
+        }
+    }
+
+    public static void ShowAllUI()
+    {
+        foreach (OpenUI open in mOpen)
+        {
+            open.ui.transform.gameObject.SetActive(true);
+        }
+    }
+
     /// <summary>The open windows' view paths, oldest first.</summary>
     public static List<string> GetOpenPaths()
     {

@@ -153,3 +153,11 @@ public static class UIInfo
 {
     public static string SignUI = "force/ui/signinui/signinui";
 }
+
+// the level select names this namespace in its using lines; a namespace exists only through a type
+namespace SystemFramework
+{
+    internal static class SystemFrameworkNamespace
+    {
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start: the host's boot reaches the login screen, which enters the main city with the player's data.</summary>
+public class StartTests : GameHost
+{
+    public StartTests() : base(false)
+    {
+    }
+
+    [Fact]
+    public void BootShowsLoginThenEnteringShowsThePlayerInTheMainCity()
+    {
+        Assert.Equal("Login", Application.loadedLevelName);
+        Assert.Null(View("uimaincity"));
+
+        Enter();
+
+        Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Equal(IHelp.GetNumFormat(Role.GetCoin()), Text("uimaincity", "content/CT/content/golditems/txt"));
+        Assert.Equal(IHelp.GetNumFormat(Role.GetGold()), Text("uimaincity", "content/CT/content/diamondsitems/txt"));
+    }
+
+    [Fact]
+    public void ASecondStartOnTheSameSaveShowsTheSamePlayer()
+    {
+        Enter();
+        int id = Role.id;
+        Role.AddCoin(1234);
+        int coin = Role.GetCoin();
+
+        Stop();
+        Boot();
+        Enter();
+
+        Assert.Equal(id, Role.id);
+        Assert.Equal(IHelp.GetNumFormat(coin), Text("uimaincity", "content/CT/content/golditems/txt"));
+    }
+}
