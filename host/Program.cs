@@ -69,10 +69,15 @@ public static class Program
         }
     }
 
+    /// <summary>The back key: LSharpInterface.Quit, then the windows that the game opens on it.</summary>
     static void Quit()
     {
         LSharpInterface.Quit();
         Run(0.2f);
+        foreach (KeyValuePair<string, Transform> view in OpenViews())
+        {
+            Console.WriteLine(view.Key);
+        }
     }
 
     /// <summary>The open windows' roots by view path, oldest first.</summary>
@@ -122,8 +127,10 @@ public static class Program
             string line = "  " + childPath;
             UILabel label = child.GetComponent<UILabel>();
             UISprite sprite = child.GetComponent<UISprite>();
+            AsynTexture texture = child.GetComponent<AsynTexture>();
             if (label != null && !string.IsNullOrEmpty(label.text)) line += "  \"" + label.text + "\"";
             if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += "  sprite=" + sprite.spriteName;
+            if (texture != null && !string.IsNullOrEmpty(texture.path)) line += "  texture=" + texture.path;
             if (child.GetComponent<UIEventListener>() != null) line += "  [click]";
             Console.WriteLine(line);
             PrintNodes(child, childPath);

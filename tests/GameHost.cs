@@ -27,9 +27,14 @@ public class GameHost : IDisposable
         }
     }
 
-    /// <summary>The host starts: the CSharpRoot object, frames until the login screen is up.</summary>
+    /// <summary>
+    /// The host starts (a new process: the main city not entered yet, the online chest's countdown from the start): the
+    /// CSharpRoot object, frames until the login screen is up.
+    /// </summary>
     public static void Boot()
     {
+        MainCityController.isfirstToMain = true;
+        OnlineAwardController.getInstance().ResetTimeAndReward();
         new GameObject("CSharpRoot").AddComponent<CSharpRoot>();
         RunUntil(() => View("loginui") != null);
     }
@@ -66,7 +71,7 @@ public class GameHost : IDisposable
         {
             Run(0f);
         }
-        Assert.True(done(), "still waiting after 30 s");
+        Assert.True(done(), "still waiting after 30 s in " + Application.loadedLevelName + " with " + string.Join(", ", UIManager.GetOpenPaths()));
     }
 
     public static RoleObject Role

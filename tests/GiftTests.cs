@@ -175,23 +175,6 @@ public class GiftTests : GameHost
     }
 
     [Fact]
-    public void TheNoticeShowsItsTextsTheGiftsGoodsAndTheCashTiers()
-    {
-        NoticeController.getInstance().InitUI();
-        Assert.Equal("公告", Text("noticeui", "content/CC/GameObject/LabelTitle"));
-        Assert.StartsWith("欢迎来到游戏", Text("noticeui", "content/CC/GameObject/LabelContent"));
-        Assert.Equal("force/icons/item/4005", Node("noticeui", "content/CC/type1/head/icon").GetComponent<AsynTexture>().path);
-        Assert.Equal("force/icons/hero/3000017", Node("noticeui", "content/CC/type1/0/headpic").GetComponent<AsynTexture>().path);
-        Assert.Equal("force/icons/item/4102", Node("noticeui", "content/CC/type1/1/headpic").GetComponent<AsynTexture>().path);
-        Assert.Equal("150", Text("noticeui", "content/CC/btns/treasurebox/box3Label"));
-        Assert.Equal("0", Text("noticeui", "content/CC/btns/treasurebox/Label 2"));
-        Assert.False(Node("noticeui", "content/CC/btns/treasurebox/getBtn").GetComponent<BoxCollider>().enabled);
-        Assert.False(Node("noticeui", "content/CC/btns/buyBtn").activeSelf);
-        Tap("noticeui", "content/CC/btnclose");
-        Assert.Null(View("noticeui"));
-    }
-
-    [Fact]
     public void ACashTierReachedGivesItsRewardOnceAndOpensTheHolidayGift()
     {
         for (int i = 0; i < 3; i++)

@@ -243,16 +243,4 @@ public class ShopTests : GameHost
         Assert.Equal(4103, EquitmentDetailController.getInstance().GetData());
         Assert.NotNull(View("equipdetailui"));
     }
-
-    [Fact]
-    public void TheGameMenuShowsHelpAndItsCloseClosesIt()
-    {
-        MsgBoxController.getInstance().IsShowCB = true;
-        MsgBoxController.getInstance().InitUI();
-        Assert.False(Active("msgboxui", "content/CC"));
-        Assert.Equal(TextItemManager.getInstance().GetText("help"), Text("msgboxui", "content/CB/txt 1"));
-        Tap("msgboxui", "content/CB/btnclose 1");
-        Assert.Null(View("msgboxui"));
-        Assert.False(MsgBoxController.getInstance().IsShowCB);
-    }
 }

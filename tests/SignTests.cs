@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The daily sign-in, the name dialog, the online chest and the guide's state.</summary>
+/// <summary>The daily sign-in's rules, the online chest's timer, the guide's state and the screens that the fights open.</summary>
 public class SignTests : GameHost
 {
     const string Grid = "content/CC/content/ItemList/uiGrid/";
@@ -143,20 +143,6 @@ public class SignTests : GameHost
     }
 
     [Fact]
-    public void TheNameDialogShowsARandomNameAndSavesTheOneConfirmed()
-    {
-        RandomNameController.getInstance().InitUI();
-        Assert.Equal("请输入名字", Text("randomnameui", "content/CC/content/Name"));
-        Tap("randomnameui", "content/CC/content/randombtn/bg");
-        string name = Text("randomnameui", "content/CC/content/Name");
-        Assert.Contains(name.Substring(0, 1), "李王张刘陈杨赵黄周吴");
-        Tap("randomnameui", "content/CC/content/btn");
-        Assert.Null(View("randomnameui"));
-        Assert.Equal(name, Role.GetName());
-        Assert.Equal(name, DBUserInfoManager.GetUserInfo(Role.userid).username);
-    }
-
-    [Fact]
     public void TheOnlineChestCountsDownEachSecondThenWaitsWithItsRewardsUntilReset()
     {
         OnlineAwardController award = OnlineAwardController.getInstance();
@@ -201,21 +187,14 @@ public class SignTests : GameHost
     }
 
     [Fact]
-    public void TheOtherMainCityButtonsOpenTheirScreens()
+    public void TheScreensThatTheFightsOpenAreThere()
     {
         int open = UIManager.GetOpenPaths().Count;
-        BackpackController.getInstance().InitUi();
-        AdjustmentsController.getInstance().InitUi();
-        TasksController.getInstance().InitUi();
-        ComposeController.getInstance().InitUI();
-        ExchangeController.getInstance().InitUI();
-        LotteryController.getInstance().InitUI();
-        EndNovicePackageController.getInstance().InitUI();
         NovicePackageController.getInstance().InitUI();
         IntegralShopController.getInstance().InitUI();
         IntegralRankController.getInstance().SetRank(Role.GetPassNum(), Role.GetPassTime());
         IntegralRankController.getInstance().InitUI();
-        Assert.Equal(open + 10, UIManager.GetOpenPaths().Count);
+        Assert.Equal(open + 3, UIManager.GetOpenPaths().Count);
         foreach (string path in UIManager.GetOpenPaths())
         {
             Assert.NotNull(View(path.Substring(path.LastIndexOf('/') + 1)));

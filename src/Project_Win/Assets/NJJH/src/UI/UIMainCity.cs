@@ -210,7 +210,7 @@ public class UIMainCity : UIBase
         }
         else
         {
-            mBaoshi.transform.parent.gameObject.SetActive(false);
+            mBaoshi.transform.parent.gameObject.SetActive(true);
         }
 
         if (GameConfig.GetChargeSuit() == 0 && mNoviceBack.activeSelf)
