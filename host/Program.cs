@@ -93,7 +93,7 @@ public static class Program
         {
             for (int i = 0; i < camera.transform.childCount; i++)
             {
-                Transform view = camera.transform.GetChild(i).FindChild(Path.GetFileName(path));
+                Transform view = camera.transform.GetChild(i).FindChild(ComTool.GetABNameByPath(path));
                 if (view != null)
                 {
                     views.Add(new KeyValuePair<string, Transform>(path, view));
@@ -131,7 +131,7 @@ public static class Program
             if (label != null && !string.IsNullOrEmpty(label.text)) line += "  \"" + label.text + "\"";
             if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += "  sprite=" + sprite.spriteName;
             if (texture != null && !string.IsNullOrEmpty(texture.path)) line += "  texture=" + texture.path;
-            if (child.GetComponent<UIEventListener>() != null) line += "  [click]";
+            if (child.GetComponent<UIEventListener>() != null && UICamera.Heard(child.gameObject)) line += "  [click]";
             Console.WriteLine(line);
             PrintNodes(child, childPath);
         }

@@ -59,6 +59,23 @@ public class GameHost : IDisposable
         Run(0f);
     }
 
+    /// <summary>The host stops and starts again, and the player enters the main city.</summary>
+    public static void Restart()
+    {
+        Stop();
+        Boot();
+        Enter();
+    }
+
+    /// <summary>The guide's two fights marked as they mark them, and the game started again: a returning player.</summary>
+    public static void Return()
+    {
+        UserGuideController.getInstance().FirstFightStart();
+        UserGuideController.getInstance().SecondFightStart();
+        UserGuideController.getInstance().StartCheck();
+        Restart();
+    }
+
     public void Dispose()
     {
         Stop();

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
+using LSharpDLL;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The VIP, gift pack, holiday gift, suit bag and notice screens, opened through their controllers and tapped.</summary>
+/// <summary>The VIP, gift pack, holiday gift and suit bag screens, opened from the main city and the notice, and tapped.</summary>
 public class GiftTests : GameHost
 {
     const string Page = "content/CC/content/scrollview/uigrid/";
@@ -25,7 +26,7 @@ public class GiftTests : GameHost
     public void TheVipWindowShowsEachLevelsRewardsAndTheLevelReachedAndAnUnpaidLevelChangesNothing()
     {
         Role.SetVip(2);
-        VipController.getInstance().InitUI();
+        Tap("uimaincity", "content/LC/content/items01/pic");
         Assert.Equal("5000", Text("vipui", Page + "1/info/d/1/num"));
         Assert.Equal("force/icons/item/gold", Node("vipui", Page + "1/info/d/2/icon").GetComponent<AsynTexture>().path);
         // the partner card of level 4 is framed by the partner's quality
@@ -46,7 +47,7 @@ public class GiftTests : GameHost
         Role.MarkSign("2-0");
         int coin = Role.GetCoin();
         int gold = Role.GetGold();
-        VipController.getInstance().InitUI();
+        Tap("uimaincity", "content/LC/content/items01/pic");
         SdkStandIn.MarkPaid("Vip_1");
         Tap("vipui", Page + "1/tcom/btn/btn");
         Assert.Equal(1, Role.GetVip());
@@ -64,8 +65,7 @@ public class GiftTests : GameHost
     [Fact]
     public void TheGiftShopShowsThePacksTabsPricesAndLimitsAndAnUnpaidPackChangesNothing()
     {
-        GiftShoppingController.getInstance().SetGiftShopTab(1025);
-        GiftShoppingController.getInstance().InitUI();
+        Tap("uimaincity", "content/LB/content/items08/pic");
         Assert.Equal("超值豪华礼包", Text("giftshopping", Tab + "1025/on/Label"));
         Assert.True(Node("giftshopping", Tab + "1025/on").activeSelf);
         Assert.True(Node("giftshopping", Info + "1025").activeSelf);
@@ -86,8 +86,7 @@ public class GiftTests : GameHost
     [Fact]
     public void APaidPackGrantsItsGoodsOnceRecordsThePurchaseAndIsThenBoughtOut()
     {
-        GiftShoppingController.getInstance().SetGiftShopTab(1025);
-        GiftShoppingController.getInstance().InitUI();
+        Tap("uimaincity", "content/LB/content/items08/pic");
         int heroes = Role.GetNpcs().Count;
         int items = Role.GetItemNum(4005);
         SdkStandIn.MarkPaid("Gift_1025");
@@ -101,13 +100,26 @@ public class GiftTests : GameHost
     }
 
     [Fact]
+    public void APaidAnswerReachesOnlyThePackWhosePayIdItNames()
+    {
+        Tap("uimaincity", "content/LB/content/items08/pic");
+        int items = Role.GetItemNum(4005);
+        int gold = Role.GetGold();
+        LSharpInterface.PlayCallBack("Gift_102");
+        LSharpInterface.PlayCallBack("Gift_1028");
+        Assert.Equal(new List<string> { "1028" }, Role.GetAstrictshops());
+        Assert.Equal(items + 5, Role.GetItemNum(4005));
+        Assert.Equal(gold + 100, Role.GetGold());
+    }
+
+    [Fact]
     public void APackBoughtUpToItsLimitOpensBoughtOutAndAnUnlimitedOneStaysBuyable()
     {
         Role.SetAstrictshop("1024");
         Role.SetAstrictshop("1028");
         Role.SetAstrictshop("1028");
-        GiftShoppingController.getInstance().SetGiftShopTab(1024);
-        GiftShoppingController.getInstance().InitUI();
+        Tap("uimaincity", "content/LB/content/items08/pic");
+        Tap("giftshopping", Tab + "1024/off");
         Assert.False(Node("giftshopping", Info + "1024/type1/btn").GetComponent<BoxCollider>().enabled);
         Assert.True(Node("giftshopping", Info + "1028/type3/btn").GetComponent<BoxCollider>().enabled);
         Assert.Equal("h1", Node("giftshopping", Info + "1025/type1/xiangouxia/astrict/num").GetComponent<UISprite>().spriteName);
@@ -115,42 +127,9 @@ public class GiftTests : GameHost
     }
 
     [Fact]
-    public void TheHolidayGiftListsItsGoodsWithQualityStarsAndAnUnpaidBuyChangesNothing()
-    {
-        HolidaygiftsController.getInstance().Id = 1025;
-        HolidaygiftsController.getInstance().InitUi();
-        Assert.Equal("暗影刺客", Text("holidaygiftsui", "content/CC/content/itemList/0/num"));
-        Assert.True(Node("holidaygiftsui", "content/CC/content/itemList/0/star/3").activeSelf);
-        Assert.False(Node("holidaygiftsui", "content/CC/content/itemList/0/star/4").activeSelf);
-        Assert.Equal("复活药剂x5", Text("holidaygiftsui", "content/CC/content/itemList/2/num"));
-        Assert.Equal("原价：20元", Text("holidaygiftsui", "content/CC/content/xiangouxia/sprite/before"));
-        Tap("holidaygiftsui", "content/CC/content/buybtn");
-        Assert.Equal("RENBENEXGame.Pay Gift_1025", LastSdkCall());
-        Assert.Empty(Role.GetAstrictshops());
-        Tap("holidaygiftsui", "content/CC/content/btn/closebtn");
-        Assert.Null(View("holidaygiftsui"));
-    }
-
-    [Fact]
-    public void APaidHolidayGiftIsRecordedOnceGrantsItsGoodsCallsBackAndCloses()
-    {
-        int paid = 0;
-        HolidaygiftsController.getInstance().Id = 1025;
-        HolidaygiftsController.getInstance().Pay = () => paid++;
-        HolidaygiftsController.getInstance().InitUi();
-        int items = Role.GetItemNum(4005);
-        SdkStandIn.MarkPaid("Gift_1025");
-        Tap("holidaygiftsui", "content/CC/content/buybtn");
-        Assert.Equal(1, Bought("1025"));
-        Assert.Equal(items + 5, Role.GetItemNum(4005));
-        Assert.Equal(1, paid);
-        Assert.Null(View("holidaygiftsui"));
-    }
-
-    [Fact]
     public void TheSuitBagCarouselTurnsCountsDownToTheNextBagAndAsksPaymentToBuy()
     {
-        SuitgiftbagController.getInstance().InitUI();
+        Tap("uimaincity", "content/RC/content/items03/pic");
         Assert.Equal("烈焰之剑x1", Text("suitgiftbagui", Bags + "0/0/num"));
         Assert.True(Node("suitgiftbagui", Bags + "0/2/effect").activeSelf);
         Assert.False(Node("suitgiftbagui", Bags + "1/2/effect").activeSelf);
@@ -167,7 +146,7 @@ public class GiftTests : GameHost
         Assert.Equal("DXIGame.Pay Suit_Charge", LastSdkCall());
         Assert.Empty(Role.GetAstrictshops());
         Tap("suitgiftbagui", "content/CC/content/bg/btn/closebtn");
-        SuitgiftbagController.getInstance().InitUI();
+        Tap("uimaincity", "content/RC/content/items03/pic");
         Tap("suitgiftbagui", "content/CC/content/btn/Lbtn");
         Run(1f);
         Assert.Equal(500f, Node("suitgiftbagui", "content/CC/content/scrollview/uigrid1").transform.localPosition.x);
@@ -175,21 +154,36 @@ public class GiftTests : GameHost
     }
 
     [Fact]
-    public void ACashTierReachedGivesItsRewardOnceAndOpensTheHolidayGift()
+    public void TheNoticesCashTierGivesItsRewardOnceAndOpensTheHolidayGiftWhichIsRecordedOnceWhenPaid()
     {
         for (int i = 0; i < 3; i++)
         {
             Role.SetAstrictshop("1023");
         }
+        Return();
         int coin = Role.GetCoin();
-        NoticeController.getInstance().InitUI();
         Assert.Equal(108, Node("noticeui", "content/CC/btns/treasurebox/line/lineon").GetComponent<UISprite>().width);
         Tap("noticeui", "content/CC/btns/treasurebox/getBtn");
         Assert.Equal(coin + 10000, Role.GetCoin());
         Assert.Equal(50, Role.GetUserCashIndex());
         Assert.Null(View("noticeui"));
-        Assert.NotNull(View("holidaygiftsui"));
-        NoticeController.getInstance().InitUI();
+
+        Assert.Equal("暗影刺客", Text("holidaygiftsui", "content/CC/content/itemList/0/num"));
+        Assert.True(Node("holidaygiftsui", "content/CC/content/itemList/0/star/3").activeSelf);
+        Assert.False(Node("holidaygiftsui", "content/CC/content/itemList/0/star/4").activeSelf);
+        Assert.Equal("复活药剂x5", Text("holidaygiftsui", "content/CC/content/itemList/2/num"));
+        Assert.Equal("原价：20元", Text("holidaygiftsui", "content/CC/content/xiangouxia/sprite/before"));
+        int items = Role.GetItemNum(4005);
+        Tap("holidaygiftsui", "content/CC/content/buybtn");
+        Assert.Equal("RENBENEXGame.Pay Gift_1025", LastSdkCall());
+        Assert.Equal(0, Bought("1025"));
+        SdkStandIn.MarkPaid("Gift_1025");
+        Tap("holidaygiftsui", "content/CC/content/buybtn");
+        Assert.Equal(1, Bought("1025"));
+        Assert.Equal(items + 5, Role.GetItemNum(4005));
+        Assert.Null(View("holidaygiftsui"));
+
+        Restart();
         Assert.False(Node("noticeui", "content/CC/btns/treasurebox/getBtn").GetComponent<BoxCollider>().enabled);
         Assert.Equal("已领取", Text("noticeui", "content/CC/btns/treasurebox/box1Label"));
     }

@@ -9,22 +9,6 @@ public class MainCityTests : GameHost
 {
     const string City = "content/";
 
-    /// <summary>The guide's two fights marked as they mark them, and the game started again: a returning player.</summary>
-    static void Return()
-    {
-        UserGuideController.getInstance().FirstFightStart();
-        UserGuideController.getInstance().SecondFightStart();
-        UserGuideController.getInstance().StartCheck();
-        Restart();
-    }
-
-    static void Restart()
-    {
-        Stop();
-        Boot();
-        Enter();
-    }
-
     static void CloseAllButTheCity()
     {
         foreach (string path in UIManager.GetOpenPaths())

@@ -54,7 +54,7 @@ public class ScreenTests : GameHost
     [Fact]
     public void TheDiamondMallListsItsGoodsAndAnUnpaidPurchaseGrantsNothing()
     {
-        DiamondShopController.getInstance().InitUi();
+        Tap("uimaincity", "content/CT/content/diamondsitems/addsz");
         Assert.Equal("60", Text("diamondshopui", "content/CC/content/ItemList/uiGrid/0/num"));
         Assert.Equal("1280", Text("diamondshopui", "content/CC/content/ItemList/uiGrid/3/num"));
         int gold = Role.GetGold();

@@ -2,15 +2,16 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The shop window and its cards, the message box and the buy dialog, on the engine stand-in.</summary>
+/// <summary>The shop window and its cards, the message box and the buy dialog, from the main city.</summary>
 public class ShopTests : GameHost
 {
     const string Grid = "content/CC/content/ItemList/uiGrid/";
 
-    static void OpenShop(int flay)
+    /// <summary>The main city's shop button, then the tab.</summary>
+    static void OpenShop(int tab)
     {
-        ShopController.getInstance().Setflay(flay);
-        ShopController.getInstance().InitUI();
+        Tap("uimaincity", "content/LC/content/items03/pic");
+        Tap("shopui", "content/CC/content/tab/" + tab);
     }
 
     static void Buy(int id)
@@ -206,6 +207,20 @@ public class ShopTests : GameHost
         Assert.NotNull(View("diamondshopui"));
         Assert.Equal(49999, Role.GetCoin());
         Assert.DoesNotContain(Role.GetNpcs(), n => n.npcId == 3000016 || n.npcId == 3000017);
+    }
+
+    [Fact]
+    public void OtherGreenVersionsSendAShortageToTheTopUpOfferOrStraightToPayment()
+    {
+        LHelp.GreenVersionNotGoldCase(1);
+        Assert.NotNull(View("notdiamondshopui"));
+        int coin = Role.GetCoin();
+        int gold = Role.GetGold();
+        LHelp.GreenVersionNotGoldCase(2);
+        LHelp.GreenVersionNotDiamondCase(2);
+        Assert.Equal(new[] { "DXIGame.Pay Coin_300000", "DXIGame.Pay Gold_300" }, SdkStandIn.Calls.GetRange(SdkStandIn.Calls.Count - 2, 2));
+        Assert.Equal(coin, Role.GetCoin());
+        Assert.Equal(gold, Role.GetGold());
     }
 
     [Fact]

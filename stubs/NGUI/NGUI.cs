@@ -105,13 +105,21 @@ public class UIEventListener : MonoBehaviour
 /// <summary>NGUI's input camera; here it only plays a finger's tap on a node, as the host's "click" command.</summary>
 public static class UICamera
 {
-    /// <summary>Press, release and click on the node, as a tap; false when the node is not active or nobody listens.</summary>
+    /// <summary>Press, release and click on the node, as a tap; false when the node is not active, its collider is off
+    /// (a touch does not hit it) or nobody listens.</summary>
     public static bool Tap(GameObject go)
     {
         UIEventListener listener = go == null ? null : go.GetComponent<UIEventListener>();
-        if (listener == null || !go.activeInHierarchy) return false;
+        if (listener == null || !go.activeInHierarchy || !Heard(go)) return false;
         listener.Tap();
         return true;
+    }
+
+    /// <summary>Does a touch reach the node: no collider, or one that is on.</summary>
+    public static bool Heard(GameObject go)
+    {
+        BoxCollider collider = go.GetComponent<BoxCollider>();
+        return collider == null || collider.enabled;
     }
 }
 
