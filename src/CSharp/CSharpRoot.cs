@@ -13,7 +13,7 @@ public class CSharpRoot : MonoBehaviour
     {
         Instance = this;
         DontDestroyOnLoad(gameObject);
-        SdkStandIn.Paid = LSharpInterface.PlayCallBack;
+        SdkStandIn.Answered = LSharpInterface.PlayCallBack;
         LSharpInterface.Init();
     }
 

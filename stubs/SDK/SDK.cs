@@ -1,5 +1,5 @@
 // Stand-in for the payment, ads and analytics SDK (DXIGame, RENBENEXGame, FA): every call is logged; a payment
-// answers unpaid, so nothing is granted. Only a test's own call (MarkPaid) may let one payment through.
+// answers unpaid ("-1"), so nothing is granted. Only a test's own call (MarkPaid) may let one payment through.
 using System;
 using System.Collections.Generic;
 
@@ -13,8 +13,8 @@ public static class SdkStandIn
     /// <summary>Every SDK call, in order, as "Name arg, arg".</summary>
     public static readonly List<string> Calls = new List<string>();
 
-    /// <summary>Called with the pay id when a payment went through; the game's start hands it to its paid callback.</summary>
-    public static Action<string> Paid;
+    /// <summary>A payment's answer: its pay id when it went through, else "-1"; the game's start hands it to its pay callback.</summary>
+    public static Action<string> Answered;
 
     static readonly HashSet<string> paidIds = new HashSet<string>();
 
@@ -30,9 +30,13 @@ public static class SdkStandIn
     internal static void Pay(string sdk, string payId)
     {
         Write(sdk + ".Pay " + payId);
-        if (!paidIds.Remove(payId)) return;
-        Write(sdk + ".Pay " + payId + " paid");
-        if (Paid != null) Paid(payId);
+        string answer = "-1";
+        if (paidIds.Remove(payId))
+        {
+            answer = payId;
+            Write(sdk + ".Pay " + payId + " paid");
+        }
+        if (Answered != null) Answered(answer);
     }
 }
 

@@ -112,13 +112,14 @@ public static class UIManager
         }
     }
 
-    /// <summary>After a scene load: the windows of the old scene are gone with it.</summary>
+    /// <summary>After a scene load: the windows of the old scene are gone with it, their close callbacks not called.</summary>
     public static void SetContainer()
     {
         foreach (OpenUI open in mOpen.ToArray())
         {
             if (open.ui.transform == null)
             {
+                open.controller.SetCloseCallBack(null);
                 open.controller.DestroyUI();
             }
         }

@@ -44,6 +44,7 @@ public class UIBase
 public class UITop : UIBase
 {
     private string mPath;
+    private bool mCloseSelf = true;
 
     public override void OnInit()
     {
@@ -56,18 +57,18 @@ public class UITop : UIBase
         }
     }
 
-    protected void SetTopClose(bool show)
+    /// <summary>Whether the close button closes the window itself (false: the window's own close leaves the scene).</summary>
+    protected void SetTopClose(bool closeSelf)
     {
-        Transform close = transform.FindChild("top/close");
-        if (close != null)
-        {
-            close.gameObject.SetActive(show);
-        }
+        mCloseSelf = closeSelf;
     }
 
     protected virtual void OnClickClose(GameObject go)
     {
-        UIManager.CloseUI(mPath);
+        if (mCloseSelf)
+        {
+            UIManager.CloseUI(mPath);
+        }
     }
 }
 
