@@ -111,23 +111,29 @@ public class FightTests : GameHost
     }
 
     [Fact]
-    public void TheLevelSelectShowsTheProgressLocksLaterSectionsAndSwitchesToTheEliteTab()
+    public void TheLevelSelectOpensOnTheProgressChapterLocksLaterSectionsBrowsesBackAndSwitchesToTheEliteTab()
     {
-        Role.UpdateMission(0, 1, 1, 2);
+        for (int section = 1; section <= 4; section++)
+        {
+            Role.UpdateMission(0, 1, section, section == 4 ? 2 : 3);
+        }
         OpenCarbon();
 
-        Assert.Equal("复仇之路", Text(Carbon, "content/CC/normal/1/name"));
-        Assert.True(Active(Carbon, "content/CC/normal/1/levels/1/num/pass"));
-        Assert.True(Active(Carbon, "content/CC/normal/1/levels/1/star2"));
-        Assert.False(Active(Carbon, "content/CC/normal/1/levels/1/star3"));
-        Assert.True(Active(Carbon, "content/CC/normal/1/levels/2/tag"));
-        Assert.Equal("chapter01", Sprite(Carbon, "content/CC/normal/1/levels/3/pic"));
-        Assert.True(Active(Carbon, "content/CC/normal/1/levels/4/boss"));
-        Assert.Equal("2/3", Text(Carbon, "content/CB/bottom/points/star/num"));
-
-        Tap(Carbon, "content/CC/normal/1/levels/3");
+        Assert.Equal("幽暗森林", Text(Carbon, "content/CC/normal/2/name"));
+        Assert.True(Active(Carbon, "content/CC/normal/2/levels/1/tag"));
+        Assert.Equal("chapter01", Sprite(Carbon, "content/CC/normal/2/levels/2/pic"));
+        Assert.False(Active(Carbon, "content/RC/right"));
+        Tap(Carbon, "content/CC/normal/2/levels/2");
         Assert.Null(View("teamformationui"));
         Assert.Contains(TextItemManager.getInstance().GetText("carbon_reward_secion_locked"), Hints());
+
+        Tap(Carbon, "content/LC/left");
+        Run(1f);
+        Assert.False(Active(Carbon, "content/CC/normal/2"));
+        Assert.True(Active(Carbon, "content/CC/normal/1/levels/1/num/pass"));
+        Assert.True(Active(Carbon, "content/CC/normal/1/levels/4/star2"));
+        Assert.False(Active(Carbon, "content/CC/normal/1/levels/4/star3"));
+        Assert.Equal("11/12", Text(Carbon, "content/CB/bottom/points/star/num"));
 
         Tap(Carbon, "content/CB/bottom/btns/btn02");
         Run(1f);
@@ -202,14 +208,11 @@ public class FightTests : GameHost
     }
 
     [Fact]
-    public void TheHudCountsDownLosesAStarAtItsTimeAndShowsTheBossBarAndTheSkillBanner()
+    public void TheHudCountsDownLosesAStarAtItsTimeAndShowsTheBossBar()
     {
         Strengthen(31);
         StartSection("normal", 1, 4);
         Assert.Equal("02:30", Text("fightui", "time"));
-
-        TapIfHeard("storyui", "content/CB/content/Next");
-        PlayUntil(() => View("fightskillui") != null);
 
         PlayUntil(() => Fight.GetMainBoss() != null);
         StandUntil(() => Active("fightui", "boss/power"));
@@ -220,6 +223,22 @@ public class FightTests : GameHost
         StandUntil(() => Text("fightui", "time") == "01:09");
         Assert.False(Active("fightui", "stars/star3"));
         Assert.True(Active("fightui", "stars/star2"));
+    }
+
+    [Fact]
+    public void TheBigSkillShowsItsBannerHoldingTheFightThenHitsEveryEnemyHoweverFar()
+    {
+        StartSection("normal", 1, 2);
+        Tap("fightui", "btnskill");
+        Assert.NotNull(View("fightskillui"));
+        Assert.Equal(0f, Time.timeScale);
+        RunUntil(() => View("fightskillui") == null);
+        List<IFightModel> wave = new List<IFightModel>(Fight.GetEnemyModels());
+        Assert.All(wave, e => Assert.True((e.GetPosition() - Fight.GetMainHero().GetPosition()).magnitude > 5f));
+
+        Run(3f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.All(wave, e => Assert.True(e.currentHp < e.maxHp));
     }
 
     [Fact]
