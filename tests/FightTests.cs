@@ -20,7 +20,7 @@ public class FightTests : GameHost
         get { return FightManager.GetInstance(); }
     }
 
-    static void OpenCarbon()
+    internal static void OpenCarbon()
     {
         Tap("uimaincity", "content/RB/content/items02");
         RunUntil(() => View(Carbon) != null);
@@ -48,7 +48,7 @@ public class FightTests : GameHost
     }
 
     /// <summary>A tap on the node when it is there and heard.</summary>
-    static bool TapIfHeard(string view, string path)
+    internal static bool TapIfHeard(string view, string path)
     {
         Transform root = View(view);
         Transform node = root == null ? null : root.FindChild(path);
@@ -58,7 +58,7 @@ public class FightTests : GameHost
     }
 
     /// <summary>Stories and enemy introductions closed as they come, else the attack button (and the skill when ready).</summary>
-    static void Play()
+    internal static void Play()
     {
         if (!TapIfHeard("storyui", "content/CB/content/Next") && !TapIfHeard("enemyinfo", "content/CC/content/prop/btn2"))
         {
@@ -67,7 +67,7 @@ public class FightTests : GameHost
         }
     }
 
-    static void PlayUntil(System.Func<bool> done)
+    internal static void PlayUntil(System.Func<bool> done)
     {
         RunUntil(() =>
         {
@@ -80,7 +80,7 @@ public class FightTests : GameHost
     }
 
     /// <summary>No taps: frames until the condition, closing only the stories and introductions.</summary>
-    static void StandUntil(System.Func<bool> done)
+    internal static void StandUntil(System.Func<bool> done)
     {
         for (int i = 0; i < 5 && !done(); i++)
         {
@@ -93,13 +93,13 @@ public class FightTests : GameHost
         }
     }
 
-    static bool Active(string view, string path)
+    internal static bool Active(string view, string path)
     {
         Transform node = View(view).FindChild(path);
         return node != null && node.gameObject.activeInHierarchy;
     }
 
-    static string Sprite(string view, string path)
+    internal static string Sprite(string view, string path)
     {
         return Node(view, path).GetComponent<UISprite>().spriteName;
     }

@@ -67,11 +67,12 @@ public class GameHost : IDisposable
         Enter();
     }
 
-    /// <summary>The guide's two fights marked as they mark them, and the game started again: a returning player.</summary>
+    /// <summary>The guide's two fights marked as played, and the game started again: a returning player.</summary>
     public static void Return()
     {
-        UserGuideController.getInstance().FirstFightStart();
-        UserGuideController.getInstance().SecondFightStart();
+        UserGuidesInfo guide = Role.GetUserAllGuideSteps()[0];
+        guide.stepstate = "0,1|1,1|" + guide.stepstate.Substring("0,0|1,0|".Length);
+        ServiceManager.UpdateGuideStepInfo(guide.id, 0, guide.stepstate);
         UserGuideController.getInstance().StartCheck();
         Restart();
     }

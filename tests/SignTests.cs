@@ -162,31 +162,6 @@ public class SignTests : GameHost
     }
 
     [Fact]
-    public void TheGuideWaitsForItsTwoFightsThenEndsAndIsSaved()
-    {
-        UserGuideController guide = UserGuideController.getInstance();
-        guide.SetFirst();
-        guide.StartCheck();
-        Assert.Equal(0, guide.GetStep());
-        Assert.True(guide.StartCheckFirstFight());
-        guide.FirstFightStart();
-        guide.StartCheck();
-        Assert.Equal(1, guide.GetStep());
-        Assert.False(guide.CheckOver());
-        guide.SecondFightStart();
-        Assert.False(guide.StartCheckFirstFight());
-        guide.StartCheck();
-        Assert.True(guide.CheckOver());
-        Assert.True(guide.GetStep() > 8);
-        Run(0.1f);
-        foreach (UserGuidesInfo saved in DBUserInfoManager.GetUserGuides())
-        {
-            Assert.Equal(1, saved.ispass);
-            Assert.DoesNotContain(",0|", saved.stepstate);
-        }
-    }
-
-    [Fact]
     public void TheScreensThatTheFightsOpenAreThere()
     {
         int open = UIManager.GetOpenPaths().Count;

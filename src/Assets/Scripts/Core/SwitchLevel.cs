@@ -9,6 +9,7 @@ public static class SwitchLevel
     public static void LoadLevel(string sceneName)
     {
         mNext = sceneName;
+        UIManager.CloseAll();
         SceneScriptManager.SetLoadingState(true);
         if (mCurrent == "Login")
         {

@@ -172,6 +172,11 @@ public class SkillMonoType4 : ISkillMono
 
                 }
 
+                if (time >= mFrameDic[1])
+                {
+                    state = 2;
+                    time = 0f;
+                }
             }
         }
         else if (state == 2)

@@ -112,16 +112,19 @@ public static class UIManager
         }
     }
 
-    /// <summary>After a scene load: the windows of the old scene are gone with it, their close callbacks not called.</summary>
+    /// <summary>After a scene load: the windows of the old scene are gone with it.</summary>
     public static void SetContainer()
+    {
+        CloseAll();
+    }
+
+    /// <summary>A scene is left: its windows close, their close callbacks not called.</summary>
+    public static void CloseAll()
     {
         foreach (OpenUI open in mOpen.ToArray())
         {
-            if (open.ui.transform == null)
-            {
-                open.controller.SetCloseCallBack(null);
-                open.controller.DestroyUI();
-            }
+            open.controller.SetCloseCallBack(null);
+            open.controller.DestroyUI();
         }
     }
 

@@ -38,14 +38,17 @@ public class CarbonLabelController : IController
         base.InitUI(new UILabelEntry());
     }
 
+    /// <summary>Starts the label fight, which spends one of the day's tries.</summary>
     public void GetFightStart()
     {
+        RoleObject role = ServiceManager.ServiceScene.GetMainRole();
+        role.SetLabCount(role.GetLabCount() + 1);
         FightManager.GetInstance().SetLabelFightInfotmation(LabelId);
         SwitchLevel.LoadLevel(ConfigManager.Instance.MissionLabelConfigClass.GetData(LabelId).map);
     }
 }
 
-/// <summary>The label fight's entry: start the fight, or close.</summary>
+/// <summary>The label fight's entry: start the fight (refused with a hint when the day's tries are spent), or close.</summary>
 public class UILabelEntry : UIBase
 {
     public override void OnInit()
@@ -57,6 +60,11 @@ public class UILabelEntry : UIBase
 
     void OnClickStart(GameObject go)
     {
+        if (ServiceManager.ServiceScene.GetMainRole().GetLabLeftCount() <= 0)
+        {
+            MsgHintController.getInstance().ShopHint(TextItemManager.getInstance().GetText("guidelab_counthavenone"));
+            return;
+        }
         CarbonLabelController.getInstance().GetFightStart();
     }
 

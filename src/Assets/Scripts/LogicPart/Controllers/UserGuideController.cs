@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The new player's guide: the steps of userguide_conf, guide after guide, each passed or not in the role's guide
 /// records ("index,state|", state 1 when passed), saved as they change. The first two steps are the guide's two
-/// fights (the fight scene plays the first at step 0, the second at step 1); the other steps are the guide's own
-/// screens, which are not in this assembly, so the guide's next check after the fights passes them.
+/// fights (the fight scene plays the first at step 0, the second at step 1, and the guide brings their first wave);
+/// the other steps are the guide's own screens, which are not in this assembly, so the guide's next check after the
+/// fights passes them.
 /// </summary>
 public class UserGuideController
 {
@@ -66,23 +68,33 @@ public class UserGuideController
         SetSteps(0, int.MaxValue, 0);
     }
 
-    /// <summary>The guide looks where it stands: once its fights are played, its screens' steps are passed.</summary>
+    /// <summary>
+    /// The guide looks where it stands: once its fights are played, its screens' steps are passed; at the end of its
+    /// first fight its screens (not in this assembly) lead back to the main city.
+    /// </summary>
     public void StartCheck()
     {
         if (GetStep() >= FightSteps)
         {
             SetSteps(FightSteps, int.MaxValue, 1);
         }
+        else if (Application.loadedLevelName.Contains("Fight"))
+        {
+            SwitchLevel.LoadLevel("Main");
+        }
     }
 
+    /// <summary>The guide's first fight starts: its step is passed and its first wave comes.</summary>
     public void FirstFightStart()
     {
         SetSteps(0, 1, 1);
+        FightManager.GetInstance().TakeNextWave();
     }
 
     public void SecondFightStart()
     {
         SetSteps(1, 2, 1);
+        FightManager.GetInstance().TakeNextWave();
     }
 
     /// <summary>Sets the state of the steps at places from..to-1 and saves each guide that changes.</summary>
