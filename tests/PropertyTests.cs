@@ -15,6 +15,8 @@ public class PropertyTests
             if (v is int) LHelp.Push(buf, (int)v);
             if (v is ulong) LHelp.Push(buf, (ulong)v);
             if (v is string) LHelp.Push(buf, (string)v, 32);
+            // LHelp writes no float: its bytes as BitConverter gives them
+            if (v is float) foreach (byte b in System.BitConverter.GetBytes((float)v)) buf.Add(b);
         }
         return buf.ToArray();
     }
@@ -22,13 +24,14 @@ public class PropertyTests
     [Fact]
     public void PushedStreamIsReadBackByNameAndAppendMerges()
     {
-        byte[] bytes = Stream("char", (byte)7, "short", (short)-300, "int", 123456, "long", 9876543210UL, "string", "勇者");
+        byte[] bytes = Stream("char", (byte)7, "short", (short)-300, "int", 123456, "float", 1.5f, "long", 9876543210UL, "string", "勇者");
         CProperty p = new CProperty();
         p.DeserialStream(bytes, 0);
         Assert.Equal(bytes.Length, p.GetIndex());
         Assert.Equal(7, p.GetByte("char", 0));
         Assert.Equal(-300, p.GetShort("short", 0));
         Assert.Equal(123456, p.GetInt("int", 0));
+        Assert.Equal(1.5f, p.GetFloat("float", 0f));
         Assert.Equal(9876543210UL, p.GetLong("long", 0));
         Assert.Equal("勇者", p.GetWideStr("string", ""));
         CDataProperty user = p.ToUserProperty();
@@ -38,7 +41,7 @@ public class PropertyTests
         CProperty other = new CProperty();
         other.DeserialStream(Stream("int", 5, "short", (short)2));
         p.Append(other);
-        Assert.Equal(5, p.GetCount());
+        Assert.Equal(6, p.GetCount());
         Assert.Equal(5, p.GetInt("int", 0));
         Assert.Equal(2, p.GetShort("short", 0));
         Assert.Equal(7, p.GetByte("char", 0));

@@ -64,4 +64,22 @@ public class ScreenTests : GameHost
         Tap("diamondshopui", "content/CC/content/btn/closebtn");
         Assert.Null(View("diamondshopui"));
     }
+
+    [Fact]
+    public void TheCardMonoCallsItsDelegatesEachFrameUntilTheyAreRemoved()
+    {
+        int calls = 0;
+        VoidDelegate count = () => calls++;
+        LotteryGetCardMono mono = new LotteryGetCardMono();
+        mono.ClassName = "LotteryGetCardMono";
+        mono.SetDelegate(count);
+        SceneScriptManager.Reg(mono);
+        Run(0f);
+        Run(0f);
+        Assert.Equal(2, calls);
+        mono.DelDelegate(count);
+        Run(0f);
+        Assert.Equal(2, calls);
+        SceneScriptManager.UnReg(mono);
+    }
 }

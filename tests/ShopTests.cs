@@ -24,7 +24,7 @@ public class ShopTests : GameHost
         return Node(view, path).activeSelf;
     }
 
-    static string ShopHint()
+    internal static string ShopHint()
     {
         return IHelp.GetUICamera().transform.parent.FindChild("hintui/shophint/Label").GetComponent<UILabel>().text;
     }
