@@ -214,7 +214,7 @@ public class FightTests : GameHost
         StartSection("normal", 1, 4);
         Assert.Equal("02:30", Text("fightui", "time"));
 
-        PlayUntil(() => Fight.GetMainBoss() != null);
+        PlayUntil(() => Fight.GetEnemyModels().Exists(e => e.boss == 1));
         StandUntil(() => Active("fightui", "boss/power"));
         Assert.Equal("魔龙领主", Text("fightui", "boss/name"));
         Assert.Equal("h2", Sprite("fightui", "boss/power/hp/barnum/num"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using LSharpDLL;
 using Xunit;
@@ -34,7 +35,6 @@ public class GameHost : IDisposable
     public static void Boot()
     {
         MainCityController.isfirstToMain = true;
-        OnlineAwardController.getInstance().ResetTimeAndReward();
         new GameObject("CSharpRoot").AddComponent<CSharpRoot>();
         RunUntil(() => View("loginui") != null);
     }
@@ -46,7 +46,10 @@ public class GameHost : IDisposable
         RunUntil(() => View("uimaincity") != null);
     }
 
-    /// <summary>The host stops: quit, the CSharpRoot object and the open windows gone.</summary>
+    /// <summary>
+    /// The host stops: quit, the CSharpRoot object and the open windows gone, and the waits of the process with it (a
+    /// fight's delayed wave; the online chest's countdown starts afresh with the next process).
+    /// </summary>
     public static void Stop()
     {
         LSharpInterface.Quit();
@@ -56,6 +59,8 @@ public class GameHost : IDisposable
         }
         SceneScriptManager.Init();
         UnityEngine.Object.Destroy(CSharpRoot.Instance.gameObject);
+        UnityEngine.Object.Destroy(CSharpEnumerator.Instance.gameObject);
+        typeof(OnlineAwardController).GetField("_self", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Run(0f);
     }
 

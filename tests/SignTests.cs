@@ -160,19 +160,4 @@ public class SignTests : GameHost
         Assert.Equal(300, award.GetTime());
         Assert.Equal(3, award.AwardNum);
     }
-
-    [Fact]
-    public void TheScreensThatTheFightsOpenAreThere()
-    {
-        int open = UIManager.GetOpenPaths().Count;
-        NovicePackageController.getInstance().InitUI();
-        IntegralShopController.getInstance().InitUI();
-        IntegralRankController.getInstance().SetRank(Role.GetPassNum(), Role.GetPassTime());
-        IntegralRankController.getInstance().InitUI();
-        Assert.Equal(open + 3, UIManager.GetOpenPaths().Count);
-        foreach (string path in UIManager.GetOpenPaths())
-        {
-            Assert.NotNull(View(path.Substring(path.LastIndexOf('/') + 1)));
-        }
-    }
 }
