@@ -164,4 +164,32 @@ public class LabelTests : GameHost
         Run(1f);
         Assert.Null(Fight.GetContainer().FindChild("5000003(Clone)"));
     }
+
+    [Fact]
+    public void AHerosUpgradeOnTheSettleScreenCostsItsCoinsAndFromLevelFiveOffersTheMaxLevelOnce()
+    {
+        StartLabel();
+        LoseByDeath();
+        NpcObject hero = Role.GetFormationNpc()[0];
+        Role.AddCoin(2000 - Role.GetCoin());
+        Tap(Settle, "content/CC/update1/btnupdate");
+        Assert.Equal(2, hero.level);
+        Assert.Equal(2000 - 120, Role.GetCoin());
+        Assert.Equal("3", Text(Settle, "content/CC/update1/level2"));
+
+        hero.level = 5;
+        Tap(Settle, "content/CC/update1/btnupdate");
+        Assert.NotNull(View("maxupgradeui"));
+        Assert.Equal(5, hero.level);
+        Tap(Settle, "content/CC/update1/btnupdate");
+        Assert.Equal(6, hero.level);
+        Assert.Equal(2000 - 120 - 1000, Role.GetCoin());
+
+        // green version 2 pays for a coin shortage: the paid answer reaches the settle screen, which grants the coins
+        SdkStandIn.MarkPaid("Coin_300000");
+        LHelp.GreenVersionNotGoldCase(2);
+        Assert.Equal(2000 - 120 - 1000 + 300000, Role.GetCoin());
+        Restart();
+        Assert.Equal(6, Role.GetFormationNpc()[0].level);
+    }
 }
