@@ -354,6 +354,21 @@ public class FightTests : GameHost
     }
 
     [Fact]
+    public void WithAllHeroesDeadNoTicketAndTheSuitBagsUnboughtClosingTheNovicePackOfferLosesTheFight()
+    {
+        while (Role.GetBabyNum() > 0)
+        {
+            Role.DelBabyNum();
+        }
+        StartSection("normal", 1, 2);
+        StandUntil(() => View("novicepackageui") != null);
+        Tap("novicepackageui", "top/close");
+        RunUntil(() => View("settleui") != null);
+        Assert.Null(View("novicepackageui"));
+        Assert.Equal(0, SettleFightController.getInstance().GetFightData().isWin);
+    }
+
+    [Fact]
     public void AWonSectionShowsTimeGoldAndStarsSavesThemOpensTheNextAndReturnsToTheLevelSelect()
     {
         int coin = Role.GetCoin();

@@ -179,7 +179,9 @@ public class LabelTests : GameHost
 
         hero.level = 5;
         Tap(Settle, "content/CC/update1/btnupdate");
-        Assert.NotNull(View("maxupgradeui"));
+        Tap("maxupgradeui", "buy");
+        Assert.Contains("DXIGame.Pay Hero_Max", SdkStandIn.Calls);
+        Assert.Null(View("maxupgradeui"));
         Assert.Equal(5, hero.level);
         Tap(Settle, "content/CC/update1/btnupdate");
         Assert.Equal(6, hero.level);

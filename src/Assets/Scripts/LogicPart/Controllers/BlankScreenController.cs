@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A screen that the files open but whose window is not in this assembly: one instance (getInstance) whose view,
-/// the path it is made with, opens as a plain window.
+/// the path it is made with, opens as a plain window whose top/close closes it.
 /// </summary>
 public class BlankScreenController<T> : IController where T : BlankScreenController<T>, new()
 {
@@ -28,12 +28,15 @@ public class BlankScreenController<T> : IController where T : BlankScreenControl
         return mPath;
     }
 
-    protected void OpenBlank()
+    /// <summary>Opens the window; null when it is already open.</summary>
+    protected UIBase OpenBlank()
     {
         if (GetUIInited)
         {
-            return;
+            return null;
         }
-        base.InitUI(new UIBase());
+        UIBase ui = new UITop();
+        base.InitUI(ui);
+        return ui;
     }
 }

@@ -25,6 +25,6 @@ public class EquitmentDetailController : DetailController
         {
             return;
         }
-        base.InitUI(new UIBase());
+        base.InitUI(new UITop());
     }
 }

@@ -1,17 +1,10 @@
 using UnityEngine;
 
 /// <summary>The coin shop; its screen is not in this assembly, so its view opens as a plain window.</summary>
-public class GoldShopController : IController
+public class GoldShopController : BlankScreenController<GoldShopController>
 {
-    static GoldShopController _self = null;
-
-    public static GoldShopController getInstance()
+    public GoldShopController() : base("force/ui/goldshopui/goldshopui")
     {
-        if (_self == null)
-        {
-            _self = new GoldShopController();
-        }
-        return _self;
     }
 
     public override bool GetPop()
@@ -19,17 +12,8 @@ public class GoldShopController : IController
         return true;
     }
 
-    public override string GetUIPath()
-    {
-        return "force/ui/goldshopui/goldshopui";
-    }
-
     public void InitUi()
     {
-        if (GetUIInited)
-        {
-            return;
-        }
-        base.InitUI(new UIBase());
+        OpenBlank();
     }
 }

@@ -1,27 +1,16 @@
 using UnityEngine;
 
 /// <summary>The hero's info and upgrade window; its screen is not in this assembly, so its view opens as a plain window.</summary>
-public class HeroInfoController : IController
+public class HeroInfoController : BlankScreenController<HeroInfoController>
 {
     private NpcObject mData;
     private int mId;
     private int mNpcId;
     private int mTab;
     private int mGetInType;
-    static HeroInfoController _self = null;
 
-    public static HeroInfoController getInstance()
+    public HeroInfoController() : base("force/ui/heroinfoui/heroinfoui")
     {
-        if (_self == null)
-        {
-            _self = new HeroInfoController();
-        }
-        return _self;
-    }
-
-    public override string GetUIPath()
-    {
-        return "force/ui/heroinfoui/heroinfoui";
     }
 
     public void SetData(NpcObject data)
@@ -43,10 +32,6 @@ public class HeroInfoController : IController
 
     public void InitUI()
     {
-        if (GetUIInited)
-        {
-            return;
-        }
-        base.InitUI(new UIBase());
+        OpenBlank();
     }
 }

@@ -1,6 +1,8 @@
+using UnityEngine;
+
 /// <summary>
-/// The offer to buy a hero's max level, from the settle screens' upgrade; its screen is not in this assembly, so the
-/// settle screen's purchase (the callback) is never started from it.
+/// The offer to buy a hero's max level, from the settle screens' upgrade; its screen is not in this assembly: its buy
+/// node starts the settle screen's purchase (the callback), then closes it.
 /// </summary>
 public class MaxUpgradeController : BlankScreenController<MaxUpgradeController>
 {
@@ -22,6 +24,16 @@ public class MaxUpgradeController : BlankScreenController<MaxUpgradeController>
 
     public void InitUI()
     {
-        OpenBlank();
+        UIBase ui = OpenBlank();
+        if (ui != null)
+        {
+            UIEventListener.Get(ui.transform.FindChild("buy").gameObject).onClick = OnClickBuy;
+        }
+    }
+
+    private void OnClickBuy(GameObject go)
+    {
+        mBuy();
+        DestroyUI();
     }
 }
