@@ -33,9 +33,11 @@ public class LabelTests : GameHost
         RunUntil(() => View("fightui") != null && Fight.GetMainHero() != null);
     }
 
-    /// <summary>Standing until the enemies kill the hero, the unpaid relive screen: the fight lost.</summary>
+    /// <summary>Standing until the enemies kill the hero (left at 1 hp, so before the round's time runs out), the unpaid
+    /// relive screen: the fight lost.</summary>
     static void LoseByDeath()
     {
+        Fight.GetMainHero().currentHp = 1;
         foreach (int suit in ConfigManager.Instance.ChargeConfigClass.GetSuitGiftbagId())
         {
             Role.SetAstrictshop(suit.ToString());
