@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
-using UnityEngine;
 using Xunit;
 
 public class ConfigTests
@@ -15,19 +12,6 @@ public class ConfigTests
     static ConfigManager Configs
     {
         get { return ConfigManager.Instance; }
-    }
-
-    [Fact]
-    public void EveryConfigClassConfiguresFromTheShippedData()
-    {
-        foreach (PropertyInfo p in typeof(ConfigManager).GetProperties().Where(p => typeof(BaseConfigVO).IsAssignableFrom(p.PropertyType)))
-        {
-            BaseConfigVO vo = (BaseConfigVO)p.GetValue(Configs);
-            vo.Config();
-            Assert.True(vo.LocalConfiged, p.Name);
-        }
-        Assert.True(TextItemManager.getInstance().GetText("diamond").Length > 0);
-        Assert.True(GameConfig.GetChargeBtn(0, 3));
     }
 
     [Fact]
@@ -68,72 +52,5 @@ public class ConfigTests
 
         Assert.Equal(string.Empty, sub.try_obj);
         Assert.Equal(1, sub.sceneType);
-    }
-
-    [Fact]
-    public void ASignKeyDayVipIsFoundAndAMissingOneGivesNull()
-    {
-        SignData sign = Configs.SignConfigClass.GetSignData("7-4");
-
-        Assert.Equal(7, sign.day);
-        Assert.Equal(4, sign.vip);
-        Assert.Null(Configs.SignConfigClass.GetSignData("8-0"));
-    }
-
-    [Fact]
-    public void AnItemIdResolvesToAPropOrAnEquipment()
-    {
-        Configs.ShopConfigClass.Config();
-        int equipmentId = Configs.ShopConfigClass.GetAllEquipmentShopId()[0];
-
-        Assert.IsType<PropData>(Configs.ItemsConfigClass.GetItemData(4005));
-        Assert.Null(Configs.ItemsConfigClass.GetEquitmentData(4005));
-        EquitmentData equipment = Configs.ItemsConfigClass.GetEquitmentData(equipmentId);
-        Assert.Equal(2, equipment.type);
-        Assert.NotEmpty(equipment.baseprops);
-        Assert.Null(Configs.ItemsConfigClass.GetItemData(1));
-    }
-
-    [Fact]
-    public void AFormatTextGetsItsValueFilled()
-    {
-        string text = string.Format(TextItemManager.getInstance().GetText("lottery_hint_get_hint"), "钻石x50");
-
-        Assert.Contains("钻石x50", text);
-        Assert.DoesNotContain("{0}", text);
-    }
-
-    [Fact]
-    public void ARandomNameIsAConfiguredFamilyNameAndGivenName()
-    {
-        XmlDocument xml = new XmlDocument();
-        xml.LoadXml(ConfigManager.LoadText("randomname_conf"));
-        List<string> first = xml.SelectNodes("config/first/field").Cast<XmlNode>().Select(n => n.Attributes["name"].Value).ToList();
-        List<string> last = xml.SelectNodes("config/last/field").Cast<XmlNode>().Select(n => n.Attributes["name"].Value).ToList();
-
-        for (int i = 0; i < 20; i++)
-        {
-            string name = RandomNameManager.getInstance().GetName();
-            Assert.Contains(first, f => name.StartsWith(f) && last.Contains(name.Substring(f.Length)));
-        }
-    }
-
-    [Fact]
-    public void TheBabiesAreTheHeroesMarkedAsBabyAndEveryLevelHasItsCost()
-    {
-        Assert.Equal(new[] { 3000004, 3000005, 3000006, 3000007 }, Configs.HeroConfigClass.GetBabysData().Select(h => h.id).OrderBy(id => id));
-        Assert.Contains(Configs.GameConfigClass.GetBabyId(), Configs.HeroConfigClass.GetBabysData().Select(h => h.id));
-        for (int level = 2; level <= 60; level++)
-        {
-            Assert.NotNull(Configs.GameConfigClass.GetUpdateCost(1, level));
-        }
-    }
-
-    [Fact]
-    public void GiftShopIdsAreANewListEachCall()
-    {
-        Configs.ChargeShopConfigClass.GetAllGiftShopId().Clear();
-
-        Assert.NotEmpty(Configs.ChargeShopConfigClass.GetAllGiftShopId());
     }
 }

@@ -123,6 +123,7 @@ public class FightTests : GameHost
         Assert.True(Active(Carbon, "content/CC/normal/2/levels/1/tag"));
         Assert.Equal("chapter01", Sprite(Carbon, "content/CC/normal/2/levels/2/pic"));
         Assert.False(Active(Carbon, "content/RC/right"));
+        Assert.True(Active(Carbon, "content/CB/bottom/btns/btnbaoshi"));
         Tap(Carbon, "content/CC/normal/2/levels/2");
         Assert.Null(View("teamformationui"));
         Assert.Contains(TextItemManager.getInstance().GetText("carbon_reward_secion_locked"), Hints());

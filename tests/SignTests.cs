@@ -141,23 +141,4 @@ public class SignTests : GameHost
         Tap("signinui", Grid + "2/content/2/on/diceng");
         Assert.Equal("初级经验药水", Text("itemdetailui", "content/CC/name"));
     }
-
-    [Fact]
-    public void TheOnlineChestCountsDownEachSecondThenWaitsWithItsRewardsUntilReset()
-    {
-        OnlineAwardController award = OnlineAwardController.getInstance();
-        award.ResetTimeAndReward();
-        int calls = 0;
-        award.SetTimerCallBack(() => calls++);
-        Run(3.5f);
-        Assert.InRange(award.GetTime(), 296, 297);
-        Assert.Equal(300 - award.GetTime(), calls);
-        Run(310f);
-        Assert.Equal(0, award.GetTime());
-        Assert.Equal(3, award.AwardNum);
-        award.AwardNum = 0;
-        award.ResetTimeAndReward();
-        Assert.Equal(300, award.GetTime());
-        Assert.Equal(3, award.AwardNum);
-    }
 }

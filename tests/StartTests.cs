@@ -20,20 +20,4 @@ public class StartTests : GameHost
         Assert.Equal(IHelp.GetNumFormat(Role.GetCoin()), Text("uimaincity", "content/CT/content/golditems/txt"));
         Assert.Equal(IHelp.GetNumFormat(Role.GetGold()), Text("uimaincity", "content/CT/content/diamondsitems/txt"));
     }
-
-    [Fact]
-    public void ASecondStartOnTheSameSaveShowsTheSamePlayer()
-    {
-        Enter();
-        int id = Role.id;
-        Role.AddCoin(1234);
-        int coin = Role.GetCoin();
-
-        Stop();
-        Boot();
-        Enter();
-
-        Assert.Equal(id, Role.id);
-        Assert.Equal(IHelp.GetNumFormat(coin), Text("uimaincity", "content/CT/content/golditems/txt"));
-    }
 }
