@@ -63,6 +63,22 @@ public class GiftTests : GameHost
     }
 
     [Fact]
+    public void EachHeroOfAPaidVipLevelShowsItsFullTimeEvenWhenTheOneBeforeIsTappedAway()
+    {
+        Tap("uimaincity", "content/LC/content/items01/pic");
+        SdkStandIn.MarkPaid("Vip_2");
+        Tap("vipui", Page + "2/tcom/btn/btn");
+        Assert.Equal("寒冰法师", Text("vipui", "content/CC/content/getcomposepanel/card/name"));
+        Run(1.5f);
+        Tap("vipui", "content/CC/content/getcomposepanel/hint");
+        Assert.Equal("暗影刺客", Text("vipui", "content/CC/content/getcomposepanel/card/name"));
+        Run(3f);
+        Assert.True(Node("vipui", "content/CC/content/getcomposepanel").activeSelf);
+        Run(0.6f);
+        Assert.False(Node("vipui", "content/CC/content/getcomposepanel").activeSelf);
+    }
+
+    [Fact]
     public void TheGiftShopShowsThePacksTabsPricesAndLimitsAndAnUnpaidPackChangesNothing()
     {
         Tap("uimaincity", "content/LB/content/items08/pic");
@@ -150,7 +166,17 @@ public class GiftTests : GameHost
         Tap("suitgiftbagui", "content/CC/content/btn/Lbtn");
         Run(1f);
         Assert.Equal(500f, Node("suitgiftbagui", "content/CC/content/scrollview/uigrid1").transform.localPosition.x);
-        Assert.Equal(-500f, Node("suitgiftbagui", Bags + "1").transform.localPosition.x);
+        Assert.Equal(-500f, Node("suitgiftbagui", Bags + "2").transform.localPosition.x);
+        Assert.True(Node("suitgiftbagui", Bags + "2/2/effect").activeSelf);
+        // back to the right: the first bag again, alone in the centre, and the one bought
+        Tap("suitgiftbagui", "content/CC/content/btn/Rbtn");
+        Run(1f);
+        Assert.Equal(0f, Node("suitgiftbagui", Bags + "0").transform.localPosition.x);
+        Assert.Equal(-500f, Node("suitgiftbagui", Bags + "2").transform.localPosition.x);
+        Assert.True(Node("suitgiftbagui", Bags + "0/2/effect").activeSelf);
+        SdkStandIn.MarkPaid("Suit_Charge");
+        Tap("suitgiftbagui", "content/CC/content/btn/btn");
+        Assert.Equal(new List<string> { "1021" }, Role.GetAstrictshops());
     }
 
     [Fact]

@@ -93,6 +93,7 @@ public class ShopTests : GameHost
         Role.AddCoin(50000);
         OpenShop(2);
         Buy(3000016);
+        Assert.Equal("确定花费50000金币购买吗？", Text("msgboxui", "content/CC/txt"));
         Tap("msgboxui", "content/CC/btnclose");
         Assert.Null(View("msgboxui"));
         Assert.Equal(50000, Role.GetCoin());
@@ -106,6 +107,7 @@ public class ShopTests : GameHost
         Role.AddCoin(20000);
         OpenShop(3);
         Buy(4101);
+        Assert.Equal("确定花费20000金币购买吗？", Text("msgboxui", "content/CC/txt"));
         Tap("msgboxui", "content/CC/btncontinue");
         Assert.Equal(0, Role.GetCoin());
         Assert.Equal(0, Saved().coin);
@@ -153,6 +155,7 @@ public class ShopTests : GameHost
         Role.AddCoin(30000);
         OpenShop(1);
         Buy(4102);
+        Assert.Equal("确定花费30000金币购买吗？", Text("msgboxui", "content/CC/txt"));
         Tap("msgboxui", "content/CC/btncontinue");
         Assert.Equal(0, Role.GetCoin());
         Assert.NotNull(Role.HasItem(4102));

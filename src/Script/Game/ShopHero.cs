@@ -208,7 +208,7 @@ public class ShopHero : UIDragItem
                 else
                 {
                 }
-                string mContent = string.Format(TextItemManager.getInstance().GetText("huafei"), shopdata.gold.ToString());
+                string mContent = string.Format(TextItemManager.getInstance().GetText("huafei"), shopdata.coin == 0 ? shopdata.gold + TextItemManager.getInstance().GetText("diamond") : shopdata.coin + TextItemManager.getInstance().GetText("gold"));
                 string text = TextItemManager.getInstance().GetText("goumai");
                     text+= mConFirmText;
                 MsgBoxController.getInstance().SetContent(mContent, confirm, cancel,false);

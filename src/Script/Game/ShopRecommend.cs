@@ -79,7 +79,7 @@ public class ShopRecommend : UIDragItem
         mFight[4] = ea.FindChild("content/kuangbg/fightnum/0").GetComponent<UISprite>();
         mShopBtn.SetActive(true);
         mShopBtnOff.SetActive(false);
-        mHot.SetActive(true);
+        mHot.SetActive(ConfigManager.Instance.ShopConfigClass.getShopsData(data).hot == 1);
 
         shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
         if (shopsdata.tab == 1)//英雄
@@ -389,7 +389,7 @@ public class ShopRecommend : UIDragItem
                     else
                     {
                     }
-                    string mContent = string.Format(TextItemManager.getInstance().GetText("huafei"), shopdata.gold.ToString());
+                    string mContent = string.Format(TextItemManager.getInstance().GetText("huafei"), shopdata.coin == 0 ? shopdata.gold + TextItemManager.getInstance().GetText("diamond") : shopdata.coin + TextItemManager.getInstance().GetText("gold"));
                     string text = TextItemManager.getInstance().GetText("goumai");
                     text += mConFirmText;
                     MsgBoxController.getInstance().SetContent(mContent, confirm, cancel, false);

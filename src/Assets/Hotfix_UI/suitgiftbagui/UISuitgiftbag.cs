@@ -75,7 +75,7 @@ public  class UISuitgiftbag:UIBase
 
 	void SetEffect0()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < mGifts.Count; i++)
 		{
 			if (i != 0)
 			{
@@ -95,7 +95,7 @@ public  class UISuitgiftbag:UIBase
 	}
 	void SetEffect1()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < mGifts.Count; i++)
 		{
 			if (i != 1)
 			{
@@ -115,7 +115,7 @@ public  class UISuitgiftbag:UIBase
 	}
 	void SetEffect2()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < mGifts.Count; i++)
 		{
 			if (i != 2)
 			{
@@ -213,34 +213,30 @@ public  class UISuitgiftbag:UIBase
 				//当看到第一个礼包时
 				id1 = mGifts.Count - 1;
 			}
-			int id2 = centerID;
-			if (id2 > mGifts.Count - 1)
+			int id2 = id1 - 1;
+			if (id2 < 0)
 			{
-				//当看到是最后一个礼包时
-				id2 = 0;
+				//当看到第一个礼包时
+				id2 = mGifts.Count - 1;
 			}
 			Debug.Log("LeftBtn:"+id2+"="+id1+ "-500;centerID="+centerID+"");
 			mGifts[id2].root.transform.localPosition = mGifts[id1].root.transform.localPosition - new Vector3(500, 0, 0);
-			if (centerID == 0)
+			if (id2 == 0)
 			{
 				mBtnPos = 0;
 				SetEffect0();
 			}
-			else if (centerID == 1)
+			else if (id2 == 1)
 			{
 				mBtnPos = 1;
 				SetEffect1();
 			}
-			else if (centerID == 2)
+			else if (id2 == 2)
 			{
 				mBtnPos = 2;
 				SetEffect2();
 			}
-			centerID += 1;
-			if (centerID > mGifts.Count - 1)
-			{
-				centerID = 0;
-			}
+			centerID = id1;
 		}
 	}
 
@@ -268,34 +264,26 @@ public  class UISuitgiftbag:UIBase
 			}
 			Debug.Log("RightBtn:" + id2 + "=" + id1 + "+500;centerID=" + centerID + "");
 			mGifts[id2].root.transform.localPosition = mGifts[id1].root.transform.localPosition + new Vector3(500, 0, 0);
-			if (centerID == 0)
+			if (id2 == 0)
 			{
 				mBtnPos = 0;
 				SetEffect0();
 			}
-			else if (centerID == 1)
+			else if (id2 == 1)
 			{
 				mBtnPos = 1;
 				SetEffect1();
 			}
-			else if (centerID == 2)
+			else if (id2 == 2)
 			{
 				mBtnPos = 2;
 				SetEffect2();
 			}
 
-			centerID -= 1;
-			if (centerID == 1)
+			centerID = id2 + 1;
+			if (centerID > mGifts.Count - 1)
 			{
 				centerID = 0;
-			}
-			else if (centerID == 0)
-			{
-				centerID = mGifts.Count - 1;
-			}
-			else if (centerID <0)
-			{
-				centerID = mGifts.Count - 2;
 			}
 		}
 	}

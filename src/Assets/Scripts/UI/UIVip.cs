@@ -38,6 +38,8 @@ public class UIVip : UITop
     bool isRight;
 
     bool isShowPanelfalse;
+    // counts the hero cards closed, so that a card's timer closes only its own card
+    int mHintShown;
 
     public override void OnInit()
     {
@@ -114,6 +116,8 @@ public class UIVip : UITop
         {
             mXpos = -1200 * mCurrentVip;
             iTween.MoveTo(mVipItem.gameObject, iTween.Hash("x", mXpos, "time", 0, "islocal", true));
+            mLbtn.gameObject.SetActive(true);
+            mRbtn.gameObject.SetActive(mCurrentVip != 3);
         }
 
         pos = VipController.getInstance().GetVipPos();
@@ -183,12 +187,13 @@ public class UIVip : UITop
             starList.Add(mGetItemPanel.transform.FindChild("card/stars/" + i).gameObject);
         }
         int q = data.quality;
-        for (int i = 0; i < q; i++)
+        for (int i = 0; i < starList.Count; i++)
         {
-            starList[i].gameObject.SetActive(true);
+            starList[i].gameObject.SetActive(i < q);
         }
         
-        CSharpEnumerator.Instance.YieldReturn(3.5f, closeHintTime);
+        int shown = mHintShown;
+        CSharpEnumerator.Instance.YieldReturn(3.5f, () => closeHintTime(shown));
     }
 
     public void ShowEffect(AsynTexture texture, string name)
@@ -230,9 +235,9 @@ public class UIVip : UITop
         }
     }
 
-    void closeHintTime()
+    void closeHintTime(int shown)
     {
-        if (transform == null)
+        if (transform == null || shown != mHintShown)
         {
             return;
         }
@@ -241,6 +246,7 @@ public class UIVip : UITop
 
     void CloseHint(GameObject go)
     {
+        mHintShown++;
         mEffect.SetActive(false);
         mEffect2.SetActive(false);
         if (mListid.Count > 0)

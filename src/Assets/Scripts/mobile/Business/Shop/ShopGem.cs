@@ -116,7 +116,7 @@ public class ShopGem : UIDragItem
         else
         {
             mSalepic.spriteName = "gold";
-            mSalenum.text = mShops.gold + string.Empty;
+            mSalenum.text = mShops.coin + string.Empty;
         }
 
         int _value = mProp.value;
@@ -222,7 +222,7 @@ public class ShopGem : UIDragItem
                 else
                 { }
 
-                string mContent = string.Format(TextItemManager.getInstance().GetText("huafei"), mShops.gold.ToString());
+                string mContent = string.Format(TextItemManager.getInstance().GetText("huafei"), mShops.coin == 0 ? mShops.gold + TextItemManager.getInstance().GetText("diamond") : mShops.coin + TextItemManager.getInstance().GetText("gold"));
                 string mShopname = string.Format(TextItemManager.getInstance().GetText("goumai"));
                 mShopname += name;
                 MsgBoxController.getInstance().SetContent(mContent, confirm, cancel, false);

@@ -90,6 +90,13 @@ public class UISignin : UIBase
             mkuang.spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
             mkuangbg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(EnumEquitColor.PURPLE);
         }
+        else if (mSigns.item == SignInConfig.COIN_ID)
+        {
+            string url = "force/icons/item/coin";
+            mIcom.SetData(url, Vector3.one);
+            mkuang.spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
+            mkuangbg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(EnumEquitColor.PURPLE);
+        }
         else
         {
             ItemsData mItems = ConfigManager.Instance.ItemsConfigClass.GetItemData(mSigns.item);
@@ -154,7 +161,7 @@ public class UISignin : UIBase
                 ServiceManager.ServiceScene.GetMainRole().SetLastSign(mNowWeekInt);
             }
             if (ServiceManager.ServiceScene.GetMainRole().GetFirstSign() == mNowWeekInt) ServiceManager.ServiceScene.GetMainRole().GetSign().Clear();
-            if (mConSign == 7)
+            if (mConSign > 7)
             {
                 mConSign = 7;
             }

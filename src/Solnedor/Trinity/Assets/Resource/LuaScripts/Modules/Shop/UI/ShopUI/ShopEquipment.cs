@@ -217,7 +217,7 @@ public class ShopEquipment : UIDragItem {
                 }
 
 
-                string content = string.Format(TextItemManager.getInstance().GetText("huafei"), data1.gold.ToString());
+                string content = string.Format(TextItemManager.getInstance().GetText("huafei"), data1.coin == 0 ? data1.gold + TextItemManager.getInstance().GetText("diamond") : data1.coin + TextItemManager.getInstance().GetText("gold"));
                 string title = string.Format(TextItemManager.getInstance().GetText("goumai"));;
                 title += cardname;
 

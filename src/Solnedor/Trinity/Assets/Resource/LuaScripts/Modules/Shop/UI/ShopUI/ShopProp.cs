@@ -118,7 +118,7 @@ public class ShopProp : UIDragItem {
 			ServiceManager.ServiceScene.GetMainRole().AddCoin(-costGold);
 			ServiceManager.ServiceScene.GetMainRole().AddGold(-costDiamond);
 			ServiceManager.AddItem(id, num);
-			CSharpRoot.Instance.BuyItem(id.ToString(), 1, 10.0f);
+			CSharpRoot.Instance.BuyItem(id.ToString(), num, 10.0f);
 			ShopController.getInstance().PlayBuySuccessedSound();
 			UIManager.CloseUI("force/ui/msgboxui/buyui");
 		} else {
