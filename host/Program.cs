@@ -42,7 +42,14 @@ public static class Program
                     Click(command.Length > 1 ? command[1] : string.Empty);
                     break;
                 case "wait":
-                    Run(float.Parse(command.Length > 1 ? command[1] : "1", System.Globalization.CultureInfo.InvariantCulture));
+                    float seconds;
+                    if (!float.TryParse(command.Length > 1 ? command[1] : "1", System.Globalization.NumberStyles.Float,
+                        System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Console.WriteLine("error: wait takes a number of seconds");
+                        continue;
+                    }
+                    Run(seconds);
                     break;
                 case "quit":
                     Quit();

@@ -15,8 +15,9 @@ public class PropertyTests
             if (v is int) LHelp.Push(buf, (int)v);
             if (v is ulong) LHelp.Push(buf, (ulong)v);
             if (v is string) LHelp.Push(buf, (string)v, 32);
-            // LHelp writes no float: its bytes as BitConverter gives them
+            // LHelp writes no float or double: their bytes as BitConverter gives them
             if (v is float) foreach (byte b in System.BitConverter.GetBytes((float)v)) buf.Add(b);
+            if (v is double) foreach (byte b in System.BitConverter.GetBytes((double)v)) buf.Add(b);
         }
         return buf.ToArray();
     }
@@ -24,7 +25,7 @@ public class PropertyTests
     [Fact]
     public void PushedStreamIsReadBackByNameAndAppendMerges()
     {
-        byte[] bytes = Stream("char", (byte)7, "short", (short)-300, "int", 123456, "float", 1.5f, "long", 9876543210UL, "string", "勇者");
+        byte[] bytes = Stream("char", (byte)7, "short", (short)-300, "int", 123456, "float", 1.5f, "long", 9876543210UL, "double", 0.25, "string", "勇者");
         CProperty p = new CProperty();
         p.DeserialStream(bytes, 0);
         Assert.Equal(bytes.Length, p.GetIndex());
@@ -37,11 +38,12 @@ public class PropertyTests
         CDataProperty user = p.ToUserProperty();
         Assert.Equal((short)7, user.Get<short>("char", 0));
         Assert.Equal("勇者", user.Get("string", ""));
+        Assert.Equal(0.25, user.Get("double", 0.0));
 
         CProperty other = new CProperty();
         other.DeserialStream(Stream("int", 5, "short", (short)2));
         p.Append(other);
-        Assert.Equal(6, p.GetCount());
+        Assert.Equal(7, p.GetCount());
         Assert.Equal(5, p.GetInt("int", 0));
         Assert.Equal(2, p.GetShort("short", 0));
         Assert.Equal(7, p.GetByte("char", 0));

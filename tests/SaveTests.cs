@@ -103,6 +103,18 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
+    public void AWriteThatFailsHoldsUpNoSaveAfterIt()
+    {
+        string[] taken = { Role.GetNpcs()[0].id.ToString(), "3000016", "1", "0", "0", "0" };
+        Assert.ThrowsAny<Exception>(() => DBUserInfoManager.InsertInfo("UserNpcTable", taken, true));
+        Role.AddCoin(500);
+
+        Restart();
+
+        Assert.Equal(500, Role.GetCoin());
+    }
+
+    [Fact]
     public void AnItemOfMaxnumOneIsARowEachAndOthersStack()
     {
         ServiceManager.AddItem(4101, 2);

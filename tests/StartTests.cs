@@ -20,4 +20,15 @@ public class StartTests : GameHost
         Assert.Equal(IHelp.GetNumFormat(Role.GetCoin()), Text("uimaincity", "content/CT/content/golditems/txt"));
         Assert.Equal(IHelp.GetNumFormat(Role.GetGold()), Text("uimaincity", "content/CT/content/diamondsitems/txt"));
     }
+
+    [Fact]
+    public void LoginComesBackOnlyOnceItsViewsAreLoadedAgain()
+    {
+        Enter();
+        Stop();
+        new GameObject("CSharpRoot").AddComponent<CSharpRoot>();
+        RunUntil(() => Application.loadedLevelName == "Login");
+
+        Assert.Equal(1f, IResManager.Instance.GetProgress());
+    }
 }

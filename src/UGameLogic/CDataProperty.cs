@@ -10,6 +10,7 @@ public class CDataProperty
     public void Add(string name, float val) { m_DicValue[name] = val; }
     public void Add(string name, ulong val) { m_DicValue[name] = val; }
     public void Add(string name, string val) { m_DicValue[name] = val; }
+    public void Add(string name, double val) { m_DicValue[name] = val; }
 
     public T Get<T>(string name, T defaultVal)
     {

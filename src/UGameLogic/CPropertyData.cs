@@ -17,4 +17,5 @@ public class CPropertyData
     public float GetFloat() { return (float)m_Value; }
     public ulong GetLong() { return (ulong)m_Value; }
     public string GetWideStr() { return (string)m_Value; }
+    public double GetDouble() { return (double)m_Value; }
 }

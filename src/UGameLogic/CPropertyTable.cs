@@ -4,8 +4,8 @@ public class CPropertyTable
 {
     private const int INVALID_PROP_INDEX = -1;
 
-    private static readonly string[] s_Names = { "char", "short", "int", "float", "string", "long" };
-    private static readonly int[] s_Types = { 0, 1, 2, 3, 5, 6 };
+    private static readonly string[] s_Names = { "char", "short", "int", "float", "string", "long", "double" };
+    private static readonly int[] s_Types = { 0, 1, 2, 3, 5, 6, 7 };
 
     public static int GetType(int nIndex)
     {

@@ -76,6 +76,11 @@ public class CProperty : IProperty
                     pData = new CPropertyData();
                     pData.Init(type, u64Val);
                     break;
+                case EPROPERTY_DOUBLE:
+                    double dVal = this.PopDouble(buffer);
+                    pData = new CPropertyData();
+                    pData.Init(type, dVal);
+                    break;
                 case EPROPERTY_STRING:
                     string strVal = this.PopString(buffer);
                     pData = new CPropertyData();
@@ -124,6 +129,9 @@ public class CProperty : IProperty
                     break;
                 case EPROPERTY_LONG:
                     props.Add(nTag, vIter.Current.Value.GetLong());
+                    break;
+                case EPROPERTY_DOUBLE:
+                    props.Add(nTag, vIter.Current.Value.GetDouble());
                     break;
                 case EPROPERTY_STRING:
                     props.Add(nTag, vIter.Current.Value.GetWideStr());

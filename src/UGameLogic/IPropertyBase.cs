@@ -39,6 +39,11 @@ public class IProperty
         return BitConverter.ToUInt64(_buffer, Move(8));
     }
 
+    public double PopDouble(byte[] _buffer)
+    {
+        return BitConverter.ToDouble(_buffer, Move(8));
+    }
+
     //字节长度(含结尾的 '\0'), 然后是 UTF-16 字符, 最后两个字节的 '\0'
     public string PopString(byte[] _buffer)
     {

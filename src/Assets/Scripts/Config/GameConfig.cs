@@ -67,7 +67,7 @@ public static class GameConfig
 
     public static int GetChargeSuperSkill() { return GetInt("chargesuperskill"); }
 
-    // chargebtn="1,1,1,1;1": the gift buttons of each screen (0 level select, ..., 3 settle)
+    // chargebtn="1,1,1,1;1;1;1": the gift buttons of each screen (0 level select, ..., 3 settle)
     public static bool GetChargeBtn(int screen, int btn)
     {
         return Get("chargebtn").Split(';')[screen].Split(',')[btn] == "1";

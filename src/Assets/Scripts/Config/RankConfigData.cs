@@ -78,6 +78,9 @@ public class RankConfigVO : BaseConfigVO
     }
     public List<int> GetAllRankId()
     {
+        if (!LocalConfiged)
+            Config();
+
         List<int> result = new List<int>();
 
         foreach (int id in mLocalDic.Keys)
@@ -89,6 +92,9 @@ public class RankConfigVO : BaseConfigVO
     }
     public List<RankData> GetAllRankData()
     {
+        if (!LocalConfiged)
+            Config();
+
         List<RankData> result = new List<RankData>();
 
         foreach (RankData vo in mLocalDic.Values)

@@ -60,7 +60,7 @@ public class StoryConfigVO : BaseConfigVO
                     string name = xf.Attributes.GetNamedItem("name").Value;
                     string text = xf.Attributes.GetNamedItem("text").Value;
                     string icon = xf.Attributes.GetNamedItem("icon").Value;
-                    data.id = outid;
+                    data.id = id;
                     data.name = name;
                     data.text = text;
                     data.icon = icon;
@@ -82,6 +82,7 @@ public class StoryConfigVO : BaseConfigVO
             Config();
 		if(!mLocalDic.ContainsKey(id)){
 			Debug.LogError("storyid:"+id);
+			return new List<StoryData>();
 		}
         return mLocalDic[id];
     }

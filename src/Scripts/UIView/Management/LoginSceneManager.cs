@@ -56,5 +56,6 @@ public class LoginSceneManager
         IResManager.Instance.UnLoadRes(mPreLoadList);
         mPreLoadList.Clear();
         mPreLoadList = null;
+        mResLoaded = false;
     }
 }

@@ -64,18 +64,20 @@ public static class DBUserInfoManager
         {
             return;
         }
+        // a batch that fails is rolled back and not run again
+        List<string> writes = mWrites;
+        mWrites = new List<string>();
         using (SqliteTransaction transaction = mConnection.BeginTransaction())
         {
-            for (int i = 0; i < mWrites.Count; i++)
+            for (int i = 0; i < writes.Count; i++)
             {
-                using (SqliteCommand command = new SqliteCommand(mWrites[i], mConnection, transaction))
+                using (SqliteCommand command = new SqliteCommand(writes[i], mConnection, transaction))
                 {
                     command.ExecuteNonQuery();
                 }
             }
             transaction.Commit();
         }
-        mWrites.Clear();
     }
 
     public static void InsertInfo(string table, string[] values, bool now)

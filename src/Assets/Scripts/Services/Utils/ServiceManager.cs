@@ -466,11 +466,11 @@ public static class ServiceManager
         string mission = string.Empty;
         int  passnum = role.GetPassNum();
         int passtime = role.GetPassTime();
-        int lotterycount =  role.GetPassTime();
+        int lotterycount =  role.GetLotteryCount();
         string lasttime = role.GetLastTime();
 
-        int goldlotteryleft = role.GetDiaLotteryLeftCount();
-        int goldlotteryright = role.GetDiaLotteryRightCount();
+        int goldlotteryleft = role.GetGoldLotteryLeftCount();
+        int goldlotteryright = role.GetGoldLotteryRightCount();
 
         int dialotteryleft = role.GetDiaLotteryLeftCount();
         int dialotteryright = role.GetDiaLotteryRightCount();

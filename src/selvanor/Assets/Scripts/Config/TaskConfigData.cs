@@ -65,6 +65,7 @@ public class TaskConfigVO : BaseConfigVO
                     string condition = xf.Attributes.GetNamedItem("condition").Value;
                     
                     task.id = id;
+                    task.type = type;
                     task.name = name;
                     task.desc = desc;
                     task.award = award;

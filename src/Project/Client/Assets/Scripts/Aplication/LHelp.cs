@@ -539,6 +539,7 @@ public class LHelp
                 if (item == null)
                 {
                     Debug.Log(ItemList[i].id);
+                    continue;
                 }
 
                 if (item.type == 3 || item.type == 4)//pieces

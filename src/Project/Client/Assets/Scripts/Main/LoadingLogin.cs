@@ -36,7 +36,7 @@ public class LoadingLogin : ILoadingBase
         {
             return;
         }
-        if (mResReady && mGameConfigReady &&  mStoryConfigReady && mChargeConfigReady)
+        if (mResReady && mGameConfigReady &&  mStoryConfigReady && mChargeConfigReady && mRankConfigReady && mRandomCinfigReady)
         {
             lw.SetProgress(1);
             LoadComplete = true;
@@ -90,7 +90,6 @@ public class LoadingLogin : ILoadingBase
         }
         else
         {
-            lw.SetProgress(0.5f);
             YieldReturn(0.1f);
         }
 
@@ -101,7 +100,6 @@ public class LoadingLogin : ILoadingBase
         }
         else
         {
-            lw.SetProgress(0.5f);
             YieldReturn(0.1f);
         }
     }
