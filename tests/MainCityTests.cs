@@ -50,6 +50,8 @@ public class MainCityTests : GameHost
     {
         Assert.Equal("", Text("uimaincity", City + "LT/content/hero/heroname/label"));
         Assert.Equal("请输入名字", Text("randomnameui", "content/CC/content/Name"));
+        Tap("randomnameui", "content/CC/content/btn");
+        Assert.NotNull(View("randomnameui"));
         Tap("randomnameui", "content/CC/content/randombtn/bg");
         string name = Text("randomnameui", "content/CC/content/Name");
         Assert.Contains(name.Substring(0, 1), "李王张刘陈杨赵黄周吴");

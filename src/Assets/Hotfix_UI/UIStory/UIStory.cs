@@ -120,6 +120,7 @@ public class UIStory:UIBase
 	{
 		base.Destroy();
 		RemoveListener();
+		SceneScriptManager.UnReg(mStoryMono);
 		mStoryMono = null;
 	}
 

@@ -157,6 +157,7 @@ public class UIMsgBox : UIBase
         UIEventListener.Get(mbtngengduo).onClick = null;
         UIEventListener.Get(mbtnhelp).onClick = null;
         UIEventListener.Get(mguanyu).onClick = null;
+        UIEventListener.Get(mClosebtn).onClick = null;
     }
 
 

@@ -45,7 +45,7 @@ public class UIRandomName : UIBase
 
     void ConfirmOnClick(UnityEngine.GameObject go)
     {
-        if (mLabel.text != string.Empty)
+        if (mLabel.text != string.Empty && mLabel.text != TextItemManager.getInstance().GetText("inputname"))
         {
             ServiceManager.ServiceScene.GetMainRole().SetName(mLabel.text);
             IClientEventManager.ClientDispatcher.DispatchEvent("Event_ChangeName", null);

@@ -320,7 +320,7 @@ public class UIMainCity : UIBase
 
         mUserIcon.ClearData();
         mUserIcon.SetData(iconPath, Vector3.one);
-        mUserNameLabel.text = heroInfo.name;
+        mUserNameLabel.text = ServiceManager.ServiceScene.GetMainRole().GetName();
         mUserIconBg.spriteName = LHelp.GetFrameSpriteNameByQuality(heroInfo.quality);
     }
 
@@ -428,7 +428,7 @@ public class UIMainCity : UIBase
         UIEventListener.Get(mHeroClickLeft).onClick = null;
         UIEventListener.Get(mHeroClickCenter).onClick = null;
         UIEventListener.Get(mHeroClickRight).onClick = null;
-        UIEventListener.Get(mHeroClickCenter).onDrag = null;
+        UIEventListener.Get(mHeroClickCenter).onPress = null;
         UIEventListener.Get(mHeroHint).onClick = null;
 
         UIEventListener.Get(mNoviceBack).onClick = null;
@@ -631,7 +631,6 @@ public class UIMainCity : UIBase
         if (isOK)
         {
             CarbonLabelController.getInstance().InitUI();
-            CSharpRoot.Instance.SendEvent("event_021");
         }
         else
         {
@@ -734,6 +733,11 @@ public class UIMainCity : UIBase
     private void GetHeroClick(int pos)
     {
         int tempPos = pos;
+        if (mRoles == null)
+        {
+            isChange = false;
+            return;
+        }
         mHeroHint.SetActive(false);
         if (tempPos == index)
         {

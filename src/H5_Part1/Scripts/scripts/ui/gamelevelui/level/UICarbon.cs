@@ -530,7 +530,7 @@ public class UICarbon : UITop
             starnums += chapter.mMission.sections[i].star;
             starmax += 3;
         }
-        float temp = (float)starnums / (float)starmax;
+        float temp = starmax == 0 ? 0 : (float)starnums / (float)starmax;
         if (temp == 0)
         {
             mStarBar.gameObject.SetActive(false);
@@ -918,7 +918,7 @@ public class RewardBox
             cicle.gameObject.SetActive(false);
             mEffect.gameObject.SetActive(false);
         }
-        float temp = (float)rewarddata.rewarddata.starnum / (float)rewarddata.starmaxnums;
+        float temp = rewarddata.starmaxnums == 0 ? 0 : (float)rewarddata.rewarddata.starnum / (float)rewarddata.starmaxnums;
         transform.localPosition = new Vector3(temp * StarBarLength, 0, 0);
     }
     public void Init()
