@@ -174,9 +174,11 @@ public class FightTests : GameHost
         OpenCarbon();
         Tap(Carbon, "content/CC/normal/1/levels/1");
         Assert.NotNull(View("teamformationui"));
+        int calls = SdkStandIn.Calls.Count;
         Tap("teamformationui", "content/fight");
         Assert.Equal("Loading", Application.loadedLevelName);
         RunUntil(() => View("fightui") != null);
+        Assert.Single(SdkStandIn.Calls.GetRange(calls, SdkStandIn.Calls.Count - calls), c => c == "StartLevel 0-1-1");
 
         Assert.Equal("Fight1", Application.loadedLevelName);
         Assert.Equal("1-1 激战", Text("fightui", "title/section"));
@@ -200,7 +202,7 @@ public class FightTests : GameHost
         Vector3 hero = Fight.GetMainHero().GetPosition();
         Assert.True((first.GetPosition() - hero).magnitude < (start - hero).magnitude);
 
-        PlayUntil(() => first.currentHp < first.maxHp);
+        RunUntil(() => TapIfHeard("fightui", "btnattack") && first.currentHp < first.maxHp);
         Assert.Equal(0, (first.maxHp - first.currentHp) % Fight.GetMainHero().attack);
 
         PlayUntil(() => Fight.GetContainer().FindChild("door_3") != null);
@@ -220,6 +222,12 @@ public class FightTests : GameHost
         Assert.Equal("魔龙领主", Text("fightui", "boss/name"));
         Assert.Equal("h2", Sprite("fightui", "boss/power/hp/barnum/num"));
         PlayUntil(() => Sprite("fightui", "boss/power/hp/barnum/num") == "h1");
+        Fight.GetMainBoss().AddHp(Fight.GetMainBoss().maxHp);
+        Run(2f);
+        int width = Node("fightui", "boss/power/hp/power").GetComponent<UISprite>().width;
+        Run(0.5f);
+        Assert.Equal(width, Node("fightui", "boss/power/hp/power").GetComponent<UISprite>().width);
+        Assert.InRange(width, 28, 410);
 
         StandUntil(() => Text("fightui", "time") == "01:09");
         Assert.False(Active("fightui", "stars/star3"));
@@ -240,6 +248,51 @@ public class FightTests : GameHost
         Run(3f);
         Assert.Equal(1f, Time.timeScale);
         Assert.All(wave, e => Assert.True(e.currentHp < e.maxHp));
+    }
+
+    /// <summary>The frames (from the cast) at which the enemy, held in front of the hero, loses hp.</summary>
+    static List<int> HitFrames(int skillId, IFightModel enemy)
+    {
+        IFightModel hero = Fight.GetMainHero();
+        FightSkillManager.GetInstance().PlaySkill(skillId, hero);
+        List<int> hits = new List<int>();
+        for (int frame = 0, hp = enemy.currentHp; frame < 75; frame++, hp = enemy.currentHp)
+        {
+            enemy.SetPosition(hero.GetPosition() + hero.GetModel().transform.forward);
+            Run(0f);
+            if (enemy.currentHp < hp)
+            {
+                hits.Add(frame);
+            }
+        }
+        return hits;
+    }
+
+    [Fact]
+    public void ASkillsHitsKeepTheirOwnIntervalsAndAnAreaSkillWithoutItsCardStillHits()
+    {
+        StartSection("normal", 1, 2);
+        Fight.GetMainHero().attack = 1;
+        IFightModel enemy = Fight.GetEnemyModels()[0];
+        List<int> hits = HitFrames(4021, enemy);
+        Assert.Equal(2, hits.Count);
+        Assert.InRange(hits[1] - hits[0], 9, 10);
+
+        SkillData skill = ConfigManager.Instance.SkillConfigClass.GetSkillData(4003);
+        skill.playanim = 1;
+        System.IO.TextWriter stderr = System.Console.Error;
+        System.IO.StringWriter errors = new System.IO.StringWriter();
+        System.Console.SetError(errors);
+        try
+        {
+            Assert.Equal(2, HitFrames(4003, enemy).Count);
+        }
+        finally
+        {
+            System.Console.SetError(stderr);
+            skill.playanim = 2;
+        }
+        Assert.DoesNotContain("Exception", errors.ToString());
     }
 
     [Fact]

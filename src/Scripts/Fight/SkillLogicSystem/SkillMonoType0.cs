@@ -106,7 +106,7 @@ public class SkillMonoType0 : ISkillMono
                     if (_dir != Vector3.zero)
                         mEffect.transform.forward = _dir;
 
-                    mEffect.transform.position += (mEffect.transform.forward * mSpeed);
+                    mEffect.transform.position += (mEffect.transform.forward * mSpeed * Time.deltaTime);
                 }
             }
         }

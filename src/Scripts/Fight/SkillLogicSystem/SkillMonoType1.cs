@@ -89,7 +89,7 @@ public class SkillMonoType1 : ISkillMono
             else
             {
                 if(mEffect != null)
-                    mEffect.transform.position += (mEffect.transform.forward * mSpeed);
+                    mEffect.transform.position += (mEffect.transform.forward * mSpeed * Time.deltaTime);
             }
         }
 

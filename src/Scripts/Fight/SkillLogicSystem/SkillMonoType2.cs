@@ -150,7 +150,10 @@ public class SkillMonoType2 : ISkillMono
                     string abName = ComTool.GetABNameByPath(_effectPath);
                     Object _effect = IResManager.Instance.GetRes(_effectPath, abName);
                     if (_effect == null)
+                    {
                         Debug.LogError("skill lost path:" + _effectPath);
+                        return;
+                    }
 
                     mEffect1 = GameObjectTool.Instantiate(_effect);
                     if (mSkillData.effect1parent == string.Empty)
@@ -181,7 +184,10 @@ public class SkillMonoType2 : ISkillMono
                     string abName = ComTool.GetABNameByPath(_effectPath);
                     Object _effect = IResManager.Instance.GetRes(_effectPath, abName);
                     if (_effect == null)
+                    {
                         Debug.LogError("skill lost path:" + _effectPath);
+                        return;
+                    }
 
                     mEffect2 = GameObjectTool.Instantiate(_effect);
                     if (mSkillData.effect2parent == string.Empty)
@@ -215,9 +221,9 @@ public class SkillMonoType2 : ISkillMono
                     {
                         mHurtNum--;
                         mHurtTime = 0f;
-                        if (mSkillData.hurtframe.Length > mReduceNum)
+                        if (mSkillData.hurtframe.Length > mReduceNum + 1)
                         {
-                            mHurtTimeInterval = float.Parse(mSkillData.hurtframe[mReduceNum]);
+                            mHurtTimeInterval = float.Parse(mSkillData.hurtframe[mReduceNum + 1]);
                             Debug.Log("mHurtTimeInterval :" + mHurtTimeInterval);
                         }
                     }

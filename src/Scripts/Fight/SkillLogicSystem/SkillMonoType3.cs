@@ -137,7 +137,8 @@ public class SkillMonoType3 : ISkillMono
                     mEffect = GameObjectTool.Instantiate(_effect);
                     mEffect.transform.parent = FightManager.GetInstance().GetContainer();
                     mEffect.transform.position = mStartPos + new Vector3(0f, 0.5f, 0f);
-                    mEffect.transform.localRotation = mSkillModel.transform.localRotation;
+                    if (mSkillModel != null)
+                        mEffect.transform.localRotation = mSkillModel.transform.localRotation;
                     DelayEffectMono re = new DelayEffectMono();
                     re.Init(8f, mEffect);
                     FightSkillManager.GetInstance().AddDelayEffect(re);
@@ -154,9 +155,9 @@ public class SkillMonoType3 : ISkillMono
                     {
                         mHurtNum--;
                         mHurtTime = 0f;
-                        if (mSkillData.hurtframe.Length > mReduceNum)
+                        if (mSkillData.hurtframe.Length > mReduceNum + 1)
                         {
-                            mHurtTimeInterval = float.Parse(mSkillData.hurtframe[mReduceNum]);
+                            mHurtTimeInterval = float.Parse(mSkillData.hurtframe[mReduceNum + 1]);
                         }
                     }
                     else

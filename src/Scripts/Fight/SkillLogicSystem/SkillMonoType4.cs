@@ -140,9 +140,9 @@ public class SkillMonoType4 : ISkillMono
                     {
                         mHurtNum--;
                         mHurtTime = 0f;
-                        if (mSkillData.hurtframe.Length > mReduceNum)
+                        if (mSkillData.hurtframe.Length > mReduceNum + 1)
                         {
-                            mHurtTimeInterval = float.Parse(mSkillData.hurtframe[mReduceNum]);
+                            mHurtTimeInterval = float.Parse(mSkillData.hurtframe[mReduceNum + 1]);
                         }
                     }
                     else

@@ -119,25 +119,28 @@ public class SkillItem : UIBase
         {
         }
 
-        if (_pos == 2 || !mIsCd1)
+        if (_pos == 2 && !mIsCd1)
             mIsCd1 = true;
 
         if (_pos == 3)
         {
             if (mIsCd2)
                 return;
+            mIsCd2 = true;
         }
 
         if (_pos == 4)
         {
             if (mIsCd3)
                 return;
+            mIsCd3 = true;
         }
 
         if (_pos == 5)
         {
             if (mIsCd4)
                 return;
+            mIsCd4 = true;
         }
     }
 

@@ -573,10 +573,6 @@ public class FightManager
 			}
 		}
 
-		string mapPath = mChapterType + "-" + mChapter + "-" + mSection;
-		CSharpRoot.Instance.StartLevel(mapPath);
-		IResManager.Instance.AddResTask(mPreLoadList, "Event_FightPreLoadComplete");
-
 		Debug.LogError("load res over:");
 	}
 
@@ -1539,7 +1535,8 @@ public class FightManager
 	{
 		IHelp.SetFightOver(true);
 		mBabyId = ConfigManager.Instance.GameConfigClass.GetBabyId();
-		SubMissionData mSubMissionData = ConfigManager.Instance.MissionConfigClass.GetSubMissionData(mChapter , mSection);
+		SubMissionData mSubMissionData = mChapterType == 0 ? ConfigManager.Instance.MissionConfigClass.GetSubMissionData(mChapter , mSection)
+			: ConfigManager.Instance.SMissionConfigClass.GetSubMissionData(mChapter , mSection);
 
 		SwitchLevel.LoadLevel(mSubMissionData.map);
 	}

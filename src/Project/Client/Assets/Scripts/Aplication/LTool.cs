@@ -33,7 +33,7 @@ public class LTool
             return 0;
         }
 
-        int low = Mathf.FloorToInt((def - attack) * (100 - hurtmiss) / 100);
+        int low = Mathf.FloorToInt((attack - def) * (100 - hurtmiss) / 100);
 
         return low;
     }
@@ -49,11 +49,11 @@ public class LTool
     {
         if (from > to)
         {
-            from -= t;
+            from = Mathf.Max(from - t, to);
         }
         else if (from < to)
         {
-            from += t;
+            from = Mathf.Min(from + t, to);
         }
 
         return from;

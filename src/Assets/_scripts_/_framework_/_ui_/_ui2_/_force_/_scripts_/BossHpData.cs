@@ -61,6 +61,7 @@ public class BossHpData
 
         Change = false;
         SetHpData();
+        mHpBarShader.SetActive (true);
         root.SetActive(true);
     }
 
@@ -103,6 +104,14 @@ public class BossHpData
                     degree = TarHpDegree;
                     Change = false;
                 }
+            }
+            else if (degree >= HpWith)
+            {
+                PreBarNum++;
+                degree = HpWithDisMin;
+
+                mBarNumLabel.spriteName = "h"+PreBarNum;
+                mHpBarShader.SetActive (true);
             }
 
             mHpBar.width = degree;
