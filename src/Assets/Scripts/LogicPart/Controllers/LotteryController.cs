@@ -1,23 +1,12 @@
-public class LotteryGetCardMono : IMonoBase {
-
-    public VoidDelegate mUpdateDelegate;
-
-    public LotteryGetCardMono()
-       : base() {
-
-    }
-    public void SetDelegate(VoidDelegate callback) {
-
-        mUpdateDelegate += callback;
+/// <summary>The lottery (main city); its screen is not in this assembly.</summary>
+public class LotteryController : BlankScreenController<LotteryController>
+{
+    public LotteryController() : base("force/ui/lotteryui/lotteryui")
+    {
     }
 
-    public void DelDelegate(VoidDelegate callback) {
-        mUpdateDelegate -= callback;
-    }
-    public override void Update() {
-        if (mUpdateDelegate != null) {
-            mUpdateDelegate();
-        }
-        base.Update();
+    public void InitUI()
+    {
+        OpenBlank();
     }
 }
