@@ -27,12 +27,12 @@ public class ConfigTests
                 Assert.NotNull(Configs.NpcConfigClass.GetNpcData(int.Parse(enemy.Split('_')[0])));
             }
         }
-        foreach (MStoryData story in sub.mStroy.Values)
+        foreach (MStoryData story in sub.mStory.Values)
         {
             Assert.NotEmpty(Configs.StoryConfigClass.GetStory(story.storyid));
         }
-        Assert.NotEmpty(sub.mEnmeyInfo);
-        foreach (KeyValuePair<int, MEnemyInfoData> info in sub.mEnmeyInfo)
+        Assert.NotEmpty(sub.mEnemyInfo);
+        foreach (KeyValuePair<int, MEnemyInfoData> info in sub.mEnemyInfo)
         {
             Assert.Equal(info.Key, info.Value.round);
             Assert.NotNull(Configs.NpcConfigClass.GetNpcData(info.Value.npcid));

@@ -45,12 +45,12 @@ public class FightRulesTests
         tween.enabled = false;
         FightStar star = FightStar.CreatStar(root.transform, 30, 60);
 
-        star.GetTime(90);
+        star.SetTime(90);
         Assert.False(tween.enabled);
-        star.GetTime(60);
+        star.SetTime(60);
         Assert.True(tween.enabled);
         Assert.True(root.activeSelf);
-        star.GetTime(30);
+        star.SetTime(30);
         Assert.False(root.activeSelf);
         Assert.False(star.Alive());
     }

@@ -433,7 +433,7 @@ public class FightTests : GameHost
         Assert.Equal(1, data.isWin);
         Assert.Equal(3, data.Star);
         Assert.Equal("X120", Text("settleui", "content/CC/win/LabelCoin"));
-        Assert.EndsWith(IHelp.GetTimeFormal(data.UserTime), Text("settleui", "content/CC/win/LabelTime"));
+        Assert.EndsWith(IHelp.GetTimeFormal(data.UseTime), Text("settleui", "content/CC/win/LabelTime"));
         Assert.Equal(coin + 120, Role.GetCoin());
         Assert.Contains(DBUserInfoManager.GetUserTasks(), t => t.id == 1 && t.progress == "100");
 

@@ -112,7 +112,7 @@ public class GiftTests : GameHost
         Assert.Equal(1, Bought("1025"));
         Assert.False(Node("giftshopping", Info + "1025/type1/btn").GetComponent<BoxCollider>().enabled);
         Assert.False(Node("giftshopping", Info + "1025/type1/xiangouxia/astrict").activeSelf);
-        Assert.True(Role.CheckSuitLimt());
+        Assert.True(Role.CheckSuitLimit());
     }
 
     [Fact]

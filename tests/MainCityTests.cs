@@ -113,7 +113,7 @@ public class MainCityTests : GameHost
             Assert.True(View(buttons[i, 1]) != null, buttons[i, 0] + " did not open " + buttons[i, 1]);
             CloseAllButTheCity();
         }
-        Assert.Equal(1, ShopController.getInstance().Getflay());
+        Assert.Equal(1, ShopController.getInstance().GetTab());
         Assert.False(Node("uimaincity", City + "RC/content/items05").activeSelf);
 
         Tap("uimaincity", City + "LB/content/items05/pic");

@@ -39,41 +39,41 @@ public class ShopEquipment : UIDragItem {
 	}
     public override void Init() {
         base.Init();
-        mTopLbg = ea.FindChild("content/kuangbg/top/l").GetComponent<UISprite>();
-        mTopRbg = ea.FindChild("content/kuangbg/top/r").GetComponent<UISprite>();
-        mCenterbg = ea.FindChild("content/kuangbg/centre").GetComponent<UISprite>();
-        mBtmLbg = ea.FindChild("content/kuangbg/btm/l").GetComponent<UISprite>();
-        mBtmRbg = ea.FindChild("content/kuangbg/btm/r").GetComponent<UISprite>();
-	    mFightPic = ea.FindChild("content/kuangbg/font").GetComponent<UISprite>();
-	    mFightPicAttack = ea.FindChild("content/kuangbg/font1").GetComponent<UISprite>();
-	    mFightPicBlood = ea.FindChild("content/kuangbg/font2").GetComponent<UISprite>();
-        mIcon = ea.FindChild("content/head/icon").GetComponent<AsynTexture>();
-        mName = ea.FindChild("content/kuangbg/name").GetComponent<UILabel>();
+        mTopLbg = transform.FindChild("content/kuangbg/top/l").GetComponent<UISprite>();
+        mTopRbg = transform.FindChild("content/kuangbg/top/r").GetComponent<UISprite>();
+        mCenterbg = transform.FindChild("content/kuangbg/centre").GetComponent<UISprite>();
+        mBtmLbg = transform.FindChild("content/kuangbg/btm/l").GetComponent<UISprite>();
+        mBtmRbg = transform.FindChild("content/kuangbg/btm/r").GetComponent<UISprite>();
+	    mFightPic = transform.FindChild("content/kuangbg/font").GetComponent<UISprite>();
+	    mFightPicAttack = transform.FindChild("content/kuangbg/font1").GetComponent<UISprite>();
+	    mFightPicBlood = transform.FindChild("content/kuangbg/font2").GetComponent<UISprite>();
+        mIcon = transform.FindChild("content/head/icon").GetComponent<AsynTexture>();
+        mName = transform.FindChild("content/kuangbg/name").GetComponent<UILabel>();
 
-	    mSalepic = ea.FindChild("content/btn/bg2").GetComponent<UISprite>();
-	    mSalenum = ea.FindChild("content/btn/goldnum").GetComponent<UILabel>();
+	    mSalepic = transform.FindChild("content/btn/bg2").GetComponent<UISprite>();
+	    mSalenum = transform.FindChild("content/btn/goldnum").GetComponent<UILabel>();
 
 
-        mShopBtn = ea.FindChild("content/btn").gameObject;
-	    mShopBtnOff = ea.FindChild("content/btnoff").gameObject;
-	    mHot = ea.FindChild("content/hot").gameObject;
+        mShopBtn = transform.FindChild("content/btn").gameObject;
+	    mShopBtnOff = transform.FindChild("content/btnoff").gameObject;
+	    mHot = transform.FindChild("content/hot").gameObject;
 
 	    mStars = new List<GameObject>();
-		mStars.Add(ea.FindChild("content/stars/star1").gameObject);
-        mStars.Add(ea.FindChild("content/stars/star2").gameObject);
-        mStars.Add(ea.FindChild("content/stars/star3").gameObject);
-        mStars.Add(ea.FindChild("content/stars/star4").gameObject);
-        mStars.Add(ea.FindChild("content/stars/star5").gameObject);
-        mStars.Add(ea.FindChild("content/stars/star6").gameObject);
+		mStars.Add(transform.FindChild("content/stars/star1").gameObject);
+        mStars.Add(transform.FindChild("content/stars/star2").gameObject);
+        mStars.Add(transform.FindChild("content/stars/star3").gameObject);
+        mStars.Add(transform.FindChild("content/stars/star4").gameObject);
+        mStars.Add(transform.FindChild("content/stars/star5").gameObject);
+        mStars.Add(transform.FindChild("content/stars/star6").gameObject);
 		
 		mFight = new UISprite[5];
-		mFight [0] = ea.FindChild ("content/kuangbg/fightnum/4").GetComponent<UISprite> ();
-		mFight [1] = ea.FindChild ("content/kuangbg/fightnum/3").GetComponent<UISprite> ();
-		mFight [2] = ea.FindChild ("content/kuangbg/fightnum/2").GetComponent<UISprite> ();
-		mFight [3] = ea.FindChild ("content/kuangbg/fightnum/1").GetComponent<UISprite> ();
-		mFight [4] = ea.FindChild ("content/kuangbg/fightnum/0").GetComponent<UISprite> ();
+		mFight [0] = transform.FindChild ("content/kuangbg/fightnum/4").GetComponent<UISprite> ();
+		mFight [1] = transform.FindChild ("content/kuangbg/fightnum/3").GetComponent<UISprite> ();
+		mFight [2] = transform.FindChild ("content/kuangbg/fightnum/2").GetComponent<UISprite> ();
+		mFight [3] = transform.FindChild ("content/kuangbg/fightnum/1").GetComponent<UISprite> ();
+		mFight [4] = transform.FindChild ("content/kuangbg/fightnum/0").GetComponent<UISprite> ();
 
-		mFights = ea.FindChild ("content/kuangbg/fightnum");
+		mFights = transform.FindChild ("content/kuangbg/fightnum");
 		mFightPic.gameObject.SetActive (false);
 		Info ();
 		IsHave ();

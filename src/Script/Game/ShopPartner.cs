@@ -30,21 +30,21 @@ public class ShopPartner : UIDragItem {
     public override void Init() {
         base.Init();
 
-        mIcon = ea.FindChild("content/head/icon").GetComponent<AsynTexture>();
-        mName = ea.FindChild("content/kuangbg/bg1/name").GetComponent<UILabel>();
-        mSalepic = ea.FindChild("content/btn/bg2").GetComponent<UISprite>();
-        mSalenum = ea.FindChild("content/btn/goldnum").GetComponent<UILabel>();
-		mShopBtn = ea.FindChild("content/btn").gameObject;
-        mShopBtnOff = ea.FindChild("content/btnoff").gameObject;
-        mHot = ea.FindChild("content/hot").gameObject;
+        mIcon = transform.FindChild("content/head/icon").GetComponent<AsynTexture>();
+        mName = transform.FindChild("content/kuangbg/bg1/name").GetComponent<UILabel>();
+        mSalepic = transform.FindChild("content/btn/bg2").GetComponent<UISprite>();
+        mSalenum = transform.FindChild("content/btn/goldnum").GetComponent<UILabel>();
+		mShopBtn = transform.FindChild("content/btn").gameObject;
+        mShopBtnOff = transform.FindChild("content/btnoff").gameObject;
+        mHot = transform.FindChild("content/hot").gameObject;
         
         mStars = new List<GameObject>();
-        mStars.Add(ea.FindChild("content/stars/star1").gameObject);
-		mStars.Add(ea.FindChild("content/stars/star2").gameObject);
-		mStars.Add(ea.FindChild("content/stars/star3").gameObject);
-		mStars.Add(ea.FindChild("content/stars/star4").gameObject);
-		mStars.Add(ea.FindChild("content/stars/star5").gameObject);
-		mStars.Add(ea.FindChild("content/stars/star6").gameObject);
+        mStars.Add(transform.FindChild("content/stars/star1").gameObject);
+		mStars.Add(transform.FindChild("content/stars/star2").gameObject);
+		mStars.Add(transform.FindChild("content/stars/star3").gameObject);
+		mStars.Add(transform.FindChild("content/stars/star4").gameObject);
+		mStars.Add(transform.FindChild("content/stars/star5").gameObject);
+		mStars.Add(transform.FindChild("content/stars/star6").gameObject);
 
         mShopBtn.SetActive(true);
         mShopBtnOff.SetActive(false);

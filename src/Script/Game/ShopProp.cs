@@ -30,18 +30,18 @@ public class ShopProp : UIDragItem {
 	}
 	public override void Init() {
 		base.Init();
-		mTopLbg = ea.FindChild("content/kuangbg/top/l").GetComponent<UISprite>();
-		mTopRbg = ea.FindChild("content/kuangbg/top/r").GetComponent<UISprite>();
-		mCenterbg = ea.FindChild("content/kuangbg/centre").GetComponent<UISprite>();
-		mBtmLbg = ea.FindChild("content/kuangbg/btm/l").GetComponent<UISprite>();
-		mBtmRbg = ea.FindChild("content/kuangbg/btm/r").GetComponent<UISprite>();
-		mIcon = ea.FindChild("content/head/icon").GetComponent<AsynTexture>();
-		mName = ea.FindChild("content/kuangbg/name").GetComponent<UILabel>();
+		mTopLbg = transform.FindChild("content/kuangbg/top/l").GetComponent<UISprite>();
+		mTopRbg = transform.FindChild("content/kuangbg/top/r").GetComponent<UISprite>();
+		mCenterbg = transform.FindChild("content/kuangbg/centre").GetComponent<UISprite>();
+		mBtmLbg = transform.FindChild("content/kuangbg/btm/l").GetComponent<UISprite>();
+		mBtmRbg = transform.FindChild("content/kuangbg/btm/r").GetComponent<UISprite>();
+		mIcon = transform.FindChild("content/head/icon").GetComponent<AsynTexture>();
+		mName = transform.FindChild("content/kuangbg/name").GetComponent<UILabel>();
 		
-		mSalepic = ea.FindChild("content/btn/bg2").GetComponent<UISprite>();
-		mSalenum = ea.FindChild("content/btn/goldnum").GetComponent<UILabel>();
+		mSalepic = transform.FindChild("content/btn/bg2").GetComponent<UISprite>();
+		mSalenum = transform.FindChild("content/btn/goldnum").GetComponent<UILabel>();
 		
-		mShopBtn = ea.FindChild("content/btn").gameObject;
+		mShopBtn = transform.FindChild("content/btn").gameObject;
 
 		Info ();
 		RisEventListener();

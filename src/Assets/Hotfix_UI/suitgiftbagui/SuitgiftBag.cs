@@ -52,7 +52,7 @@ public class SuitgiftBag
 	{
 		foreach (GiftsItem item in mItems)
 		{
-			item.ea.FindChild("effect").gameObject.SetActive(show);
+			item.transform.FindChild("effect").gameObject.SetActive(show);
 		}
 	}
 

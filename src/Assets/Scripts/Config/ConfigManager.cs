@@ -35,7 +35,7 @@ public class ConfigManager
     public MissionConfigVO MissionConfigClass { get; } = new MissionConfigVO();
     public MissionLabelConfigVO MissionLabelConfigClass { get; } = new MissionLabelConfigVO();
     public MoneyConfigVO MoneyConfigClass { get; } = new MoneyConfigVO();
-    public UserGuideConfigVO UserGuideClasee { get; } = new UserGuideConfigVO();
+    public UserGuideConfigVO UserGuideConfigClass { get; } = new UserGuideConfigVO();
     public BaseConfigVO AIConfigClass { get; } = new BaseConfigVO("ai_conf");
     public BaseConfigVO ActionDetailConfigClass { get; } = new BaseConfigVO("actiondetail_conf");
 
@@ -52,7 +52,7 @@ public class ConfigManager
 
         BaseConfigVO[] others = { ItemsConfigClass, HeroConfigClass, OccConfigClass, NpcConfigClass, ChargeConfigClass,
             ChargeShopConfigClass, GameConfigClass, VipConfigClass, MissionConfigClass, MissionLabelConfigClass,
-            MoneyConfigClass, UserGuideClasee, AIConfigClass, ActionDetailConfigClass };
+            MoneyConfigClass, UserGuideConfigClass, AIConfigClass, ActionDetailConfigClass };
         foreach (BaseConfigVO vo in others)
         {
             vo.Data = LoadText(vo.XmlName);

@@ -108,8 +108,8 @@ public class SubMissionData
     public string map;
     public int rolecreate;
     public int storyid;
-    public Dictionary<int, MStoryData> mStroy;
-    public Dictionary<int, MEnemyInfoData> mEnmeyInfo;
+    public Dictionary<int, MStoryData> mStory;
+    public Dictionary<int, MEnemyInfoData> mEnemyInfo;
     public int drop_gold;
     public int fight_time;
     public int fightpower;

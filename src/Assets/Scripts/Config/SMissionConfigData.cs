@@ -86,7 +86,7 @@ public class SMissionConfigVO : BaseConfigVO
                     smdata.storyid = int.Parse(sn.Attributes.GetNamedItem("story").Value);
                 }
                 //roundstorys="1-201316|4-201317"
-                smdata.mStroy = new Dictionary<int, MStoryData>();
+                smdata.mStory = new Dictionary<int, MStoryData>();
                 if (sn.Attributes.GetNamedItem("roundstorys") != null)
                 {
                     string info = sn.Attributes.GetNamedItem("roundstorys").Value;
@@ -101,13 +101,13 @@ public class SMissionConfigVO : BaseConfigVO
                             eid.round = int.Parse(array[0]);
                             eid.storyid = int.Parse(array[1]);
 
-                            smdata.mStroy[eid.round] = eid;
+                            smdata.mStory[eid.round] = eid;
                         }
                     }
 					
                 }
 
-                smdata.mEnmeyInfo = new Dictionary<int, MEnemyInfoData>();
+                smdata.mEnemyInfo = new Dictionary<int, MEnemyInfoData>();
                 string _info = sn.Attributes.GetNamedItem("enemyinfo").Value;
 
                 if (_info != "0")
@@ -120,7 +120,7 @@ public class SMissionConfigVO : BaseConfigVO
                         eid.round = int.Parse(array[0]);
                         eid.npcid = int.Parse(array[1]);
 
-                        smdata.mEnmeyInfo[eid.round] = eid;
+                        smdata.mEnemyInfo[eid.round] = eid;
                     }
                 }
 				

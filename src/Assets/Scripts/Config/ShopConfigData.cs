@@ -97,7 +97,7 @@ public class ShopConfigVO : BaseConfigVO
 
         return list;
     }
-    public List<int> GetAllPanterShopId()
+    public List<int> GetAllPartnerShopId()
     {
         List<int> list = new List<int>();
         foreach (ShopsData vo in mLocaDic.Values)

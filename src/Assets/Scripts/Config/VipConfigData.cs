@@ -66,7 +66,7 @@ public class VipConfigVO : BaseConfigVO
     }
 
     // all the money paid to reach this level
-    public int GetVipUpCostMonwy(int vip)
+    public int GetVipUpCostMoney(int vip)
     {
         return GetRewardInfoData(vip).cost;
     }

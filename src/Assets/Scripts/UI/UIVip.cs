@@ -51,7 +51,7 @@ public class UIVip : UITop
     {
         mScrollView = transform.FindChild("content/CC/content/scrollview").GetComponent<UIScrollView>();
         SetSortOrder(mScrollView.panel);
-        VipController.getInstance().SetSortOeder(mScrollView.panel.sortingOrder);
+        VipController.getInstance().SetSortOrder(mScrollView.panel.sortingOrder);
 
         mScrollBar = transform.FindChild("content/CC/content/dropdown").GetComponent<UIScrollBar>();
         mScrollBar.value = 0f;

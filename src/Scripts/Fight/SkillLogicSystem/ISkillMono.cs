@@ -12,7 +12,7 @@ public class ISkillMono : IMonoBase
     protected IFightModel mAttackModel;
 
     //出手时角色的位置(受击的来源)
-    protected Vector3 mAttackModelPosion;
+    protected Vector3 mAttackModelPosition;
 
     //各阶段的时长: 0 出手, 1 伤害
     protected Dictionary<int, float> mFrameDic;
@@ -21,7 +21,7 @@ public class ISkillMono : IMonoBase
     {
         mSkillData = data;
         mAttackModel = model;
-        mAttackModelPosion = model.GetPosition();
+        mAttackModelPosition = model.GetPosition();
         mFrameDic = data.frame;
         time = 0f;
     }

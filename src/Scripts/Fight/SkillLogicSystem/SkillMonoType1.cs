@@ -43,7 +43,7 @@ public class SkillMonoType1 : ISkillMono
             if (mSkillData != null)
             {
                 int _hp = -mAttack;
-                _model.SetDamageAction(mAttackModelPosion, _hp, false, true, flydata);
+                _model.SetDamageAction(mAttackModelPosition, _hp, false, true, flydata);
             }
 
             state = -1;

@@ -248,7 +248,7 @@ public class SkillMonoType2 : ISkillMono
                                 flydata = mAttackModel.GetController().GetCurrentAttackFlyData(int.Parse(hitTypes[0]));
                             }
 
-                            mBeAttackList[i].SetDamageAction(mAttackModelPosion, _hp, false, false, flydata);
+                            mBeAttackList[i].SetDamageAction(mAttackModelPosition, _hp, false, false, flydata);
 
                             if (mBeAttackList[i].currentHp + _hp > 0 && mSkillData.bufftype != -1)
                             {

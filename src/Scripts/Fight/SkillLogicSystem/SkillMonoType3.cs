@@ -184,7 +184,7 @@ public class SkillMonoType3 : ISkillMono
                                 flydata = mAttackModel.GetController().GetCurrentAttackFlyData(int.Parse(hitTypes[0]));
                             }
                             if(tmpModel!=null)
-                                tmpModel.SetDamageAction(mAttackModelPosion, _hp, false, false,flydata);
+                                tmpModel.SetDamageAction(mAttackModelPosition, _hp, false, false,flydata);
 
                             if (tmpModel != null && tmpModel.currentHp + _hp > 0 && mSkillData.bufftype != -1)
                             {

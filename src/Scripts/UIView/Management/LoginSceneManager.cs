@@ -25,7 +25,7 @@ public class LoginSceneManager
         return mResLoaded;
     }
 
-    private void OnLoginPreLoadComplete(object cea)
+    private void OnLoginPreLoadComplete(object args)
     {
         mResLoaded = true;
         IClientEventManager.ClientDispatcher.RemoveEventListener("Event_LoginSceneLoadComplete", OnLoginPreLoadComplete);

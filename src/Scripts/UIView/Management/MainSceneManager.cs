@@ -26,7 +26,7 @@ public class MainSceneManager
         return mResLoaded;
     }
 
-    private void OnMainPreLoadComplete(object cea)
+    private void OnMainPreLoadComplete(object args)
     {
         mResLoaded = true;
         IClientEventManager.ClientDispatcher.RemoveEventListener("Event_MainSceneLoadComplete", OnMainPreLoadComplete);

@@ -94,11 +94,6 @@ public class UIDragItem
     {
     }
 
-    public Transform ea
-    {
-        get { return gameObject; }
-    }
-
     public Transform transform
     {
         get { return gameObject; }

@@ -43,7 +43,7 @@ public class CarbonLabelController : IController
     {
         RoleObject role = ServiceManager.ServiceScene.GetMainRole();
         role.SetLabCount(role.GetLabCount() + 1);
-        FightManager.GetInstance().SetLabelFightInfotmation(LabelId);
+        FightManager.GetInstance().SetLabelFightInformation(LabelId);
         SwitchLevel.LoadLevel(ConfigManager.Instance.MissionLabelConfigClass.GetData(LabelId).map);
     }
 }

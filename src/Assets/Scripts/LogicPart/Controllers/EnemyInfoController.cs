@@ -28,12 +28,12 @@ public class EnemyInfoController : IController
         return "force/ui/newenemyinfo/enemyinfo";
     }
 
-    public void SetNpcData(int npcId)
+    public void SetNpcId(int npcId)
     {
         mNpcId = npcId;
     }
 
-    public int GetNpcData()
+    public int GetNpcId()
     {
         return mNpcId;
     }
@@ -63,7 +63,7 @@ public partial class MEnemyInfoData
     /// <summary>Opens the introduction of this round's enemy.</summary>
     public void ShowEnemyInfo()
     {
-        EnemyInfoController.getInstance().SetNpcData(npcid);
+        EnemyInfoController.getInstance().SetNpcId(npcid);
         EnemyInfoController.getInstance().InitUI();
     }
 }

@@ -357,7 +357,7 @@ public class UIFight : UIBase
             mTimeLabel.text = IHelp.GetTimeFormal((int)mLeftTime);
             foreach (FightStar star in mFightStars)
             {
-                star.GetTime((int)mLeftTime);
+                star.SetTime((int)mLeftTime);
             }
             if (!mTimeRun)
             {

@@ -19,7 +19,7 @@ public class SettleController<T, D> : IController where T : SettleController<T, 
         return _self;
     }
 
-    public void SetFgihtData(D data)
+    public void SetFightData(D data)
     {
         mData = data;
     }
@@ -63,7 +63,7 @@ public class SettleFightController : SettleController<SettleFightController, Set
 public class SettleFightData
 {
     public int isWin;
-    public int UserTime;
+    public int UseTime;
     public int Gold;
     public int Star;
 }

@@ -21,7 +21,7 @@ public class SettleLabelData
 {
     public int isWin;
     public int Round;
-    public int UserTime;
+    public int UseTime;
     public int Gold;
     public int OldPoint;
     public int Point;

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The shop window (UIShop): Setflay chooses the page it opens on (1 recommended, 2 heroes, 3 equipment,
+/// The shop window (UIShop): SetTab chooses the page it opens on (1 recommended, 2 heroes, 3 equipment,
 /// 4 partners, 5 gems, 6 props); the cards bought from call PlayBuySuccessedSound.
 /// </summary>
 public class ShopController : IController
 {
     static ShopController _self = null;
-    private int mFlay = 1;
+    private int mTab = 1;
     private UIShop mShop;
 
     public static ShopController getInstance()
@@ -25,14 +25,14 @@ public class ShopController : IController
         return "force/ui/shopui/shopui";
     }
 
-    public void Setflay(int flay)
+    public void SetTab(int tab)
     {
-        mFlay = flay;
+        mTab = tab;
     }
 
-    public int Getflay()
+    public int GetTab()
     {
-        return mFlay;
+        return mTab;
     }
 
     public void PlayBuySuccessedSound()
@@ -71,7 +71,7 @@ public class UIShop : UIBase
             UIEventListener.Get(transform.FindChild("content/CC/content/tab/" + i).gameObject).onClick = OnClickTab;
         }
         UIEventListener.Get(transform.FindChild("content/CC/content/btn/closebtn").gameObject).onClick = OnClickClose;
-        ShowTab(ShopController.getInstance().Getflay());
+        ShowTab(ShopController.getInstance().GetTab());
     }
 
     private void OnClickTab(GameObject go)
@@ -80,11 +80,11 @@ public class UIShop : UIBase
     }
 
     /// <summary>The page's cards anew, so that what was bought on another page shows as bought.</summary>
-    private void ShowTab(int flay)
+    private void ShowTab(int tab)
     {
         ClearItems();
-        GameObject template = transform.FindChild("content/CC/content/" + TEMPLATES[flay]).gameObject;
-        List<int> ids = GetShopIds(flay);
+        GameObject template = transform.FindChild("content/CC/content/" + TEMPLATES[tab]).gameObject;
+        List<int> ids = GetShopIds(tab);
         for (int i = 0; i < ids.Count; i++)
         {
             DragItemData itemData = new DragItemData();
@@ -92,29 +92,29 @@ public class UIShop : UIBase
             itemData.parent = mGrid;
             itemData.root = template;
             itemData.index = ids[i];
-            mItems.Add(CreateItem(flay, ids[i], itemData));
+            mItems.Add(CreateItem(tab, ids[i], itemData));
         }
     }
 
-    private static List<int> GetShopIds(int flay)
+    private static List<int> GetShopIds(int tab)
     {
         ShopConfigVO config = ConfigManager.Instance.ShopConfigClass;
         // its lists, unlike getShopsData, do not parse the table at first use
         config.Config();
-        switch (flay)
+        switch (tab)
         {
             case 2: return config.GetAllHeroShopId();
             case 3: return config.GetAllEquipmentShopId();
-            case 4: return config.GetAllPanterShopId();
+            case 4: return config.GetAllPartnerShopId();
             case 5: return config.GetAllGemShopId();
             case 6: return config.GetAllPropShopId();
             default: return config.GetAllHotShopId();
         }
     }
 
-    private static UIDragItem CreateItem(int flay, int id, DragItemData itemData)
+    private static UIDragItem CreateItem(int tab, int id, DragItemData itemData)
     {
-        switch (flay)
+        switch (tab)
         {
             case 2: return ShopHero.CreateHeroItem(id, itemData);
             case 3: return ShopEquipment.CreateEquipmentItem(id, itemData);

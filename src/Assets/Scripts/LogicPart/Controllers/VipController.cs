@@ -46,12 +46,12 @@ public class VipController : IController
         base.InitUI(mUIVip);
     }
 
-    public void SetSortOeder(int order)
+    public void SetSortOrder(int order)
     {
         mSortOrder = order;
     }
 
-    public int GetSortOeder()
+    public int GetSortOrder()
     {
         return mSortOrder;
     }
@@ -77,7 +77,7 @@ public class VipController : IController
         return mListid;
     }
 
-    public void Setliatid(int heroId)
+    public void AddListid(int heroId)
     {
         mListid.Add(heroId);
     }

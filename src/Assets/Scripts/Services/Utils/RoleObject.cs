@@ -251,7 +251,7 @@ public class RoleObject
     }
 
     /// <summary>True while a suit gift bag is left to buy.</summary>
-    public bool CheckSuitLimt()
+    public bool CheckSuitLimit()
     {
         List<int> suits = ConfigManager.Instance.ChargeConfigClass.GetSuitGiftbagId();
         return suits.Exists(suit => !mAstrictshops.Contains(suit.ToString()));
@@ -260,7 +260,7 @@ public class RoleObject
     /// <summary>The novice pack is the suit gift bag: the main city's novice pack button opens it.</summary>
     public bool CheckNoviceGift()
     {
-        return CheckSuitLimt();
+        return CheckSuitLimit();
     }
 
     /// <summary>What the gifts bought cost.</summary>

@@ -318,7 +318,7 @@ public static class ServiceManager
 		
 		List<UserGuidesInfo> listGuide = new List<UserGuidesInfo>();
 		
-		Dictionary<int,StepDataDic> stepDir = ConfigManager.Instance.UserGuideClasee.GetAllSteps();
+		Dictionary<int,StepDataDic> stepDir = ConfigManager.Instance.UserGuideConfigClass.GetAllSteps();
 		foreach(StepDataDic d in stepDir.Values)
 		{
 			UserGuidesInfo userGuide = new UserGuidesInfo();

@@ -30,7 +30,7 @@ public class FightStar
         return state != -1 ;
     }
 
-    public void GetTime(int time)
+    public void SetTime(int time)
     {
 
         if (state == 0)

@@ -45,7 +45,7 @@ public class UIEnemyInfo : UIBase
 
         mMask = transform.FindChild("mask").gameObject;
 
-        mNpcid = EnemyInfoController.getInstance().GetNpcData();
+        mNpcid = EnemyInfoController.getInstance().GetNpcId();
 
         NpcData nd = ConfigManager.Instance.NpcConfigClass.GetNpcData(mNpcid);
 

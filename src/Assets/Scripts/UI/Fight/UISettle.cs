@@ -136,7 +136,7 @@ public class UISettle : UITop
         {
             int _chapter = FightManager.GetInstance().GetChapter();
             int _section = FightManager.GetInstance().GetSection();
-            int _type = FightManager.GetInstance().mGetChapterType();
+            int _type = FightManager.GetInstance().GetChapterType();
 
             NMissionData missiondata = ConfigManager.Instance.MissionConfigClass.GetMissionData(_chapter);
             if (_section >= missiondata.subs.Count)
@@ -198,7 +198,7 @@ public class UISettle : UITop
         mWinPanel.SetActive(true);
         mLosePanel.SetActive(false);
         string str1 = TextItemManager.getInstance().GetText("complete_time");
-        string str2 = IHelp.GetTimeFormal(data.UserTime);
+        string str2 = IHelp.GetTimeFormal(data.UseTime);
         string str = string.Format(str1, str2);
 
         mTimeLabel.text = str;
@@ -742,7 +742,7 @@ public class UISettle : UITop
     {
         int _chapter = FightManager.GetInstance().GetChapter();
         int _section = FightManager.GetInstance().GetSection();
-        int _type = FightManager.GetInstance().mGetChapterType();
+        int _type = FightManager.GetInstance().GetChapterType();
 
         CarbonMissionController.getInstance().SetClickCarbonInfo(_chapter, _section, _type);
         TeamFormationController.getInstance().SetType(2);

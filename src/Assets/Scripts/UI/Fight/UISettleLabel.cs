@@ -90,7 +90,7 @@ public class UISettleLabel : UITop
 	private void ShowData()
 	{
 		string _default = TextItemManager.getInstance().GetText("complete_time");
-		string timeStr = IHelp.GetTimeFormal( data.UserTime );
+		string timeStr = IHelp.GetTimeFormal( data.UseTime );
 		string str = string.Format(_default, timeStr);
 		mTimeLabel.text = str;
 

@@ -25,14 +25,14 @@ public class GiftTabItem : UIDragItem
 	{
 		base.Init();
 
-		mOnBtn = ea.FindChild("on").gameObject;
-		mOffBtn = ea.FindChild("off").gameObject;
+		mOnBtn = transform.FindChild("on").gameObject;
+		mOffBtn = transform.FindChild("off").gameObject;
 
 		mOnBtn.SetActive (false);
 		mOffBtn.SetActive (true);
 
-		mOnLabel = ea.FindChild("on/Label").GetComponent<UILabel>();
-		mOffLabel = ea.FindChild("off/Label").GetComponent<UILabel>();
+		mOnLabel = transform.FindChild("on/Label").GetComponent<UILabel>();
+		mOffLabel = transform.FindChild("off/Label").GetComponent<UILabel>();
 		
 		SetData ();
 		RisEventListener ();

@@ -107,7 +107,7 @@ public class DetailShopVip
 
 	public void Reuse()
 	{
-		mSortOrder = VipController.getInstance().GetSortOeder();
+		mSortOrder = VipController.getInstance().GetSortOrder();
 		string mcomstr = TextItemManager.getInstance().GetText("diamondshoplabel2");
 		mBecomelabel.text = mcomstr;
 		if(data == 1)
@@ -177,8 +177,8 @@ public class DetailShopVip
 				mVipEffect.SetActive(true);
 				mVipPic.gameObject.SetActive(true);
 			}
-            int mchangeData = ConfigManager.Instance.VipConfigClass.GetVipUpCostMonwy(data);   
-            int mchangeData1 = ConfigManager.Instance.VipConfigClass.GetVipUpCostMonwy(mcurrentlv);
+            int mchangeData = ConfigManager.Instance.VipConfigClass.GetVipUpCostMoney(data);   
+            int mchangeData1 = ConfigManager.Instance.VipConfigClass.GetVipUpCostMoney(mcurrentlv);
 			
 			mnextlv = mcurrentlv + 1;
 
@@ -483,7 +483,7 @@ public class DetailShopVip
 				string mStr = i + "-" + 8;
 				vipdata = ConfigManager.Instance.VipConfigClass.GetVipData(mStr);
 
-				VipController.getInstance().Setliatid (vipdata.item1);
+				VipController.getInstance().AddListid (vipdata.item1);
 			}
         }
 

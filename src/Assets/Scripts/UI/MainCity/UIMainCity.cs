@@ -203,7 +203,7 @@ public class UIMainCity : UIBase
 
     void FreshPack()
     {
-        if (ServiceManager.ServiceScene.GetMainRole().CheckSuitLimt())
+        if (ServiceManager.ServiceScene.GetMainRole().CheckSuitLimit())
         {
             mNoviceBack.transform.parent.gameObject.SetActive(true);
             mBaoshi.transform.parent.gameObject.SetActive(false);
@@ -486,7 +486,7 @@ public class UIMainCity : UIBase
 
     void OnClickShop(GameObject go)
     {
-        ShopController.getInstance().Setflay(1);
+        ShopController.getInstance().SetTab(1);
         ShopController.getInstance().InitUI();
     }
 
@@ -586,7 +586,7 @@ public class UIMainCity : UIBase
 
     void OnClickNovicePack(GameObject go)
     {
-        if (ServiceManager.ServiceScene.GetMainRole().CheckSuitLimt())
+        if (ServiceManager.ServiceScene.GetMainRole().CheckSuitLimit())
         {
             SuitgiftbagController.getInstance().InitUI();
         }
@@ -725,7 +725,7 @@ public class UIMainCity : UIBase
         }
         else
         {
-            ShopController.getInstance().Setflay(2);
+            ShopController.getInstance().SetTab(2);
             ShopController.getInstance().InitUI();
         }
     }

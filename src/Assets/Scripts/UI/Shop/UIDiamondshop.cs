@@ -47,8 +47,8 @@ public class UIDiamondshop : UIBase
 				mVipRp.gameObject.SetActive (false);
 				mVipR.gameObject.SetActive (false);
 				
-				int vipMoney = ConfigManager.Instance.VipConfigClass.GetVipUpCostMonwy (mCurrentVip);	
-				int vipNextMoney = ConfigManager.Instance.VipConfigClass.GetVipUpCostMonwy (mCurrentVip + 1);	
+				int vipMoney = ConfigManager.Instance.VipConfigClass.GetVipUpCostMoney (mCurrentVip);	
+				int vipNextMoney = ConfigManager.Instance.VipConfigClass.GetVipUpCostMoney (mCurrentVip + 1);	
 				mCurrentVipMoney = vipNextMoney - vipMoney;
 				
 				mVipL.spriteName = "v0" + mCurrentVip;

@@ -17,9 +17,9 @@ public class diamondshop : UIDragItem
     public override void Init()
     {
         base.Init();
-        ea.FindChild("num").GetComponent<UILabel>().text = mData.diamond.ToString();
-        ea.FindChild("price").GetComponent<UILabel>().text = mData.price.ToString();
-        mBuyBtn = ea.FindChild("btn").gameObject;
+        transform.FindChild("num").GetComponent<UILabel>().text = mData.diamond.ToString();
+        transform.FindChild("price").GetComponent<UILabel>().text = mData.price.ToString();
+        mBuyBtn = transform.FindChild("btn").gameObject;
         UIEventListener.Get(mBuyBtn).onClick = OnClickBuy;
         IClientEventManager.ClientDispatcher.AddEventListener("Event_PayCallBack", OnPayCallBack);
     }

@@ -150,7 +150,7 @@ public class FightManager
 		return mResLoaded;
 	}
 
-	private void OnFightPreLoadComplete(object cea)
+	private void OnFightPreLoadComplete(object args)
 	{
 		IClientEventManager.ClientDispatcher.RemoveEventListener("Event_FightPreLoadComplete", OnFightPreLoadComplete);
 		mResLoaded = true;
@@ -192,7 +192,7 @@ public class FightManager
 		return mSection;
 	}
 
-	public int mGetChapterType()
+	public int GetChapterType()
 	{
 		return mChapterType;
 	}
@@ -279,8 +279,8 @@ public class FightManager
 		}
 		
 		mFightStoryId = mSubMissionData.storyid;
-		mStorys = mSubMissionData.mStroy;
-		mEnemyInfos = mSubMissionData.mEnmeyInfo;
+		mStorys = mSubMissionData.mStory;
+		mEnemyInfos = mSubMissionData.mEnemyInfo;
 		mMap = mSubMissionData.map;
 		mSceneType = mSubMissionData.sceneType;
 		mShowFightAward = mSubMissionData.show_award;
@@ -1802,7 +1802,7 @@ public class FightManager
 			SettleFightData data = new SettleFightData();
 			
 			data.isWin = 1;
-			data.UserTime = useTime;
+			data.UseTime = useTime;
 			data.Gold = goldReward;
 			data.Star = star;
 			
@@ -1810,7 +1810,7 @@ public class FightManager
 			
 			ServiceManager.ServiceScene.GetMainRole().AddCoin(goldReward);
 			
-			SettleFightController.getInstance().SetFgihtData(data);
+			SettleFightController.getInstance().SetFightData(data);
 			
 			SettleFightController.getInstance().InitUI();
 			
@@ -1849,7 +1849,7 @@ public class FightManager
 		data.isWin = 1;
 		LabGerReward (data);
 		
-		SettleLabelController.getInstance().SetFgihtData(data);
+		SettleLabelController.getInstance().SetFightData(data);
 		
 		SettleLabelController.getInstance().InitUI();
 
@@ -1901,7 +1901,7 @@ public class FightManager
 		
 		mFightStart = false;
 		
-		SettleFightController.getInstance().SetFgihtData(data);
+		SettleFightController.getInstance().SetFightData(data);
 		
 		SettleFightController.getInstance().InitUI();
 		
@@ -1909,7 +1909,7 @@ public class FightManager
 		
 		IHelp.SetFightOver(true);
 		
-		RoleManager.Instance.SetEnemeyStop();
+		RoleManager.Instance.SetEnemyStop();
 
 		if (mTryUseInfo != string.Empty) {
 			return;
@@ -1951,7 +1951,7 @@ public class FightManager
 		Camera uiCemera = IHelp.GetUICamera();
 		uiCemera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
 		
-		RoleManager.Instance.SetEnemeyStop();
+		RoleManager.Instance.SetEnemyStop();
 		
 		GetInstance().GetMainHero().mController.SetCommandNone();
 		
@@ -1961,7 +1961,7 @@ public class FightManager
 		LabGerReward (data);
 
 		SetPvL(true);
-		SettleLabelController.getInstance().SetFgihtData(data);
+		SettleLabelController.getInstance().SetFightData(data);
 		
 		SettleLabelController.getInstance().InitUI();
 
@@ -1989,8 +1989,8 @@ public class FightManager
 		Debug.LogError(reward);
 		string[] rds = reward.Split(';');
 		Debug.LogError("round num :" + data.Round);
-		data.UserTime = FightHeroController.getInstance().GetUseLabelTime();
-		ServiceManager.ServiceScene.GetMainRole().SetLabRank(data.Round, data.UserTime);
+		data.UseTime = FightHeroController.getInstance().GetUseLabelTime();
+		ServiceManager.ServiceScene.GetMainRole().SetLabRank(data.Round, data.UseTime);
 		for (int i = 0; i < rds.Length; i++) {
 			string[] r = rds[i].Split(',');
 			int rewardType = int.Parse(r[0]);
@@ -2103,7 +2103,7 @@ public class FightManager
 
 	}
 
-	public void SetLabelFightInfotmation (int id)
+	public void SetLabelFightInformation (int id)
 	{
 		FightLabelId = id;
 		mFightType = 2;

@@ -47,7 +47,7 @@ public class RoleManager
 	}
 
 	/// <summary>The fight is over: every enemy stops where it is.</summary>
-	public void SetEnemeyStop()
+	public void SetEnemyStop()
 	{
 		for (int i = 0; i < mEnemyRoles.Count; i++) {
 			if (mEnemyRoles[i] != null) {

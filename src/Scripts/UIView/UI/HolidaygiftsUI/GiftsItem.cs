@@ -24,15 +24,15 @@ public class GiftsItem : UIDragItem
     public override void Init()
     {
         base.Init();
-        m_icon = ea.FindChild("icon").gameObject.GetComponent<AsynTexture>();
-        mKuangbg = ea.FindChild("kuangbg").gameObject;
-        mKuang = ea.FindChild("2").gameObject;
-        mNum = ea.FindChild("num").gameObject.GetComponent<UILabel>();
+        m_icon = transform.FindChild("icon").gameObject.GetComponent<AsynTexture>();
+        mKuangbg = transform.FindChild("kuangbg").gameObject;
+        mKuang = transform.FindChild("2").gameObject;
+        mNum = transform.FindChild("num").gameObject.GetComponent<UILabel>();
 
         stars = new GameObject[5];
         for (int i = 0; i < 5; i++)
         {
-            stars[i] = ea.FindChild("star/" + i).gameObject;
+            stars[i] = transform.FindChild("star/" + i).gameObject;
         }
 
         SetData();
