@@ -13,7 +13,7 @@ public class FightRulesTests
     }
 
     [Fact]
-    public void HurtIsTheHpLostLessTheMissShareAndNothingWhenDefenceIsAboveAttack()
+    public void HurtIsAttackLessDefenceLessTheMissShareAndNothingWhenDefenceIsAboveAttack()
     {
         Assert.Equal(40, LTool.GetHurt(150, 100, 20));
         Assert.Equal(0, LTool.GetHurt(100, 150, 0));

@@ -191,7 +191,7 @@ public class LabelTests : GameHost
 
         // green version 2 pays for a coin shortage: the paid answer reaches the settle screen, which grants the coins
         SdkStandIn.MarkPaid("Coin_300000");
-        LHelp.GreenVersionNotGoldCase(2);
+        LHelp.GreenVersionNotGoldCase(GreenVersions.RENBENEX);
         Assert.Equal(2000 - 120 - 1000 + 300000, Role.GetCoin());
         Restart();
         Assert.Equal(6, Role.GetFormationNpc()[0].level);

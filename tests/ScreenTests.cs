@@ -43,7 +43,7 @@ public class ScreenTests : GameHost
     [Fact]
     public void ThePropPopupNamesCoinsAndItsMaskClosesIt()
     {
-        PropDetailController.getInstance().SetType(2);
+        PropDetailController.getInstance().SetType(EnumPropState.GOLD);
         PropDetailController.getInstance().SetData(500);
         PropDetailController.getInstance().InitUi();
         Assert.Equal("金币×500", Text("itemdetailui", "content/CC/name"));

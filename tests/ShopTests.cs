@@ -215,12 +215,12 @@ public class ShopTests : GameHost
     [Fact]
     public void OtherGreenVersionsSendAShortageToTheTopUpOfferOrStraightToPayment()
     {
-        LHelp.GreenVersionNotGoldCase(1);
+        LHelp.GreenVersionNotGoldCase(GreenVersions.Macao);
         Assert.NotNull(View("notdiamondshopui"));
         int coin = Role.GetCoin();
         int gold = Role.GetGold();
-        LHelp.GreenVersionNotGoldCase(2);
-        LHelp.GreenVersionNotDiamondCase(2);
+        LHelp.GreenVersionNotGoldCase(GreenVersions.RENBENEX);
+        LHelp.GreenVersionNotDiamondCase(GreenVersions.RENBENEX);
         Assert.Equal(new[] { "DXIGame.Pay Coin_300000", "DXIGame.Pay Gold_300" }, SdkStandIn.Calls.GetRange(SdkStandIn.Calls.Count - 2, 2));
         Assert.Equal(coin, Role.GetCoin());
         Assert.Equal(gold, Role.GetGold());

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The daily sign-in's rules, the online chest's timer, the guide's state and the screens that the fights open.</summary>
+/// <summary>The daily sign-in's rules: its rewards by VIP column, its streak and its reward icons' popups.</summary>
 public class SignTests : GameHost
 {
     const string Grid = "content/CC/content/ItemList/uiGrid/";

@@ -19,13 +19,13 @@ namespace UnityEngine
     /// <summary>Kept as key=value lines in a file under persistentDataPath.</summary>
     public static class PlayerPrefs
     {
-        static string File_ { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
+        static string PrefsFile { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
 
         static Dictionary<string, string> Read()
         {
             Dictionary<string, string> values = new Dictionary<string, string>();
-            if (!File.Exists(File_)) return values;
-            foreach (string line in File.ReadAllLines(File_))
+            if (!File.Exists(PrefsFile)) return values;
+            foreach (string line in File.ReadAllLines(PrefsFile))
             {
                 int eq = line.IndexOf('=');
                 if (eq > 0) values[Uri.UnescapeDataString(line.Substring(0, eq))] = Uri.UnescapeDataString(line.Substring(eq + 1));
@@ -46,7 +46,7 @@ namespace UnityEngine
             foreach (KeyValuePair<string, string> kv in values)
                 lines.Add(Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value));
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(File_, lines);
+            File.WriteAllLines(PrefsFile, lines);
         }
     }
 

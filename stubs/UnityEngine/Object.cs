@@ -198,11 +198,11 @@ namespace UnityEngine
             foreach (Component c in components)
             {
                 if (c is Transform) continue;
-                Component cc = (Component)c.ShallowCopy();
-                cc.Attach(copy);
-                cc.awoken = cc.started = false;
-                copy.components.Add(cc);
-                map[c] = cc;
+                Component componentCopy = (Component)c.ShallowCopy();
+                componentCopy.Attach(copy);
+                componentCopy.awoken = componentCopy.started = false;
+                copy.components.Add(componentCopy);
+                map[c] = componentCopy;
             }
             foreach (Transform child in mTransform.children)
                 child.gameObject.CopyTree(map, true).mTransform.SetParent(tr, false);

@@ -28,19 +28,19 @@ public class iTween : MonoBehaviour
 
     static void Launch(GameObject target, Hashtable args, bool rotate, string vectorKey)
     {
-        Hashtable a = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
+        Hashtable options = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
         foreach (iTween old in target.GetComponents<iTween>()) if (old.rotate == rotate) Destroy(old);
         iTween tween = target.AddComponent<iTween>();
         tween.rotate = rotate;
-        tween.local = a.ContainsKey("islocal") && (bool)a["islocal"];
-        tween.time = a.ContainsKey("time") ? Convert.ToSingle(a["time"]) : 1f;
-        if (a.ContainsKey("easetype")) tween.ease = (EaseType)Enum.Parse(typeof(EaseType), a["easetype"].ToString());
+        tween.local = options.ContainsKey("islocal") && (bool)options["islocal"];
+        tween.time = options.ContainsKey("time") ? Convert.ToSingle(options["time"]) : 1f;
+        if (options.ContainsKey("easetype")) tween.ease = (EaseType)Enum.Parse(typeof(EaseType), options["easetype"].ToString());
         Transform t = target.transform;
         tween.from = rotate ? (tween.local ? t.localRotation : t.rotation).eulerAngles : tween.local ? t.localPosition : t.position;
-        Vector3 to = a[vectorKey] is Vector3 v ? v : tween.from;
-        if (a.ContainsKey("x")) to.x = Convert.ToSingle(a["x"]);
-        if (a.ContainsKey("y")) to.y = Convert.ToSingle(a["y"]);
-        if (a.ContainsKey("z")) to.z = Convert.ToSingle(a["z"]);
+        Vector3 to = options[vectorKey] is Vector3 v ? v : tween.from;
+        if (options.ContainsKey("x")) to.x = Convert.ToSingle(options["x"]);
+        if (options.ContainsKey("y")) to.y = Convert.ToSingle(options["y"]);
+        if (options.ContainsKey("z")) to.z = Convert.ToSingle(options["z"]);
         tween.to = to;
     }
 
