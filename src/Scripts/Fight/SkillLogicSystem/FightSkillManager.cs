@@ -60,14 +60,13 @@ public class FightSkillManager
 
     public void PlayEffect(Vector3 pos, Transform parent, string path)
     {
-        Object _effect = IResManager.Instance.GetRes(path, ComTool.GetABNameByPath(path));
-        GameObject go = GameObjectTool.Instantiate(_effect);
+        GameObject go = GameObjectTool.Instantiate(IResManager.Instance.GetRes(path, ComTool.GetABNameByPath(path)));
         go.transform.parent = parent;
         go.transform.localPosition = pos;
 
-        DelayEffectMono re = new DelayEffectMono();
-        re.Init(mEffectTime, go);
-        AddDelayEffect(re);
+        DelayEffectMono delayEffect = new DelayEffectMono();
+        delayEffect.Init(mEffectTime, go);
+        AddDelayEffect(delayEffect);
     }
 
     public void Unload()

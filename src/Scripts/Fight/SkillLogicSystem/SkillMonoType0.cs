@@ -38,12 +38,11 @@ public class SkillMonoType0 : ISkillMono
     void TriggerEnterCallBack(int id)
     {
         IFightModel _model = FightManager.GetInstance().GetModelById(id);
-        if (_model != null && _model.type == 0)
+        if (_model != null && _model.type == (int)SubType.BASEHERO)
         {
             if (mSkillData != null)
             {
-                int _hp = -mAttack;
-                _model.SetDamageAction(mAttackModelPosition, _hp, false, true, flydata);
+                _model.SetDamageAction(mAttackModelPosition, -mAttack, false, true, flydata);
             }
 
             state = -1;
@@ -88,8 +87,8 @@ public class SkillMonoType0 : ISkillMono
             }
             else
             {
-                IFightModel mModel = FightManager.GetInstance().GetMainRole();
-                if (mModel == null)
+                IFightModel mainRole = FightManager.GetInstance().GetMainRole();
+                if (mainRole == null)
                 {
                     state = -1;
                     time = 0f;
@@ -99,7 +98,7 @@ public class SkillMonoType0 : ISkillMono
 
                 if (mEffect != null)
                 {
-                    Vector3 _dir = mModel.GetModel().transform.localPosition - mEffect.transform.localPosition;
+                    Vector3 _dir = mainRole.GetModel().transform.localPosition - mEffect.transform.localPosition;
                     _dir.y = 0;
                     _dir.Normalize();
 

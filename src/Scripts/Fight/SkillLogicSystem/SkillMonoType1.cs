@@ -42,8 +42,7 @@ public class SkillMonoType1 : ISkillMono
         {
             if (mSkillData != null)
             {
-                int _hp = -mAttack;
-                _model.SetDamageAction(mAttackModelPosition, _hp, false, true, flydata);
+                _model.SetDamageAction(mAttackModelPosition, -mAttack, false, true, flydata);
             }
 
             state = -1;

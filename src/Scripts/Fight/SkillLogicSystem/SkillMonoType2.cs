@@ -137,9 +137,9 @@ public class SkillMonoType2 : ISkillMono
                     }
                     mEffect.GetComponent<SkillMessageReceiver>().SetCallBack(TriggerEnterCallBack, TriggerExitCallBack);
 
-                    DelayEffectMono re = new DelayEffectMono();
-                    re.Init(8f, mEffect);
-                    FightSkillManager.GetInstance().AddDelayEffect(re);
+                    DelayEffectMono delayEffect = new DelayEffectMono();
+                    delayEffect.Init(8f, mEffect);
+                    FightSkillManager.GetInstance().AddDelayEffect(delayEffect);
 
                 }
                 if (mSkillData.effect1 != string.Empty)
@@ -170,9 +170,9 @@ public class SkillMonoType2 : ISkillMono
                         mEffect1.transform.localRotation = Quaternion.identity;
                     }
 
-                    DelayEffectMono re = new DelayEffectMono();
-                    re.Init(8f, mEffect1);
-                    FightSkillManager.GetInstance().AddDelayEffect(re);
+                    DelayEffectMono delayEffect = new DelayEffectMono();
+                    delayEffect.Init(8f, mEffect1);
+                    FightSkillManager.GetInstance().AddDelayEffect(delayEffect);
 
 
                 }
@@ -203,9 +203,9 @@ public class SkillMonoType2 : ISkillMono
                         mEffect2.transform.localRotation = Quaternion.identity;
                     }
 
-                    DelayEffectMono re = new DelayEffectMono();
-                    re.Init(8f, mEffect2);
-                    FightSkillManager.GetInstance().AddDelayEffect(re);
+                    DelayEffectMono delayEffect = new DelayEffectMono();
+                    delayEffect.Init(8f, mEffect2);
+                    FightSkillManager.GetInstance().AddDelayEffect(delayEffect);
 
 
                 }
@@ -238,7 +238,7 @@ public class SkillMonoType2 : ISkillMono
                         for (int i = 0; i < mBeAttackList.Count; i++)
                         {
 
-                            int _hp = -Mathf.FloorToInt((float)((LTool.GetSkillHurt(mAttack, mSkillData.per) + mSkillData.hp) * (100 - mBeAttackList[i].hurtmiss) / 100));
+                            int _hp = -Mathf.FloorToInt((LTool.GetSkillHurt(mAttack, mSkillData.per) + mSkillData.hp) * (100 - mBeAttackList[i].hurtmiss) / 100);
                             if (hitTypes.Length > mReduceNum)
                             {
                                 flydata = mAttackModel.GetController().GetCurrentAttackFlyData(int.Parse(hitTypes[mReduceNum]));
@@ -252,9 +252,9 @@ public class SkillMonoType2 : ISkillMono
 
                             if (mBeAttackList[i].currentHp + _hp > 0 && mSkillData.bufftype != -1)
                             {
-                                string abName = mSkillData.buffmodel;
-                                string abpath = ComTool.GetABNameByPath(abName);
-                                UnityEngine.Object bufffxprefab = IResManager.Instance.GetRes(abName, abpath);
+                                string path = mSkillData.buffmodel;
+                                string abName = ComTool.GetABNameByPath(path);
+                                UnityEngine.Object bufffxprefab = IResManager.Instance.GetRes(path, abName);
                                 GameObject bufffx = GameObjectTool.Instantiate(bufffxprefab);
                                 IBuffBase mBuff = IBuffBase.CreateBuff(mSkillData.bufftype, float.Parse(mSkillData.hurtparam), bufffx, mBeAttackList[i]);
                                 mBeAttackList[i].AddBuff(mBuff);

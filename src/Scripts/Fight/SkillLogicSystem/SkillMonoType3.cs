@@ -95,9 +95,9 @@ public class SkillMonoType3 : ISkillMono
 
                 if (mSkillData.playanim == 2)
                 {
-                    string abName = "force/model/card2/4000000";
-                    string path = ComTool.GetABNameByPath(abName);
-                    UnityEngine.Object _cardModel = IResManager.Instance.GetRes(abName, path);
+                    string path = "force/model/card2/4000000";
+                    string abName = ComTool.GetABNameByPath(path);
+                    UnityEngine.Object _cardModel = IResManager.Instance.GetRes(path, abName);
                     mSkillModel = GameObjectTool.Instantiate(_cardModel);
                     mSkillModel.transform.parent = FightManager.GetInstance().GetContainer();
                     mSkillModel.transform.position = mStartPos + new Vector3(0f, 3f, 0f);
@@ -139,9 +139,9 @@ public class SkillMonoType3 : ISkillMono
                     mEffect.transform.position = mStartPos + new Vector3(0f, 0.5f, 0f);
                     if (mSkillModel != null)
                         mEffect.transform.localRotation = mSkillModel.transform.localRotation;
-                    DelayEffectMono re = new DelayEffectMono();
-                    re.Init(8f, mEffect);
-                    FightSkillManager.GetInstance().AddDelayEffect(re);
+                    DelayEffectMono delayEffect = new DelayEffectMono();
+                    delayEffect.Init(8f, mEffect);
+                    FightSkillManager.GetInstance().AddDelayEffect(delayEffect);
                 }
             }
             else
@@ -174,7 +174,7 @@ public class SkillMonoType3 : ISkillMono
                             if (tmpModel == null)
                                 continue;
                             
-                            int _hp = -Mathf.FloorToInt((float)((LTool.GetSkillHurt(mAttack, mSkillData.per)+mSkillData.hp) * (100 - tmpModel.hurtmiss) / 100));
+                            int _hp = -Mathf.FloorToInt((LTool.GetSkillHurt(mAttack, mSkillData.per)+mSkillData.hp) * (100 - tmpModel.hurtmiss) / 100);
                             if (hitTypes.Length > mReduceNum)
                             {
                                 flydata = mAttackModel.GetController().GetCurrentAttackFlyData(int.Parse(hitTypes[mReduceNum]));
@@ -188,9 +188,9 @@ public class SkillMonoType3 : ISkillMono
 
                             if (tmpModel != null && tmpModel.currentHp + _hp > 0 && mSkillData.bufftype != -1)
                             {
-                                string abName = mSkillData.buffmodel;
-                                string abpath = ComTool.GetABNameByPath(abName);
-                                UnityEngine.Object bufffxprefab = IResManager.Instance.GetRes(abName, abpath);
+                                string path = mSkillData.buffmodel;
+                                string abName = ComTool.GetABNameByPath(path);
+                                UnityEngine.Object bufffxprefab = IResManager.Instance.GetRes(path, abName);
                                 GameObject bufffx = GameObjectTool.Instantiate(bufffxprefab);
                                 IBuffBase mBuff = IBuffBase.CreateBuff(mSkillData.bufftype, float.Parse(mSkillData.hurtparam), bufffx, mBeAttackList[i]);
                                 mBeAttackList[i].AddBuff(mBuff);

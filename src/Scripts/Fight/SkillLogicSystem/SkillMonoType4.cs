@@ -124,9 +124,9 @@ public class SkillMonoType4 : ISkillMono
                     {
                         mEffect.transform.localRotation = mAttackModel.GetModel().transform.localRotation;
                     }
-                    DelayEffectMono re = new DelayEffectMono();
-                    re.Init(8f, mEffect);
-                    FightSkillManager.GetInstance().AddDelayEffect(re);
+                    DelayEffectMono delayEffect = new DelayEffectMono();
+                    delayEffect.Init(8f, mEffect);
+                    FightSkillManager.GetInstance().AddDelayEffect(delayEffect);
                 }
             }
             else
@@ -159,9 +159,9 @@ public class SkillMonoType4 : ISkillMono
                             int _hp = Mathf.FloorToInt(mBeAttackList[i].maxHp * mSkillData.per + mSkillData.hp);
                             if (mBeAttackList[i].currentHp + _hp > 0 && mSkillData.bufftype != -1)
                             {
-                                string abName = mSkillData.buffmodel;
-                                string abpath = ComTool.GetABNameByPath(abName);
-                                UnityEngine.Object bufffxprefab = IResManager.Instance.GetRes(abName, abpath);
+                                string path = mSkillData.buffmodel;
+                                string abName = ComTool.GetABNameByPath(path);
+                                UnityEngine.Object bufffxprefab = IResManager.Instance.GetRes(path, abName);
                                 GameObject bufffx = GameObjectTool.Instantiate(bufffxprefab);
                                 IBuffBase mBuff = IBuffBase.CreateBuff(mSkillData.bufftype, float.Parse(mSkillData.hurtparam), bufffx, mBeAttackList[i]);
                                 mBeAttackList[i].AddBuff(mBuff);

@@ -112,7 +112,7 @@ public class SkillItem : UIBase
         }
     }
 
-    void mAttack(int _pos)
+    void Attack(int _pos)
     {
         mpos = _pos;
         if (_pos == 1)

@@ -44,15 +44,15 @@ public class EnemyWaveManager
 			wave.door = new EnemyDoor();
 			wave.door.pos = int.Parse(wavesplits[0]);
 
-			string[] enumydatas = wavesplits[1].Split(',');
-			for (int i = 0; i < enumydatas.Length; i++)
+			string[] enemyDatas = wavesplits[1].Split(',');
+			for (int i = 0; i < enemyDatas.Length; i++)
 			{
-				string[] enumydata = enumydatas[i].Split('_');
-				int num = int.Parse(enumydata[2]);
+				string[] enemyData = enemyDatas[i].Split('_');
+				int num = int.Parse(enemyData[2]);
 				for (int k = 0; k < num; k++)
 				{
-					wave.npcIds.Add(int.Parse(enumydata[0]));
-					wave.creators.Add(int.Parse(enumydata[1]));
+					wave.npcIds.Add(int.Parse(enemyData[0]));
+					wave.creators.Add(int.Parse(enemyData[1]));
 				}
 			}
 			mWaves.Add(wave);

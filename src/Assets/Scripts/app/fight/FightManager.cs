@@ -28,7 +28,7 @@ public class FightManager
 
 	private List<IFightModel> mEnemyFightModel;
 
-	private Transform mFightContrainer;
+	private Transform mFightContainer;
 	private Dictionary<int , Transform> mEnemyCreater;
 
 	private Transform mRoleCreater;
@@ -105,9 +105,9 @@ public class FightManager
 		mPvlBack = pvl;
 	}
 
-	public void SetBossDie (bool _bool)
+	public void SetBossDie (bool die)
 	{
-		mBossDie = _bool;
+		mBossDie = die;
 	}
 
 	public int GetFightType()
@@ -115,9 +115,9 @@ public class FightManager
 		return mFightType;
 	}
 
-	public void SetFightStart (bool _bool)
+	public void SetFightStart (bool start)
 	{
-		mFightStart = _bool;
+		mFightStart = start;
 	}
 
 	public bool GetFightStart ()
@@ -300,13 +300,13 @@ public class FightManager
 			string wave = waves [j];
 			string[] wavesplits =wave.Split (';');
 			
-			string enumy = wavesplits [1];
+			string enemy = wavesplits [1];
 			
-			string[] enumydatas = enumy.Split (',');
+			string[] enemyDatas = enemy.Split (',');
 			
-			for (int i = 0; i < enumydatas.Length; i++) {
-				string[] enumydata = enumydatas [i].Split ('_');
-				int npcId = int.Parse (enumydata [0]);
+			for (int i = 0; i < enemyDatas.Length; i++) {
+				string[] enemyData = enemyDatas [i].Split ('_');
+				int npcId = int.Parse (enemyData [0]);
 				if(!npcids.Contains(npcId))
 				{
 					npcids.Add(npcId);
@@ -605,12 +605,12 @@ public class FightManager
 		SceneBGSoundManager.Instance.SetVolume(0.5f);
 
 		Debug.Log("FightManager->Init()");
-		InitSence();
+		InitScene();
 
 		UnityEngine.Object bgmusic = IResManager.Instance.GetRes("force/sound/fightbg" , "fightbg");
 		SceneBGSoundManager.Instance.Play(bgmusic);
 
-		mFightContrainer = GameObjectTool.Find("FightContainer").transform;
+		mFightContainer = GameObjectTool.Find("FightContainer").transform;
 		string creatorPath = "FightContainer/RoleCreater_" + mRoleCreatePos;
 		mRoleCreater = GameObjectTool.Find(creatorPath).transform;
 
@@ -675,17 +675,13 @@ public class FightManager
 
 	private void DelayInit()
 	{
-		float sendTime = Time.realtimeSinceStartup;
 		InitMainModel();
 		
-		sendTime = Time.realtimeSinceStartup;
 		InitBabyModel();
 		
-		sendTime = Time.realtimeSinceStartup;
 		FightHeroController.getInstance().InitUI();
 
 		FightHeroController.getInstance().SetFightTime(mSubMissionData.fight_time , mSubMissionData.starDic);
-		sendTime = Time.realtimeSinceStartup;
 
 		TakeNextWave();
 	}
@@ -724,12 +720,12 @@ public class FightManager
 
 	public Transform GetContainer()
 	{
-		return mFightContrainer;
+		return mFightContainer;
 	}
 
 	public IFightModel GetMainBoss ()
 	{
-		return mMainBossModel != null ? mMainBossModel : null;
+		return mMainBossModel;
 	}
 
 	public void AddToStateModel(IFightModel model)
@@ -765,7 +761,7 @@ public class FightManager
 			UnityEngine.Object obj = IResManager.Instance.GetRes(heroData.model , bundle);
 
 			GameObject maingo = GameObjectTool.Instantiate(obj);
-			maingo.transform.parent = mFightContrainer;
+			maingo.transform.parent = mFightContainer;
 			maingo.transform.localPosition = mRoleCreater.transform.position;
 			maingo.name = "role_" + mainid.ToString ();
 
@@ -797,14 +793,11 @@ public class FightManager
 			controller.SetId(mainid);
 			RoleManager.Instance.AddMainRole(controller);
 
-			int maxhp = heroData.hp;
 			int hp = ServiceManager.ServiceScene.GetMainRole().GetHeroHp(mainNpc);
 			int attack = ServiceManager.ServiceScene.GetMainRole().GetHeroAttack(mainNpc);
 
-			int hurtmiss = heroData.hurtmiss;
 
-
-			IFightModel mainFightModel = IFightModel.CreateModel(0 , 0 , mainid , mainNpc.npcId , hp , attack , 0 , heroData.crit, heroData.hurtmiss , maingo);
+			IFightModel mainFightModel = IFightModel.CreateModel((int)SubType.BASEHERO , 0 , mainid , mainNpc.npcId , hp , attack , 0 , heroData.crit, heroData.hurtmiss , maingo);
 
 			if(mainNpc.isFormation == 1)
 			{
@@ -925,7 +918,7 @@ public class FightManager
 			go.transform.FindChild("quality_4").gameObject.SetActive(true);
 		if(go.transform.FindChild("quality_5")!=null)
 			go.transform.FindChild("quality_5").gameObject.SetActive(true);
-		go.transform.parent = mFightContrainer;
+		go.transform.parent = mFightContainer;
 		go.GetComponent<NavMeshAgent>().enabled = false;
 		
 		go.transform.localPosition = mRoleCreater.transform.position + new Vector3(0 , 0, 2.5f);
@@ -935,7 +928,6 @@ public class FightManager
 		controller.SetId(id);
 		RoleManager.Instance.AddMainRole(controller);
 		
-		int maxhp = heroData.hp;
 		int hp = ServiceManager.ServiceScene.GetMainRole().GetHeroHp(npc);
 		int attack = ServiceManager.ServiceScene.GetMainRole().GetHeroAttack(npc);
 		
@@ -976,7 +968,7 @@ public class FightManager
 				
 				FightHeroController.getInstance().SetHeroData();
 				
-				FightSkillManager.GetInstance().PlayEffect (mLastMainRolePos , mFightContrainer , "force/effect/qiehuan");
+				FightSkillManager.GetInstance().PlayEffect (mLastMainRolePos , mFightContainer , "force/effect/qiehuan");
 			}
 		} else {
 			mLastMainRolePos = RoleManager.Instance.GetMainRolePos ();
@@ -993,7 +985,7 @@ public class FightManager
 			
 			FightHeroController.getInstance().SetHeroData();
 			
-			FightSkillManager.GetInstance().PlayEffect (mLastMainRolePos , mFightContrainer , "force/effect/qiehuan");
+			FightSkillManager.GetInstance().PlayEffect (mLastMainRolePos , mFightContainer , "force/effect/qiehuan");
 		}
 
 	}
@@ -1008,7 +1000,7 @@ public class FightManager
 		return mBabyFightModel;
 	}
 
-	private void InitSence()
+	private void InitScene()
 	{
 		mScene = GameObjectTool.Find("scene");
 	}
@@ -1018,9 +1010,8 @@ public class FightManager
 		string bundle = ComTool.GetABNameByPath(labdoorpath);
 		UnityEngine.Object obj = IResManager.Instance.GetRes(labdoorpath , bundle);
 		GameObject go = GameObjectTool.Instantiate(obj);
-		go.transform.parent = mFightContrainer;
-		int doorIndex = door.pos;
-		go.transform.localPosition = mEnemyCreater[doorIndex].localPosition;
+		go.transform.parent = mFightContainer;
+		go.transform.localPosition = mEnemyCreater[door.pos].localPosition;
 		go.name = "door_" + door.pos.ToString ();
 		go.SetActive (true);
 		return go;
@@ -1067,7 +1058,7 @@ public class FightManager
 		controller.SetId(id);
 		RoleManager.Instance.AddEnemyRole(controller);
 
-		go.transform.parent = mFightContrainer;
+		go.transform.parent = mFightContainer;
 		go.GetComponent<NavMeshAgent>().enabled = false;
 		go.transform.localPosition = new Vector3(mEnemyCreater[creator].localPosition.x , mEnemyCreater[creator].localPosition.y , mEnemyCreater[creator].localPosition.z);
 		go.name = "npc_" + id.ToString ();
@@ -1077,13 +1068,13 @@ public class FightManager
 		int def = npc.def;
 		int crit = npc.crit;
 		
-		int boss = 1;
+		int type = 1;
 		
 		if (npc.isBoss == 1) {
 
 			SetBossDie(false);
 
-			boss = 2;
+			type = (int)SubType.ACTIVEBOSS;
 			FightHeroController.getInstance().ShowBossHp(enemyId, maxhp);
 			go.GetComponent<NavMeshAgent>().avoidancePriority = 5;
 		} else {
@@ -1094,11 +1085,9 @@ public class FightManager
 			go.GetComponent<NavMeshAgent>().avoidancePriority = 5;
 		}
 
-		IFightModel fightmodel = IFightModel.CreateModel(boss , npc.isBoss , id , enemyId , maxhp , attack , def , crit , npc.hurtmiss , go);
+		IFightModel fightmodel = IFightModel.CreateModel(type , npc.isBoss , id , enemyId , maxhp , attack , def , crit , npc.hurtmiss , go);
 		
 		go.GetComponent<NavMeshAgent>().enabled =true;
-		
-		Vector3 pos = fightmodel.GetPosition();
 		
 		mEnemyFightModel.Add(fightmodel);
 		
@@ -1122,9 +1111,9 @@ public class FightManager
 	{
 		Vector3 from = new Vector3 (mEnemyCreater[creator].localPosition.x , mEnemyCreater[creator].localPosition.y , mEnemyCreater[creator].localPosition.z);
 		if (isBoss != 1) {
-			FightSkillManager.GetInstance().PlayEffect (from , mFightContrainer , "force/effect/chusheng");
+			FightSkillManager.GetInstance().PlayEffect (from , mFightContainer , "force/effect/chusheng");
 		} else {
-			FightSkillManager.GetInstance().PlayEffect (from , mFightContrainer , "force/effect/fuhuo");
+			FightSkillManager.GetInstance().PlayEffect (from , mFightContainer , "force/effect/fuhuo");
 		}
 	}
 	
@@ -1160,8 +1149,8 @@ public class FightManager
 	{
 		Debug.LogError("play story round :" + id);
 		GamePause ();
-		Camera uiCemera = IHelp.GetUICamera();
-		uiCemera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
+		Camera uiCamera = IHelp.GetUICamera();
+		uiCamera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
 		StoryController.getInstance().SetStoryId (id , callback);
 		StoryController.getInstance().InitUI();
 	}
@@ -1170,8 +1159,8 @@ public class FightManager
 	private void PlayStory (int id , VoidDelegate callback)
 	{
 		GamePause ();
-		Camera uiCemera = IHelp.GetUICamera();
-		uiCemera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
+		Camera uiCamera = IHelp.GetUICamera();
+		uiCamera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
 		if (mMainFightModel != null) {
 			mMainFightModel.HideModel();
 		}
@@ -1182,7 +1171,7 @@ public class FightManager
 		StoryController.getInstance().InitUI();
 	}
 
-	private void StoryCalBackRound()
+	private void StoryCallBackRound()
 	{
 		StoryCallBack ();
 		CheckEnemyInfo();
@@ -1193,8 +1182,8 @@ public class FightManager
 	private void StoryCallBack()
 	{
 		GameResume();
-		Camera uiCemera = IHelp.GetUICamera();
-		uiCemera.transform.parent.FindChild ("InputManager").gameObject.SetActive(true);
+		Camera uiCamera = IHelp.GetUICamera();
+		uiCamera.transform.parent.FindChild ("InputManager").gameObject.SetActive(true);
 		if (mMainFightModel != null) {
 			mMainFightModel.ShowModel();
 			CameraController.Instance.SetTarget (mMainFightModel.mModel.transform);
@@ -1320,7 +1309,7 @@ public class FightManager
 		if (mStorys.ContainsKey (currentRound)) {
 
 			Debug.LogError ("start round");
-			PlayStoryRound (mStorys[currentRound].storyid , StoryCalBackRound);
+			PlayStoryRound (mStorys[currentRound].storyid , StoryCallBackRound);
 			return true;
 		}
 		CheckEnemyInfo ();
@@ -1350,7 +1339,7 @@ public class FightManager
 				UnityEngine.Object bgmusic = IResManager.Instance.GetRes("force/sound/fightbg" , "fightbg");
 				SceneBGSoundManager.Instance.Play(bgmusic);
 			} else {
-				FightSkillManager.GetInstance().PlayEffect(model.GetPosition() , mFightContrainer , "force/effect/baozha");
+				FightSkillManager.GetInstance().PlayEffect(model.GetPosition() , mFightContainer , "force/effect/baozha");
 				FightSoundManager.Instance.PlaySound("force/sound/boom");
 			}
 
@@ -1393,7 +1382,7 @@ public class FightManager
 				else
 				{
 					if (ServiceManager.ServiceScene.GetMainRole ().CheckNoviceGift()) {
-						if (GameConfig.GetGreenVersions () == 2) {
+						if (GameConfig.GetGreenVersions () == GreenVersions.RENBENEX) {
 							FightReliveController.getInstance().InitUI();
 						} else {
 							NovicePackageController.getInstance().InitUI();
@@ -1436,7 +1425,7 @@ public class FightManager
 				UnityEngine.Object bgmusic = IResManager.Instance.GetRes("force/sound/fightbg" , "fightbg");
 				SceneBGSoundManager.Instance.Play(bgmusic);
 			} else {
-				FightSkillManager.GetInstance().PlayEffect(model.GetPosition() , mFightContrainer , "force/effect/baozha");
+				FightSkillManager.GetInstance().PlayEffect(model.GetPosition() , mFightContainer , "force/effect/baozha");
 				FightSoundManager.Instance.PlaySound("force/sound/boom");
 			}
 			
@@ -1484,7 +1473,7 @@ public class FightManager
 					Debug.LogError(222);
 					if (ServiceManager.ServiceScene.GetMainRole ().CheckNoviceGift()) {
 						Debug.LogError("没买");
-						if (GameConfig.GetGreenVersions () == 2) {
+						if (GameConfig.GetGreenVersions () == GreenVersions.RENBENEX) {
 							Debug.LogError("复活礼包");
 							FightReliveController.getInstance().InitUI();
 						} else {
@@ -1535,10 +1524,10 @@ public class FightManager
 	{
 		IHelp.SetFightOver(true);
 		mBabyId = ConfigManager.Instance.GameConfigClass.GetBabyId();
-		SubMissionData mSubMissionData = mChapterType == 0 ? ConfigManager.Instance.MissionConfigClass.GetSubMissionData(mChapter , mSection)
+		SubMissionData subMissionData = mChapterType == 0 ? ConfigManager.Instance.MissionConfigClass.GetSubMissionData(mChapter , mSection)
 			: ConfigManager.Instance.SMissionConfigClass.GetSubMissionData(mChapter , mSection);
 
-		SwitchLevel.LoadLevel(mSubMissionData.map);
+		SwitchLevel.LoadLevel(subMissionData.map);
 	}
 
 	private void CancelBabyNum()
@@ -1555,7 +1544,7 @@ public class FightManager
 			Debug.LogError(333);
 			if (ServiceManager.ServiceScene.GetMainRole ().CheckNoviceGift()) {
 				Debug.LogError("没买");
-				if (GameConfig.GetGreenVersions () == 2) {
+				if (GameConfig.GetGreenVersions () == GreenVersions.RENBENEX) {
 					Debug.LogError("复活礼包");
 					FightReliveController.getInstance().InitUI();
 				} else {
@@ -1587,8 +1576,8 @@ public class FightManager
 		}
 		if (mBabyFightModel != null) {
 			mBabyFightModel.ReLive();
-			BabyAIAgent babyModel = mBabyFightModel.GetModel().GetComponent<BabyAIAgent>();
-			babyModel.SetLeader(mMainFightModel.GetController());
+			BabyAIAgent babyAIAgent = mBabyFightModel.GetModel().GetComponent<BabyAIAgent>();
+			babyAIAgent.SetLeader(mMainFightModel.GetController());
 		}
 		
 		FightHeroController.getInstance().Relive();
@@ -1612,8 +1601,8 @@ public class FightManager
 			
 			HideEnemyModel ();
 			
-			Camera uiCemera = IHelp.GetUICamera();
-			uiCemera.transform.parent.FindChild("InputManager").gameObject.SetActive(false);
+			Camera uiCamera = IHelp.GetUICamera();
+			uiCamera.transform.parent.FindChild("InputManager").gameObject.SetActive(false);
 
 
 			FightSoundManager.Instance.PlaySound("force/sound/win");
@@ -1624,7 +1613,7 @@ public class FightManager
 	public void PlayWinMoneyEffect(Transform t)
 	{
 		if (mFightType == 1) {
-			FightSkillManager.GetInstance().PlayEffect(t.position , mFightContrainer , "force/effect/win_jinbi");
+			FightSkillManager.GetInstance().PlayEffect(t.position , mFightContainer , "force/effect/win_jinbi");
 			t.gameObject.SetActive (false);
 		}
 	}
@@ -1699,13 +1688,13 @@ public class FightManager
 	private void ShowWinSuit()
 	{
 		switch (versions) {
-		case 0:
+		case GreenVersions.All:
 			WinCallBack();
 			break;
-		case 1:
+		case GreenVersions.Macao:
 			WinCallBack();
 			break;
-		case 2:
+		case GreenVersions.RENBENEX:
 			GiftShoppingController.getInstance ().SetGiftShopTab (mGiftId);
 			GiftShoppingController.getInstance ().SetCloseCallBack(WinCallBack);
 			GiftShoppingController.getInstance().InitUI ();
@@ -1716,13 +1705,13 @@ public class FightManager
 	private void ShowWinShop()
 	{
 		switch (versions) {
-		case 0:
+		case GreenVersions.All:
 			WinCallBack();
 			break;
-		case 1:
+		case GreenVersions.Macao:
 			WinCallBack();
 			break;
-		case 2:
+		case GreenVersions.RENBENEX:
 			ShopController.getInstance ().SetCloseCallBack(WinCallBack);
 			ShopController.getInstance().InitUI ();
 			break;
@@ -1732,13 +1721,13 @@ public class FightManager
 	private void ShowLoseSuit()
 	{
 		switch (versions) {
-		case 0:
+		case GreenVersions.All:
 			LoseCallBack();
 			break;
-		case 1:
+		case GreenVersions.Macao:
 			LoseCallBack();
 			break;
-		case 2:
+		case GreenVersions.RENBENEX:
 			GiftShoppingController.getInstance ().SetGiftShopTab (1025);
 			GiftShoppingController.getInstance ().SetCloseCallBack(LoseCallBack);
 			GiftShoppingController.getInstance().InitUI ();
@@ -1749,13 +1738,13 @@ public class FightManager
 	private void ShowLoseShop()
 	{
 		switch (versions) {
-		case 0:
+		case GreenVersions.All:
 			LoseCallBack();
 			break;
-		case 1:
+		case GreenVersions.Macao:
 			LoseCallBack();
 			break;
-		case 2:
+		case GreenVersions.RENBENEX:
 			ShopController.getInstance ().SetCloseCallBack(LoseCallBack);
 			ShopController.getInstance().InitUI ();
 			break;
@@ -1781,14 +1770,14 @@ public class FightManager
 			MsgBoxController.getInstance().DestroyUI();
 
 			SceneBGSoundManager.Instance.Pause();
-			SubMissionData mSubMissionData ;
+			SubMissionData subMissionData ;
 			if (mChapterType == 0) {
-				mSubMissionData = ConfigManager.Instance.MissionConfigClass.GetSubMissionData(mChapter , mSection);
+				subMissionData = ConfigManager.Instance.MissionConfigClass.GetSubMissionData(mChapter , mSection);
 			} else {
-				mSubMissionData = ConfigManager.Instance.SMissionConfigClass.GetSubMissionData(mChapter , mSection);
+				subMissionData = ConfigManager.Instance.SMissionConfigClass.GetSubMissionData(mChapter , mSection);
 			}
 			
-			int goldReward = mSubMissionData.drop_gold;
+			int goldReward = subMissionData.drop_gold;
 			int star = FightHeroController.getInstance().GetFightStar();
 			int useTime = FightHeroController.getInstance().GetUseTime();
 
@@ -1814,7 +1803,7 @@ public class FightManager
 			
 			SettleFightController.getInstance().InitUI();
 			
-			if (mShowFightAward > 0 && GameConfig.GetGreenVersions() != 2) {
+			if (mShowFightAward > 0 && GameConfig.GetGreenVersions() != GreenVersions.RENBENEX) {
 				FightAwardController.getInstance().SetId(mShowFightAward);
 				FightAwardController.getInstance().InitUI();
 			}
@@ -1847,7 +1836,7 @@ public class FightManager
 		SetPvL(true);
 		SettleLabelData data = new SettleLabelData();
 		data.isWin = 1;
-		LabGerReward (data);
+		LabGetReward (data);
 		
 		SettleLabelController.getInstance().SetFightData(data);
 		
@@ -1918,11 +1907,11 @@ public class FightManager
 			List<string> astrictshops = ServiceManager.ServiceScene.GetMainRole().GetAstrictshops();
 			if (!astrictshops.Contains("1025")) {
 				switch (versions) {
-				case 0:
+				case GreenVersions.All:
 					break;
-				case 1:
+				case GreenVersions.Macao:
 					break;
-				case 2:
+				case GreenVersions.RENBENEX:
 					GiftShoppingController.getInstance ().SetGiftShopTab (1025);
 					GiftShoppingController.getInstance().InitUI ();
 					break;
@@ -1948,8 +1937,8 @@ public class FightManager
 		
 		IHelp.SetFightOver(true);
 		
-		Camera uiCemera = IHelp.GetUICamera();
-		uiCemera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
+		Camera uiCamera = IHelp.GetUICamera();
+		uiCamera.transform.parent.FindChild ("InputManager").gameObject.SetActive(false);
 		
 		RoleManager.Instance.SetEnemyStop();
 		
@@ -1958,7 +1947,7 @@ public class FightManager
 		SettleLabelData data = new SettleLabelData();
 		data.isWin = 0;
 
-		LabGerReward (data);
+		LabGetReward (data);
 
 		SetPvL(true);
 		SettleLabelController.getInstance().SetFightData(data);
@@ -1968,7 +1957,7 @@ public class FightManager
 		preRoundNum = 1;
 	}
 
-	private SettleLabelData LabGerReward(SettleLabelData data)
+	private SettleLabelData LabGetReward(SettleLabelData data)
 	{
 		Debug.LogError("preRoundNum" + preRoundNum);
 		if (data.isWin != 1) {
@@ -2094,7 +2083,7 @@ public class FightManager
 		mPreLoadList.Add(labpointpath);
 		
 		LoadRoleRes();
-		PreLoadLabelEnemeyRes ();
+		PreLoadLabelEnemyRes ();
 		
 		string mapName = mChapterType + "-" + mChapter + "-" + mSection;
 		CSharpRoot.Instance.StartLevel(mapName);
@@ -2109,7 +2098,7 @@ public class FightManager
 		mFightType = 2;
 	}
 
-	private void PreLoadLabelEnemeyRes()
+	private void PreLoadLabelEnemyRes()
 	{
 		Debug.LogError("load enemy : " + FightLabelId);
 		labeldata = ConfigManager.Instance.MissionLabelConfigClass.GetData(FightLabelId);

@@ -20,11 +20,9 @@ public class MagicPointInstance : IMonoBase
 
 	public void CreatPoint()
 	{
-		UnityEngine.Object obj = IResManager.Instance.GetRes(mPointPath, ComTool.GetABNameByPath(mPointPath));
-		GameObject point = GameObjectTool.Instantiate(obj);
+		GameObject point = GameObjectTool.Instantiate(IResManager.Instance.GetRes(mPointPath, ComTool.GetABNameByPath(mPointPath)));
 		point.transform.parent = FightManager.GetInstance().GetContainer();
-		Transform creater = GameObjectTool.Find("FightContainer/EnemyCreater_" + Random.Range(1, mCreaterNum + 1)).transform;
-		point.transform.localPosition = creater.localPosition;
+		point.transform.localPosition = GameObjectTool.Find("FightContainer/EnemyCreater_" + Random.Range(1, mCreaterNum + 1)).transform.localPosition;
 		point.GetComponent<SkillMessageReceiver>().SetCallBack(delegate(int id) { TriggerEnterCallBack(point, id); }, null);
 		mPoints.Add(point);
 	}
