@@ -18,7 +18,7 @@ public class BossHpData
 
     bool Change = false ;
     const float time = 1f ;
-    float passtime = 1f;
+    float passtime = time;
     float speed ;
 
 
@@ -29,7 +29,7 @@ public class BossHpData
     AsynTexture mBossIcon ;
     UILabel mBossLabel ;
 
-    int HeroId ;
+    int NpcId ;
     NpcData npcdata ;
 
     public static BossHpData CreatBossHp(GameObject _root , int _id , int _maxHp)
@@ -37,7 +37,7 @@ public class BossHpData
         BossHpData data = new BossHpData();
 
         data.root = _root ;
-        data.HeroId = _id ;
+        data.NpcId = _id ;
         data.HpMax = _maxHp ;
         data.Init();
 
@@ -46,14 +46,14 @@ public class BossHpData
 
     public void ReSetBoss(int _id , int _maxHp)
     {
-        HeroId = _id ;
+        NpcId = _id ;
         HpMax = _maxHp ;
 
         SetData();
     }
     void SetData ()
     {
-        npcdata = ConfigManager.Instance.NpcConfigClass.GetNpcData(HeroId);
+        npcdata = ConfigManager.Instance.NpcConfigClass.GetNpcData(NpcId);
         mHpBar.width = HpWith;
         mBossLabel.text = npcdata.name;
         mBossIcon.ClearData();
@@ -145,8 +145,8 @@ public class BossHpData
 
         TarBarNum = currentHp / BarHpMax;
         TarPreHp = currentHp % BarHpMax;
-        TarHpDegree = HpWithDisMin + (int)((float)TarPreHp / (float)(BarHpMax) * (HpWith - HpWithDisMin));
-        passtime = 1f;
+        TarHpDegree = HpWithDisMin + (int)((float)TarPreHp / BarHpMax * (HpWith - HpWithDisMin));
+        passtime = time;
         Change = true;
     }
 

@@ -37,7 +37,7 @@ public class FightStar
         {
             if (time <= mDangerTime)
             {
-                ShowEffct();
+                ShowEffect();
                 state = 1;
             }
         }
@@ -57,7 +57,7 @@ public class FightStar
         mRoot.gameObject.SetActive (false);
     }
 
-    private void ShowEffct()
+    private void ShowEffect()
     {
         var tweener = mRoot.GetComponent<UITweener>();
         tweener.enabled = true;

@@ -11,12 +11,12 @@ public class UIEnemyInfo : UIBase
 
     private GameObject mMask;
 
-    private GameObject mBtnDetai;
-    private GameObject mBtnContune;
+    private GameObject mBtnDetail;
+    private GameObject mBtnContinue;
 
     private int mNpcid;
 
-    private bool isDeatil = false;
+    private bool isDetail = false;
 
     public override void OnInit()
     {
@@ -32,8 +32,8 @@ public class UIEnemyInfo : UIBase
         mNameLabel = transform.FindChild("content/CC/content/name").GetComponent<UILabel>();
         mInfoLabel = transform.FindChild("content/CC/content/info").GetComponent<UILabel>();
 
-        mBtnDetai = transform.FindChild("content/CC/content/btn").gameObject;
-        mBtnContune = transform.FindChild("content/CC/content/prop/btn2").gameObject;
+        mBtnDetail = transform.FindChild("content/CC/content/btn").gameObject;
+        mBtnContinue = transform.FindChild("content/CC/content/prop/btn2").gameObject;
 
 
         mSkillLabel = transform.FindChild("content/CC/content/prop/skill").GetComponent<UILabel>();
@@ -55,8 +55,7 @@ public class UIEnemyInfo : UIBase
         mTraitLabel.text = nd.trait;
         mSkillLabel.text = nd.skillname;
 
-        RenderTexture tr = Resources.Load("force/render/EnemyRender",typeof(RenderTexture)) as RenderTexture;
-        mTexture.mainTexture = tr;
+        mTexture.mainTexture = Resources.Load("force/render/EnemyRender",typeof(RenderTexture)) as RenderTexture;
 
         EnemyInfoController.getInstance().InitModel(mTexture.gameObject);
 
@@ -69,7 +68,7 @@ public class UIEnemyInfo : UIBase
 
     void HidePanel()
     {
-        if (isDeatil == false && UIRoot != null)
+        if (isDetail == false && UIRoot != null)
         {
             UIManager.CloseUI("force/ui/newenemyinfo/enemyinfo");
         }
@@ -77,12 +76,12 @@ public class UIEnemyInfo : UIBase
 
     private void RigEventListener()
     {
-        UIEventListener.Get(mBtnContune).onClick = OnClickContinue;
+        UIEventListener.Get(mBtnContinue).onClick = OnClickContinue;
     }
 
     private void RemoveEventListener()
     {
-        UIEventListener.Get(mBtnContune).onClick = null;
+        UIEventListener.Get(mBtnContinue).onClick = null;
     }
 
     private void OnClickDetail(GameObject go)
@@ -105,8 +104,8 @@ public class UIEnemyInfo : UIBase
         mNameLabel = null;
         mInfoLabel = null;
 
-        mBtnDetai = null;
-        mBtnContune = null;
+        mBtnDetail = null;
+        mBtnContinue = null;
 
 
         mSkillLabel = null;

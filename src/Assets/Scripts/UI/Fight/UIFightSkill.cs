@@ -9,7 +9,7 @@ public class UIFightSkill : UIBase
 	private GameObject mAnim;
 	private UILabel mLabelOcc;
 
-	private float mIndex;
+	private float mPassTime;
 	private float mTime = 1.5f;
 
 	public override void OnInit()
@@ -53,8 +53,8 @@ public class UIFightSkill : UIBase
 
 		mBG.localPosition += new Vector3(-1,0,0);
 
-		mIndex += Time.fixedDeltaTime;
-		if(mIndex >= mTime)
+		mPassTime += Time.fixedDeltaTime;
+		if(mPassTime >= mTime)
 		{
             UIManager.CloseUI("force/ui/fightherosui/fightskillui");
 

@@ -76,9 +76,7 @@ public class UIRelive2 : UIBase
 		string id = (string)obj;
 		if(IAPPropID.IDContrains("Relive_Charge", id))
 		{
-			string itemstr = mChargeData.items;
-
-			string[] itemlist = itemstr.Split (';');
+			string[] itemlist = mChargeData.items.Split (';');
 			List<CarbonReward> citem = new List<CarbonReward> ();
 			foreach (string str in itemlist) {
 				CarbonReward c = new CarbonReward();

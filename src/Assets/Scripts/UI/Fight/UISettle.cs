@@ -50,7 +50,7 @@ public class UISettle : UITop
     GameObject mBtnVIP;
     GameObject mBtnSuit;
 
-    GameObject mVIPContrainer;
+    GameObject mVIPContainer;
     UISprite mSpriteVIP;
     UILabel mLabelVIP;
 
@@ -125,9 +125,9 @@ public class UISettle : UITop
         mBtnSuit = transform.FindChild("content/CC/btnlibao").gameObject;
 
         //VIP奖励
-        mVIPContrainer = transform.FindChild("content/CC/win/vips").gameObject;
-        mSpriteVIP = mVIPContrainer.transform.FindChild("SpriteVip").GetComponent<UISprite>();
-        mLabelVIP = mVIPContrainer.transform.FindChild("LabelVip").GetComponent<UILabel>();
+        mVIPContainer = transform.FindChild("content/CC/win/vips").gameObject;
+        mSpriteVIP = mVIPContainer.transform.FindChild("SpriteVip").GetComponent<UISprite>();
+        mLabelVIP = mVIPContainer.transform.FindChild("LabelVip").GetComponent<UILabel>();
 
 
         data = SettleFightController.getInstance().GetFightData();
@@ -199,9 +199,7 @@ public class UISettle : UITop
         mLosePanel.SetActive(false);
         string str1 = TextItemManager.getInstance().GetText("complete_time");
         string str2 = IHelp.GetTimeFormal(data.UseTime);
-        string str = string.Format(str1, str2);
-
-        mTimeLabel.text = str;
+        mTimeLabel.text = string.Format(str1, str2);
         mCoinLabel.text = "X" + data.Gold.ToString();
 
         if(data.Star == 1)
@@ -248,12 +246,12 @@ public class UISettle : UITop
         int _vip = ServiceManager.ServiceScene.GetMainRole().GetVip();
         if(_vip == 0)
         {
-            mVIPContrainer.SetActive(false);
+            mVIPContainer.SetActive(false);
             mNotVip.SetActive(true);
         }
         else
         {
-            mVIPContrainer.SetActive(true);
+            mVIPContainer.SetActive(true);
             mNotVip.SetActive(false);
             mSpriteVIP.spriteName = "vip" + _vip;
             mLabelVIP.text = TextItemManager.getInstance().GetText("vip_award_" + _vip);
@@ -274,7 +272,7 @@ public class UISettle : UITop
             NpcObject npcdata = mFormationNpcs[i];
             HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(npcdata.npcId);
             int maxlevel = herodata.levelmax;
-            int aftr_maxlevel = Mathf.Min(maxlevel, 1 + npcdata.level);
+            int nextlevel = Mathf.Min(maxlevel, 1 + npcdata.level);
             if(i == 0)
             {
                 int uplevel = npcdata.level;
@@ -303,7 +301,7 @@ public class UISettle : UITop
                 int coin = _data.coin;
                 int gold = _data.gold;
                 mLevelLabel11.text = npcdata.level.ToString();
-                mLevelLabel12.text = aftr_maxlevel.ToString() + "";
+                mLevelLabel12.text = nextlevel.ToString();
                 mCoinLabel11.text = coin.ToString();
                 mGoldLabel12.text = gold.ToString();
 
@@ -340,7 +338,7 @@ public class UISettle : UITop
                 int coin = _data.coin;
                 int gold = _data.gold;
                 mLevelLabel21.text = npcdata.level.ToString();
-                mLevelLabel22.text = aftr_maxlevel.ToString() + "";
+                mLevelLabel22.text = nextlevel.ToString();
                 mCoinLabel21.text = coin.ToString();
                 mGoldLabel22.text = gold.ToString();
 
@@ -376,7 +374,7 @@ public class UISettle : UITop
                 int coin = _data.coin;
                 int gold = _data.gold;
                 mLevelLabel31.text = npcdata.level.ToString();
-                mLevelLabel32.text = aftr_maxlevel.ToString() + "";
+                mLevelLabel32.text = nextlevel.ToString();
                 mCoinLabel31.text = coin.ToString();
                 mGoldLabel32.text = gold.ToString();
 
@@ -408,7 +406,7 @@ public class UISettle : UITop
         IClientEventManager.ClientDispatcher.AddEventListener("Event_PayCallBack", OnPayCallBack);
     }
 
-    void RomveWinListener()
+    void RemoveWinListener()
     {
         UIEventListener.Get(mBtnAgain).onClick = null;
         UIEventListener.Get(mBtnNext).onClick = null;
@@ -431,20 +429,19 @@ public class UISettle : UITop
 
         if(IAPPropID.IDContrains("Gold_300", str))
         {
-            ServiceManager.ServiceScene.GetMainRole().AddGold(ReaderAiaAndGoldChargeData(1012));
+            ServiceManager.ServiceScene.GetMainRole().AddGold(ReadDiamondAndGoldChargeData(1012));
         }
 	    else if(IAPPropID.IDContrains("Coin_300000", str))
         {
-            ServiceManager.ServiceScene.GetMainRole().AddCoin(ReaderAiaAndGoldChargeData(1011));
+            ServiceManager.ServiceScene.GetMainRole().AddCoin(ReadDiamondAndGoldChargeData(1011));
         }
     }
 
 
-    private int ReaderAiaAndGoldChargeData(int _id)
+    private int ReadDiamondAndGoldChargeData(int _id)
     {
         ChargeData _cdata = ConfigManager.Instance.ChargeConfigClass.GetChargeData(_id);
-        string item = _cdata.items;
-        string[] items = item.Split(',');
+        string[] items = _cdata.items.Split(',');
 
         return int.Parse(items[2]);
     }
@@ -511,10 +508,8 @@ public class UISettle : UITop
         npcobj.level = npcobj.level + 1;
 
         
-        int _coin = 0 - coin;
-        int _gold = 0 - gold;
-        ServiceManager.ServiceScene.GetMainRole().AddCoin(_coin);
-        ServiceManager.ServiceScene.GetMainRole().AddGold(_gold);
+        ServiceManager.ServiceScene.GetMainRole().AddCoin(0 - coin);
+        ServiceManager.ServiceScene.GetMainRole().AddGold(0 - gold);
         ShowHeroUpdateData();
         ServiceManager.UpdateNpcInfo(npcobj);
 
@@ -573,10 +568,8 @@ public class UISettle : UITop
         int oldLevel = npcobj.level;
         npcobj.level = npcobj.level + 1;
 
-        int _coin = 0 - coin;
-        int _gold = 0 - gold;
-        ServiceManager.ServiceScene.GetMainRole().AddCoin(_coin);
-        ServiceManager.ServiceScene.GetMainRole().AddGold(_gold);
+        ServiceManager.ServiceScene.GetMainRole().AddCoin(0 - coin);
+        ServiceManager.ServiceScene.GetMainRole().AddGold(0 - gold);
         ShowHeroUpdateData();
         ServiceManager.UpdateNpcInfo(npcobj);
 
@@ -637,10 +630,8 @@ public class UISettle : UITop
         int oldLevel = npcobj.level;
         npcobj.level = npcobj.level + 1;
 
-        int _coin = 0 - coin;
-        int _gold = 0 - gold;
-        ServiceManager.ServiceScene.GetMainRole().AddCoin(_coin);
-        ServiceManager.ServiceScene.GetMainRole().AddGold(_gold);
+        ServiceManager.ServiceScene.GetMainRole().AddCoin(0 - coin);
+        ServiceManager.ServiceScene.GetMainRole().AddGold(0 - gold);
         ShowHeroUpdateData();
         ServiceManager.UpdateNpcInfo(npcobj);
 
@@ -797,7 +788,7 @@ public class UISettle : UITop
 
     public override void Destroy()
     {
-        RomveWinListener();
+        RemoveWinListener();
         base.Destroy();
     }
 }

@@ -29,7 +29,7 @@ public class UISettleLabel : UITop
 	private int step = -1;
 	private Dictionary<int, float> mFrame;
 	private bool mShowLabel = false;
-	private bool mShowUpgrad = false;
+	private bool mShowUpgrade = false;
 	private bool mShowCoin = false;
 	private float mCoin = 0;
 	private float mPoint = 0;
@@ -91,8 +91,7 @@ public class UISettleLabel : UITop
 	{
 		string _default = TextItemManager.getInstance().GetText("complete_time");
 		string timeStr = IHelp.GetTimeFormal( data.UseTime );
-		string str = string.Format(_default, timeStr);
-		mTimeLabel.text = str;
+		mTimeLabel.text = string.Format(_default, timeStr);
 
 		_default = TextItemManager.getInstance().GetText("complete_round");
 		mRoundLabel.text = string.Format( _default , data.Round);
@@ -140,9 +139,9 @@ public class UISettleLabel : UITop
 		for (int i = 0; i < mFormationNpcs.Count; i++)
 		{
 			NpcObject npc = mFormationNpcs[i];
-			HeroData hostData = ConfigManager.Instance.HeroConfigClass.GetHeroData(npc.npcId);
-			int maxLevel = hostData.levelmax;
-			int interLevel = Mathf.Min(maxLevel, 1 + npc.level);
+			HeroData heroData = ConfigManager.Instance.HeroConfigClass.GetHeroData(npc.npcId);
+			int maxLevel = heroData.levelmax;
+			int nextLevel = Mathf.Min(maxLevel, 1 + npc.level);
 
 			Transform child = mUpGradePanel[i];
 			int level = npc.level;
@@ -175,10 +174,10 @@ public class UISettleLabel : UITop
 			}
 
 			child.FindChild("level1").GetComponent<UILabel>().text = npc.level.ToString();
-			child.FindChild("level2").GetComponent<UILabel>().text = interLevel+"" ;
-			child.FindChild("rolepic").GetComponent<AsynTexture>().SetData(hostData.icon, Vector3.one);
-			child.FindChild("kuang").GetComponent<UISprite>().spriteName = LHelp.GetFrameSpriteNameByQuality(hostData.quality);
-			child.FindChild("di").GetComponent<UISprite>().spriteName = LHelp.GetFrameBackSpriteNameByQuality(hostData.quality);
+			child.FindChild("level2").GetComponent<UILabel>().text = nextLevel+"" ;
+			child.FindChild("rolepic").GetComponent<AsynTexture>().SetData(heroData.icon, Vector3.one);
+			child.FindChild("kuang").GetComponent<UISprite>().spriteName = LHelp.GetFrameSpriteNameByQuality(heroData.quality);
+			child.FindChild("di").GetComponent<UISprite>().spriteName = LHelp.GetFrameBackSpriteNameByQuality(heroData.quality);
 		}
 
 		
@@ -194,8 +193,8 @@ public class UISettleLabel : UITop
 			return;
 
 		NpcObject npc = mFormationNpcs[index];
-		HeroData hostData = ConfigManager.Instance.HeroConfigClass.GetHeroData(npc.npcId);
-		if (npc.level >= hostData.levelmax)
+		HeroData heroData = ConfigManager.Instance.HeroConfigClass.GetHeroData(npc.npcId);
+		if (npc.level >= heroData.levelmax)
 		{
 			string str = TextItemManager.getInstance().GetText("level_hint");
 			MsgHintController.getInstance().Hint(str);
@@ -222,10 +221,8 @@ public class UISettleLabel : UITop
 			{
 				int oldlevel = npc.level;
 				npc.level = npc.level + 1;
-				int addgold = 0 - coin;
-				int agold = 0 - payNum;
-				ServiceManager.ServiceScene.GetMainRole().AddCoin(addgold);
-				ServiceManager.ServiceScene.GetMainRole().AddGold(agold);
+				ServiceManager.ServiceScene.GetMainRole().AddCoin(0 - coin);
+				ServiceManager.ServiceScene.GetMainRole().AddGold(0 - payNum);
 				ShowHeroUpdateData();
 				ServiceManager.UpdateNpcInfo(npc);
 				CheckLevelGift(oldlevel, npc.level);
@@ -266,9 +263,9 @@ public class UISettleLabel : UITop
 		}
 		else if(step == 2)
 		{
-			if(!mShowUpgrad)
+			if(!mShowUpgrade)
 			{
-				mShowUpgrad = true;
+				mShowUpgrade = true;
 			
 				for (int i = 0; i < mUpGradePanel.Count; i++)
 				{
@@ -283,7 +280,7 @@ public class UISettleLabel : UITop
 			{
 				step++;
 				time = 0;
-				mShowUpgrad = false;
+				mShowUpgrade = false;
 			}
 		}
 		else if(step == 3)
@@ -383,7 +380,7 @@ public class UISettleLabel : UITop
 
     }
 
-	void RomveListener()
+	void RemoveListener()
 	{
 		mLabMono.DelDelegate(OnUpdate);
 		UIEventListener.Get(mBtnAgain).onClick = null;
@@ -405,22 +402,21 @@ public class UISettleLabel : UITop
         if (IAPPropID.IDContrains("Gold_300", id))
         {
             //发钻石
-            ServiceManager.ServiceScene.GetMainRole().AddGold(ReaderAiaAndGoldChargeData(1012));
+            ServiceManager.ServiceScene.GetMainRole().AddGold(ReadDiamondAndGoldChargeData(1012));
         }
         else if (IAPPropID.IDContrains("Coin_300000", id))
         {
             //发金币
-            ServiceManager.ServiceScene.GetMainRole().AddCoin(ReaderAiaAndGoldChargeData(1011));
+            ServiceManager.ServiceScene.GetMainRole().AddCoin(ReadDiamondAndGoldChargeData(1011));
         }
     }
     /// <summary>
     /// 读取金币钻石的充值信息
     /// </summary>
-    private int ReaderAiaAndGoldChargeData(int _id)
+    private int ReadDiamondAndGoldChargeData(int _id)
     {
         ChargeData _data = ConfigManager.Instance.ChargeConfigClass.GetChargeData(_id);
-        string _items = _data.items;
-        string[] _data_items = _items.Split(',');
+        string[] _data_items = _data.items.Split(',');
         return int.Parse(_data_items[2]);
        
     }
@@ -530,7 +526,7 @@ public class UISettleLabel : UITop
 
 	public override void Destroy()
 	{
-		RomveListener();
+		RemoveListener();
 		
 		SceneScriptManager.UnReg(mLabMono);
 		mLabMono = null;

@@ -10,7 +10,7 @@ public class UICarbon : UITop
     private GameObject mReturn;
     private GameObject mLeft;
     private GameObject mRight;
-    private GameObject mNromalBtn;
+    private GameObject mNormalBtn;
     private GameObject mSuperBtn;
     private GameObject mNextBtn;
     private GameObject mShop;
@@ -18,11 +18,11 @@ public class UICarbon : UITop
     private GameObject mSuit;
     private GameObject mSkill;
     private GameObject mBaoshi;
-    private GameObject mNromalBtnEffect;
+    private GameObject mNormalBtnEffect;
     private GameObject mSuperBtnEffect;
     private Transform mRewardTrans;
     private UISprite mStarBar;
-    private UILabel mSrarNum;
+    private UILabel mStarNum;
     public float StarBarLength = 502;
     public Dictionary<int, CarbonChapter> NormalChapters;
     public Dictionary<int, CarbonChapter> SuperChapters;
@@ -31,9 +31,9 @@ public class UICarbon : UITop
     private int NormalChapterMax = 3;
     private int SuperChapterMax = 3;
     private int currentNormalChapter;
-    private int currentSupterChapter;
+    private int currentSuperChapter;
     private int currentNormalChapterMax;
-    private int currentSupterChapterMax;
+    private int currentSuperChapterMax;
     private int currentPage = -1;
     List<VoidDelegate> mTaskList = new List<VoidDelegate>();
     private Dictionary<int, string> mNLevelPaths;//正常关卡的资源列表
@@ -73,7 +73,7 @@ public class UICarbon : UITop
         mRight = transform.FindChild("content/RC/right").gameObject;
         mNormalChapters = transform.FindChild("content/CC/normal");
         mSuperChapters = transform.FindChild("content/CC/super");
-        mNromalBtn = transform.FindChild("content/CB/bottom/btns/btn01").gameObject;
+        mNormalBtn = transform.FindChild("content/CB/bottom/btns/btn01").gameObject;
         mSuperBtn = transform.FindChild("content/CB/bottom/btns/btn02").gameObject;
         mShop = transform.FindChild("content/CB/bottom/btns/btnshop").gameObject;
         mVip = transform.FindChild("content/CB/bottom/btns/btnvip").gameObject;
@@ -82,11 +82,11 @@ public class UICarbon : UITop
         mBaoshi= transform.FindChild("content/CB/bottom/btns/btnbaoshi").gameObject;
 
         mNextBtn= transform.FindChild("content/CB/bottom/btns/btn03").gameObject;
-        mNromalBtnEffect = mNromalBtn.transform.FindChild("light").gameObject;
+        mNormalBtnEffect = mNormalBtn.transform.FindChild("light").gameObject;
         mSuperBtnEffect = mSuperBtn.transform.FindChild("light").gameObject;
         mRewardTrans = transform.FindChild("content/CB/bottom/points/reward");
         mStarBar = transform.FindChild("content/CB/bottom/points/power/bar").GetComponent<UISprite>();
-        mSrarNum = transform.FindChild("content/CB/bottom/points/star/num").GetComponent<UILabel>();
+        mStarNum = transform.FindChild("content/CB/bottom/points/star/num").GetComponent<UILabel>();
 
         NormalChapterMax = ConfigManager.Instance.MissionConfigClass.GetMaxChapter();
         SuperChapterMax = ConfigManager.Instance.SMissionConfigClass.GetMaxChapter();
@@ -106,16 +106,16 @@ public class UICarbon : UITop
             mRewards.Add(reward);
         }
         Debug.LogError("currentNormalChapter"+ currentNormalChapter);
-        CarbonChapter firstChapter = GetChpater(0, currentNormalChapter);
+        CarbonChapter firstChapter = GetChapter(0, currentNormalChapter);
         firstChapter.Open();
         mPreNormalChapter = firstChapter;
 
         chapterinfo = ServiceManager.ServiceScene.GetMainRole().GetMissionChapterSection(1);
-        currentSupterChapter = chapterinfo[0];
-        currentSupterChapterMax = chapterinfo[0];
+        currentSuperChapter = chapterinfo[0];
+        currentSuperChapterMax = chapterinfo[0];
         currentsection = chapterinfo[1];
  
-        CarbonChapter firstChapter2 = GetChpater(1, currentSupterChapter);
+        CarbonChapter firstChapter2 = GetChapter(1, currentSuperChapter);
         firstChapter2.Open();
         Debug.LogError(firstChapter2.transform.gameObject.activeSelf);
         mPreSuperChapter = firstChapter2;
@@ -145,7 +145,7 @@ public class UICarbon : UITop
 			mBaoshi.gameObject.SetActive(false);
 		}
 	}
-    public CarbonChapter GetChpater(int type,int chapterindex)
+    public CarbonChapter GetChapter(int type,int chapterindex)
     {
         if (type == 0)
         {
@@ -184,10 +184,10 @@ public class UICarbon : UITop
         model.transform.localRotation = Quaternion.identity;
         model.name = chapterindex + string.Empty;
         UserMission mission = ServiceManager.ServiceScene.GetMainRole().GetUserMission(type,chapterindex);
-        CarbonChapter chater = CarbonChapter.CreatChapter(mission, model);
-        chater.Close();
-        list.Add(chapterindex,chater);
-        return chater;
+        CarbonChapter chapter = CarbonChapter.CreatChapter(mission, model);
+        chapter.Close();
+        list.Add(chapterindex,chapter);
+        return chapter;
     }  
 
     public void ChangePanel(int index)
@@ -201,14 +201,14 @@ public class UICarbon : UITop
             mNormalChapters.gameObject.SetActive(true);
             mSuperChapters.gameObject.SetActive(false);
             mSuperBtnEffect.SetActive(false);
-            mNromalBtnEffect.SetActive(true);
+            mNormalBtnEffect.SetActive(true);
             SetRewardDisplay(mPreNormalChapter);
         }
         else if (index == 1)
         {
             mNormalChapters.gameObject.SetActive(false);
             mSuperChapters.gameObject.SetActive(true);
-            mNromalBtnEffect.gameObject.SetActive(false);
+            mNormalBtnEffect.gameObject.SetActive(false);
             mSuperBtnEffect.gameObject.SetActive(true);
             SetRewardDisplay(mPreSuperChapter);
         }
@@ -219,7 +219,7 @@ public class UICarbon : UITop
     {
         UIEventListener.Get(mLeft).onClick = OnClickLeftChapter;
         UIEventListener.Get(mRight).onClick = OnClickRightChapter;
-        UIEventListener.Get(mNromalBtn).onClick = OnClickNormalBtn;
+        UIEventListener.Get(mNormalBtn).onClick = OnClickNormalBtn;
         UIEventListener.Get(mSuperBtn).onClick = OnClickSuperBtn;
         UIEventListener.Get(mNextBtn).onClick = OnClickNextBtn;
 
@@ -262,7 +262,7 @@ public class UICarbon : UITop
     {
         UIEventListener.Get(mLeft).onClick = null;
         UIEventListener.Get(mRight).onClick = null;
-        UIEventListener.Get(mNromalBtn).onClick = null;
+        UIEventListener.Get(mNormalBtn).onClick = null;
         UIEventListener.Get(mSuperBtn).onClick = null;
 
         UIEventListener.Get(mShop).onClick = null;
@@ -321,8 +321,8 @@ public class UICarbon : UITop
          }
         else if (currentPage == 1)
         {
-            chapter = currentSupterChapter - 1;
-            chaptermax = currentSupterChapterMax;
+            chapter = currentSuperChapter - 1;
+            chaptermax = currentSuperChapterMax;
         }
         if (chapter < 1 || chapter > chaptermax)
         {
@@ -351,8 +351,8 @@ public class UICarbon : UITop
         }
         else if (currentPage == 1)
         {
-            chapter = currentSupterChapter + 1;
-            chaptermax = currentSupterChapterMax;
+            chapter = currentSuperChapter + 1;
+            chaptermax = currentSuperChapterMax;
         }
         if (chapter < 1 || chapter > chaptermax)
         {
@@ -374,8 +374,8 @@ public class UICarbon : UITop
         }
         else if (currentPage == 1)
         {
-            currentChapter = currentSupterChapter;
-            currentChapterMax = currentSupterChapterMax;
+            currentChapter = currentSuperChapter;
+            currentChapterMax = currentSuperChapterMax;
         }
         if (currentChapter == 1)
         {
@@ -454,22 +454,22 @@ public class UICarbon : UITop
     {
         if (currentPage == 0)
         {
-            CarbonChapter chap = GetChpater(currentPage, chapter);
+            CarbonChapter chap = GetChapter(currentPage, chapter);
             chap.Close();
             page1 = chap.transform.GetComponent<UIWidget>();
-            page2 = GetChpater(currentPage, currentNormalChapter).transform.GetComponent<UIWidget>();
+            page2 = GetChapter(currentPage, currentNormalChapter).transform.GetComponent<UIWidget>();
              currentNormalChapter = chapter;
 
 
         }
         else if (currentPage == 1)
         {
-            CarbonChapter chap = GetChpater(currentPage, chapter);
+            CarbonChapter chap = GetChapter(currentPage, chapter);
             chap.Close();
             chap.Open();
            page1 = chap.transform.GetComponent<UIWidget>();
-            page2 = GetChpater(currentPage, currentSupterChapter).transform.GetComponent<UIWidget>();
-             currentSupterChapter = chapter;
+            page2 = GetChapter(currentPage, currentSuperChapter).transform.GetComponent<UIWidget>();
+             currentSuperChapter = chapter;
 
         }
         page1.alpha = 0.5f; 
@@ -495,12 +495,12 @@ public class UICarbon : UITop
             CarbonChapter cc=null;
             if (currentPage == 0)
             {
-                cc = GetChpater(currentPage, currentNormalChapter);
+                cc = GetChapter(currentPage, currentNormalChapter);
                 mPreNormalChapter = cc;
             }
             else if (currentPage == 1)
             {
-                cc = GetChpater(currentPage, currentSupterChapter);
+                cc = GetChapter(currentPage, currentSuperChapter);
                 mPreSuperChapter = cc;
             }
             cc.Open();
@@ -530,7 +530,7 @@ public class UICarbon : UITop
             starnums += chapter.mMission.sections[i].star;
             starmax += 3;
         }
-        float temp = starmax == 0 ? 0 : (float)starnums / (float)starmax;
+        float temp = starmax == 0 ? 0 : (float)starnums / starmax;
         if (temp == 0)
         {
             mStarBar.gameObject.SetActive(false);
@@ -543,7 +543,7 @@ public class UICarbon : UITop
             }
             mStarBar.width = (int)(StarBarLength * temp);
         }
-        mSrarNum.text = starnums + "/" + starmax; 
+        mStarNum.text = starnums + "/" + starmax; 
        
     }
 
@@ -570,12 +570,12 @@ public class CarbonChapter
     public List<StarRewardState> mRewardList;
     public static CarbonChapter CreatChapter(UserMission mission, GameObject model)
     {
-        CarbonChapter substate = new CarbonChapter();
-        substate.mMission = mission;
-        substate.root = model;
-        substate.transform = model.transform;
-        substate.Init();
-        return substate;
+        CarbonChapter chapter = new CarbonChapter();
+        chapter.mMission = mission;
+        chapter.root = model;
+        chapter.transform = model.transform;
+        chapter.Init();
+        return chapter;
     }
 
     private void Init()
@@ -618,7 +618,7 @@ public class CarbonChapter
                 mpass = cur.FindChild("num/pass").gameObject;
                 mnopass = cur.FindChild("num/nopass").gameObject;
                 int currentstate;
-                int startnums;
+                int starnums;
                 int isboss=0;
 
                 SubMissionData smdata=null;
@@ -641,34 +641,34 @@ public class CarbonChapter
                 if (chapterid > currentchapter)
                 {
                     currentstate = SectionState.Locked;
-                    startnums = 0;
+                    starnums = 0;
                     UIEventListener.Get(cur.gameObject).onClick = this.OnClickShowLockCarbon;
                 }
                 else if (chapterid < currentchapter)
                 {
                     currentstate = SectionState.Passed;
-                    startnums = mMission.sections[i - 1].star;
+                    starnums = mMission.sections[i - 1].star;
                     UIEventListener.Get(cur.gameObject).onClick = this.OnClickShowCarbonInfo;
 
                 }
                 else
                 {
-                    startnums = 0;
+                    starnums = 0;
                     if (currentsection > i)
                     {
                         currentstate = SectionState.Passed;
                         UIEventListener.Get(cur.gameObject).onClick = this.OnClickShowCarbonInfo;
-                        startnums = mMission.sections[i - 1].star;
+                        starnums = mMission.sections[i - 1].star;
                     }
                     else if (currentsection == i)
                     {
                         if (i <= mMission.sections.Count)
                         {
-                            startnums = mMission.sections[i - 1].star;
+                            starnums = mMission.sections[i - 1].star;
                         }
                         else
                         {
-                            startnums = 0;
+                            starnums = 0;
                         }
                         currentstate = SectionState.Current;
                         UIEventListener.Get(cur.gameObject).onClick = this.OnClickShowCarbonInfo;
@@ -677,7 +677,7 @@ public class CarbonChapter
                     {
                         currentstate = SectionState.Locked;
                         UIEventListener.Get(cur.gameObject).onClick = this.OnClickShowLockCarbon;
-                        startnums = 0;
+                        starnums = 0;
                     }   
                 }
                 if (currentstate==SectionState.Locked && i>1)
@@ -722,7 +722,7 @@ public class CarbonChapter
                 for (int j = 1; j < 4; j++)
                 {
                     string star = "star" + j;
-                    if (j <= startnums)
+                    if (j <= starnums)
                     {
                         cur.FindChild(star).gameObject.SetActive(true);
                     }
@@ -753,12 +753,12 @@ public class CarbonChapter
         }
         //获取当前章节数据和奖励配置数据  
         UserMission currentumdata =ServiceManager.ServiceScene.GetMainRole().GetUserMission(mMission.type,mMission.chapter);
-        int startnums = 0;
+        int starnums = 0;
         int starmax = 0;
         int totalnums = currentumdata.sections.Count;
         for (int i = 0; i < currentumdata.sections.Count; i++)
         {
-            startnums += currentumdata.sections[i].star;
+            starnums += currentumdata.sections[i].star;
             starmax += 3;
         }
         totalnums = rewardsinfo.Count;
@@ -769,7 +769,7 @@ public class CarbonChapter
 
             data.state = GetMissionStarRewardState(currentumdata, rewardsinfo[i].starnum, rewardsinfo[i].index);
             data.rewarddata = rewardsinfo[i];
-            data.starnums = startnums;
+            data.starnums = starnums;
             data.starmaxnums = starmax;
             data.chapter = currentumdata.chapter;
             data.type = currentumdata.type;
@@ -786,16 +786,16 @@ public class CarbonChapter
     public int GetMissionStarRewardState(UserMission mission, int stars, int index)
     { 
         int result = 0;
-        int startnums = 0;
+        int starnums = 0;
         for (int i = 0; i < mission.sections.Count; i++)
         {
-            startnums += mission.sections[i].star;
+            starnums += mission.sections[i].star;
         }
         string[] tempresult = mission.award_geted.Split('_');
         result = int.Parse(tempresult[index]);
         if (result == 0)
         {
-            if (stars > startnums)
+            if (stars > starnums)
             {
                 return RewardState.InProcess;
             }
@@ -853,7 +853,7 @@ public class CarbonChapter
     {
 
     }
-    public void OnDestory()
+    public void OnDestroy()
     {
         GameObjectTool.Destroy(root);
         this.root = null;
@@ -918,7 +918,7 @@ public class RewardBox
             cicle.gameObject.SetActive(false);
             mEffect.gameObject.SetActive(false);
         }
-        float temp = rewarddata.starmaxnums == 0 ? 0 : (float)rewarddata.rewarddata.starnum / (float)rewarddata.starmaxnums;
+        float temp = rewarddata.starmaxnums == 0 ? 0 : (float)rewarddata.rewarddata.starnum / rewarddata.starmaxnums;
         transform.localPosition = new Vector3(temp * StarBarLength, 0, 0);
     }
     public void Init()
@@ -952,7 +952,7 @@ public class RewardBox
         StarRewardState state = (StarRewardState)args; 
         SetData(state);
     }
-    public void OnDestory()
+    public void OnDestroy()
     {
         RemoveListener();
         GameObjectTool.Destroy(root);
