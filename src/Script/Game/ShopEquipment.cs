@@ -84,7 +84,7 @@ public class ShopEquipment : UIDragItem {
 		mShopBtn.SetActive(true);
 		mShopBtnOff.SetActive(false);
 	    mHot.SetActive(false);
-		ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+		ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
 		
 		EquitmentData equipdata =  ConfigManager.Instance.ItemsConfigClass.GetItemData(data) as EquitmentData;
 		
@@ -101,24 +101,24 @@ public class ShopEquipment : UIDragItem {
 
 		int fight = equipdata.baseprops [0].PropValue;
 
-		int a = 5 - fight.ToString ().Length ;
-		int offset = a * (17);
+		int blankDigits = 5 - fight.ToString ().Length ;
+		int offset = blankDigits * (17);
 		mFights.localPosition = new UnityEngine.Vector3(mFights.localPosition.x - offset , mFights.localPosition.y , mFights.localPosition.z);
 		SetFight ("gj" , LabelHelp.ParseNum (fight));
 
-		if (data1.hot == 1) {
+		if (shopdata.hot == 1) {
 			mHot.SetActive(true);
 		}
 
-        if (data1.coin + string.Empty == "0")
+        if (shopdata.coin + string.Empty == "0")
 		{
             mSalepic.spriteName = "diamond";
-			mSalenum.text = data1.gold + string.Empty;
+			mSalenum.text = shopdata.gold + string.Empty;
 		}
 		else
 		{
 			mSalepic.spriteName = "gold";
-			mSalenum.text = data1.coin  + string.Empty;
+			mSalenum.text = shopdata.coin  + string.Empty;
 		}
 		
 		int quality = equipdata.quality;
@@ -180,33 +180,33 @@ public class ShopEquipment : UIDragItem {
 	}
     private void ShopBtn(GameObject go)
     {
-        ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         int numGold = ServiceManager.ServiceScene.GetMainRole().GetCoin();
         int numDiamond = ServiceManager.ServiceScene.GetMainRole().GetGold();
         
-        if (data1.coin <= numGold && data1.gold <= numDiamond)
+        if (shopdata.coin <= numGold && shopdata.gold <= numDiamond)
         {
 
             //纯绿版购买东西不需要再出现购买框
-            if (GameConfig.GetGreenVersions() == 0)
+            if (GameConfig.GetGreenVersions() == GreenVersions.All)
             {
                 string cardname = string.Empty;
-                if (data1.tab == 1)
+                if (shopdata.tab == 1)
                 {
                     HeroData card = ConfigManager.Instance.HeroConfigClass.GetHeroData(data);
                     cardname = "[ffcc33]" + card.name;
                 }
-                else if (data1.tab == 2)
+                else if (shopdata.tab == 2)
                 {
                     EquitmentData equip = ConfigManager.Instance.ItemsConfigClass.GetItemData(data) as EquitmentData;
                     cardname = "[ffcc33]" + equip.name;
                 }
-                else if (data1.tab == 4)
+                else if (shopdata.tab == 4)
                 {
                     PropData prop = (PropData) ConfigManager.Instance.ItemsConfigClass.GetItemData(data);
                     cardname = "[ffcc33]" + prop.name;
                 }
-                else if (data1.tab == 5)
+                else if (shopdata.tab == 5)
                 {
                     PropData prop = (PropData) ConfigManager.Instance.ItemsConfigClass.GetItemData(data);
                     cardname = "[ffcc33]" + prop.name;
@@ -217,8 +217,8 @@ public class ShopEquipment : UIDragItem {
                 }
 
 
-                string content = string.Format(TextItemManager.getInstance().GetText("huafei"), data1.coin == 0 ? data1.gold + TextItemManager.getInstance().GetText("diamond") : data1.coin + TextItemManager.getInstance().GetText("gold"));
-                string title = string.Format(TextItemManager.getInstance().GetText("goumai"));;
+                string content = string.Format(TextItemManager.getInstance().GetText("huafei"), shopdata.coin == 0 ? shopdata.gold + TextItemManager.getInstance().GetText("diamond") : shopdata.coin + TextItemManager.getInstance().GetText("gold"));
+                string title = string.Format(TextItemManager.getInstance().GetText("goumai"));
                 title += cardname;
 
                 MsgBoxController.getInstance().SetContent(content, confirm, cancel,false);
@@ -230,11 +230,11 @@ public class ShopEquipment : UIDragItem {
                 confirm();
             }
         }
-        else if (data1.coin > numGold)
+        else if (shopdata.coin > numGold)
         {
             LHelp.GreenVersionNotGoldCase(GameConfig.GetGreenVersions());
         }
-        else if (data1.gold > numDiamond)
+        else if (shopdata.gold > numDiamond)
         {
             LHelp.GreenVersionNotDiamondCase(GameConfig.GetGreenVersions(), null);
         }
@@ -246,12 +246,12 @@ public class ShopEquipment : UIDragItem {
         MsgHintController.getInstance().ShopHint(content);
         mShopBtn.SetActive(false);
         mShopBtnOff.SetActive(true);
-        ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
-        ServiceManager.ServiceScene.GetMainRole().AddCoin(-data1.coin);
-        ServiceManager.ServiceScene.GetMainRole().AddGold(-data1.gold);
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+        ServiceManager.ServiceScene.GetMainRole().AddCoin(-shopdata.coin);
+        ServiceManager.ServiceScene.GetMainRole().AddGold(-shopdata.gold);
         ServiceManager.AddItem(data, 1);
 		CSharpRoot.Instance.BuyItem(data.ToString() , 1 , 10.0f);
-	    ServiceManager.CheckUserTask(5);
+	    ServiceManager.CheckUserTask(GameGoalConfig.NOMAL_TYPE);
 	    ServiceManager.CheckUserTask(7);
         ShopController.getInstance().PlayBuySuccessedSound();
     }

@@ -71,19 +71,19 @@ public class ShopHero : UIDragItem
         mShopBtnOff.SetActive(false);
         mHot.SetActive(false);
 
-        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
-        HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data) as HeroData;
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+        HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data);
         if (shopdata.hot == 1)
         {
             mHot.SetActive(true);
         }
         mIcon.ClearData();
-        mIcon.SetData(herodata.shopicon, Vector3.one); ;
+        mIcon.SetData(herodata.shopicon, Vector3.one);
         mName.text = herodata.name;
         int fight = LHelp.GetHeroPower(herodata.attack,herodata.hp);
-        int f_lenghts = 5 - fight.ToString().Length;
-        int deta = f_lenghts * 17;
-        mFights.localPosition = new Vector3(mFights.localPosition.x - deta, mFights.localPosition.y, mFights.localPosition.z);
+        int blankDigits = 5 - fight.ToString().Length;
+        int offset = blankDigits * 17;
+        mFights.localPosition = new Vector3(mFights.localPosition.x - offset, mFights.localPosition.y, mFights.localPosition.z);
         SetFight("gj", LabelHelp.ParseNum(fight));
         mNature.spriteName = LHelp.GetNatualSpriteName(herodata.natural);
         if (shopdata.coin+string.Empty == "0")
@@ -177,17 +177,17 @@ public class ShopHero : UIDragItem
 
     private void ShopBtn(GameObject go)
     {
-        ShopsData shopdata=ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+        ShopsData shopdata=ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         int coins = ServiceManager.ServiceScene.GetMainRole().GetCoin();
         int golds = ServiceManager.ServiceScene.GetMainRole().GetGold();
         if(shopdata.coin<=coins&&shopdata.gold<=golds)
         {
-            if (GameConfig.GetGreenVersions() == 0)
+            if (GameConfig.GetGreenVersions() == GreenVersions.All)
             {
                 string mConFirmText = string.Empty;
                 if (shopdata.tab == 1)
                 {
-                    HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data) as HeroData;
+                    HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data);
                     mConFirmText = "[ffcc33]" + herodata.name;
                 }
                 else if (shopdata.tab == 2)
@@ -238,7 +238,7 @@ public class ShopHero : UIDragItem
         MsgHintController.getInstance().ShopHint(mStrText);
         mShopBtn.SetActive(false);
         mShopBtnOff.SetActive(true);
-        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         ServiceManager.ServiceScene.GetMainRole().AddCoin(-shopdata.coin);
         ServiceManager.ServiceScene.GetMainRole().AddGold(-shopdata.gold);
         ShopController.getInstance().PlayBuySuccessedSound();

@@ -49,40 +49,40 @@ public class ShopPartner : UIDragItem {
         mShopBtn.SetActive(true);
         mShopBtnOff.SetActive(false);
 		
-        ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
-        OccData data2 = ConfigManager.Instance.OccConfigClass.GetOccData(data);
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+        OccData occdata = ConfigManager.Instance.OccConfigClass.GetOccData(data);
 		
-        mIcon.SetData(data2.modelicon, UnityEngine.Vector3.one);
-        mName.text = data2.name;
+        mIcon.SetData(occdata.modelicon, UnityEngine.Vector3.one);
+        mName.text = occdata.name;
 
-        if (data1.hot == 1)
+        if (shopdata.hot == 1)
         {
             mHot.SetActive(true);
         }
-        if (data1.coin + string.Empty == "0")
+        if (shopdata.coin + string.Empty == "0")
         {
             int numDiamond = ServiceManager.ServiceScene.GetMainRole().GetGold();
-            if (numDiamond < data1.gold)
+            if (numDiamond < shopdata.gold)
             {
                 mSalenum.color = UnityEngine.Color.red;
                 mShopBtn.GetComponent<UISprite>().color = new UnityEngine.Color(0, 0, 0);
             }
             mSalepic.spriteName = "diamond";
-            mSalenum.text = data1.gold + string.Empty;
+            mSalenum.text = shopdata.gold + string.Empty;
         }
         else
         {
             int numGold = ServiceManager.ServiceScene.GetMainRole().GetCoin();
-            if (numGold < data1.coin)
+            if (numGold < shopdata.coin)
             {
                 mSalenum.color = UnityEngine.Color.red;
                 mShopBtn.GetComponent<UISprite>().color = new UnityEngine.Color(0, 0, 0);
             }
                 mSalepic.spriteName = "gold";
-                mSalenum.text = data1.coin + string.Empty;
+                mSalenum.text = shopdata.coin + string.Empty;
         }
 		
-		int quality = data2.quality;
+		int quality = occdata.quality;
         ShowStar(quality);
         IsHave();
         RisEventListener();
@@ -101,11 +101,11 @@ public class ShopPartner : UIDragItem {
 	{
 		int gold = ServiceManager.ServiceScene.GetMainRole().GetGold();
 		int coin = ServiceManager.ServiceScene.GetMainRole().GetCoin();
-		ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+		ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
 		
-		if (data1.coin == 0)
+		if (shopdata.coin == 0)
 		{
-			if(gold<data1.gold)
+			if(gold<shopdata.gold)
 			{
 				mSalenum.color = UnityEngine.Color.red;
 				mShopBtn.GetComponent<UISprite>().color = new UnityEngine.Color(0,0,0);
@@ -116,7 +116,7 @@ public class ShopPartner : UIDragItem {
 			}
 		}else
 		{
-			if (coin < data1.coin)
+			if (coin < shopdata.coin)
 			{
 				mSalenum.color = UnityEngine.Color.red;
                 mShopBtn.GetComponent<UISprite>().color = new UnityEngine.Color(0, 0, 0);
@@ -153,7 +153,7 @@ public class ShopPartner : UIDragItem {
 	}
     private void ShopBtn(GameObject go)
     {
-        ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         int numGold = ServiceManager.ServiceScene.GetMainRole().GetCoin();
         int numDiamond = ServiceManager.ServiceScene.GetMainRole().GetGold();
 
@@ -163,19 +163,19 @@ public class ShopPartner : UIDragItem {
             return;
         }
 
-        if (data1.coin <= numGold && data1.gold <= numDiamond)
+        if (shopdata.coin <= numGold && shopdata.gold <= numDiamond)
         {
             string content = TextItemManager.getInstance().GetText("confirmshop");
             MsgBoxController.getInstance().SetContent(content, confirm, cancel,false);
             MsgBoxController.getInstance().InitUI();
         }
-        else if (data1.coin > numGold)
+        else if (shopdata.coin > numGold)
         {
             string content = TextItemManager.getInstance().GetText("notenoughgold");
             MsgBoxController.getInstance().SetContent(content, coinshop, cancel,false);
             MsgBoxController.getInstance().InitUI();
         }
-        else if (data1.gold > numDiamond)
+        else if (shopdata.gold > numDiamond)
         {
             string content = TextItemManager.getInstance().GetText("notenoughdiamond");
             MsgBoxController.getInstance().SetContent(content, goldshop, cancel,false);
@@ -189,9 +189,9 @@ public class ShopPartner : UIDragItem {
         MsgHintController.getInstance().ShopHint(content);
 		mShopBtn.SetActive(false);
 		mShopBtnOff.SetActive(true);
-        ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
-        ServiceManager.ServiceScene.GetMainRole().AddCoin(-data1.coin);
-        ServiceManager.ServiceScene.GetMainRole().AddGold(-data1.gold);
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+        ServiceManager.ServiceScene.GetMainRole().AddCoin(-shopdata.coin);
+        ServiceManager.ServiceScene.GetMainRole().AddGold(-shopdata.gold);
         ServiceManager.AddOcc(data);
         ShopController.getInstance().PlayBuySuccessedSound();
     }

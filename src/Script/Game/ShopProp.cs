@@ -48,20 +48,20 @@ public class ShopProp : UIDragItem {
 	}
 
 	public void Info(){
-		ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+		ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
 		PropData prop = (PropData) ConfigManager.Instance.ItemsConfigClass.GetItemData(data);
 		mIcon.SetData(prop.cardmode, UnityEngine.Vector3.one);
 		mName.text = prop.name;
 		
-		if (data1.coin + string.Empty == "0")
+		if (shopdata.coin + string.Empty == "0")
 		{
 			mSalepic.spriteName = "diamond";
-			mSalenum.text = data1.gold + string.Empty;
+			mSalenum.text = shopdata.gold + string.Empty;
 		}
 		else
 		{
 			mSalepic.spriteName = "gold";
-			mSalenum.text = data1.coin  + string.Empty;
+			mSalenum.text = shopdata.coin  + string.Empty;
 		}
 		
 		int quality = prop.quality;
@@ -91,9 +91,9 @@ public class ShopProp : UIDragItem {
 
 	private void ShopBtn(GameObject go)
 	{
-		ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+		ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
 		int numDiamond = ServiceManager.ServiceScene.GetMainRole().GetGold();
-		if(data1.gold <= numDiamond)
+		if(shopdata.gold <= numDiamond)
 		{
 			MsgBuyController.getInstance().SetContent(data, 0, confirm, cancel);
 			MsgBuyController.getInstance().InitUI();
@@ -106,12 +106,12 @@ public class ShopProp : UIDragItem {
 	private void confirm(int id, int num)
 	{
 		id = data;
-		ShopsData data1 = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
+		ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
 		
 		int numGold = ServiceManager.ServiceScene.GetMainRole().GetCoin();
 		int numDiamond = ServiceManager.ServiceScene.GetMainRole().GetGold();
-		int costGold = data1.coin * num;
-		int costDiamond = data1.gold * num;
+		int costGold = shopdata.coin * num;
+		int costDiamond = shopdata.gold * num;
 		if (costGold <= numGold && costDiamond <= numDiamond) {
 			string content = TextItemManager.getInstance().GetText("Shoppingwin");
 			MsgHintController.getInstance().ShopHint(content);

@@ -81,7 +81,7 @@ public class ShopRecommend : UIDragItem
         mShopBtnOff.SetActive(false);
         mHot.SetActive(ConfigManager.Instance.ShopConfigClass.getShopsData(data).hot == 1);
 
-        shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+        shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         if (shopsdata.tab == 1)//英雄
         {
             HeroInfo();
@@ -119,14 +119,14 @@ public class ShopRecommend : UIDragItem
         mFightPic.gameObject.SetActive(true);
         mFightPicAttack.gameObject.SetActive(false);
         mFightPicBlood.gameObject.SetActive(false);
-        HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data) as HeroData;
+        HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data);
         mIcon.ClearData();
-        mIcon.SetData(herodata.shopicon, Vector3.one); ;
+        mIcon.SetData(herodata.shopicon, Vector3.one);
         mName.text = herodata.name;
         int fight = LHelp.GetHeroPower(herodata.attack, herodata.hp);
-        int f_lenghts = 5 - fight.ToString().Length;
-        int deta = f_lenghts * 17;
-        mFights.localPosition = new Vector3(mFights.localPosition.x - deta, mFights.localPosition.y, mFights.localPosition.z);
+        int blankDigits = 5 - fight.ToString().Length;
+        int offset = blankDigits * 17;
+        mFights.localPosition = new Vector3(mFights.localPosition.x - offset, mFights.localPosition.y, mFights.localPosition.z);
         SetFight("gj", LabelHelp.ParseNum(fight));
         mNature.spriteName = LHelp.GetNatualSpriteName(herodata.natural);
         if (shopsdata.coin+string.Empty == "0")
@@ -163,12 +163,12 @@ public class ShopRecommend : UIDragItem
             mFightPicBlood.gameObject.SetActive(true);
         }
         mIcon.ClearData();
-        mIcon.SetData(equipmentdata.cardmode, Vector3.one); ;
+        mIcon.SetData(equipmentdata.cardmode, Vector3.one);
         mName.text = equipmentdata.name; 
         int fight = equipmentdata.baseprops[0].PropValue;
-        int f_lenghts =5-fight.ToString().Length;
-        int deta = f_lenghts * 17;
-        mFights.localPosition = new Vector3(mFights.localPosition.x - deta, mFights.localPosition.y, mFights.localPosition.z);
+        int blankDigits =5-fight.ToString().Length;
+        int offset = blankDigits * 17;
+        mFights.localPosition = new Vector3(mFights.localPosition.x - offset, mFights.localPosition.y, mFights.localPosition.z);
         SetFight("gj", LabelHelp.ParseNum(fight));
         if (shopsdata.hot == 1)
         {
@@ -214,9 +214,9 @@ public class ShopRecommend : UIDragItem
         mIcon.GetComponent<UIWidget>().SetDimensions(200,200);
         mName.text = gemdata.name;
         int fight = gemdata.value;
-        int f_lenghts = 5 - fight.ToString().Length;
-        int deta = f_lenghts * 17;
-        mFights.localPosition = new Vector3(mFights.localPosition.x - deta, mFights.localPosition.y, mFights.localPosition.z);
+        int blankDigits = 5 - fight.ToString().Length;
+        int offset = blankDigits * 17;
+        mFights.localPosition = new Vector3(mFights.localPosition.x - offset, mFights.localPosition.y, mFights.localPosition.z);
         SetFight("gj", LabelHelp.ParseNum(fight));
         if (shopsdata.coin + string.Empty == "0")
         {
@@ -344,7 +344,7 @@ public class ShopRecommend : UIDragItem
 
     private void ShopBtn(GameObject go)
     {
-        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         int coins = ServiceManager.ServiceScene.GetMainRole().GetCoin();
         int golds = ServiceManager.ServiceScene.GetMainRole().GetGold();
         if (shopdata.tab == 5)
@@ -363,12 +363,12 @@ public class ShopRecommend : UIDragItem
         {
             if (shopdata.coin <= coins && shopdata.gold <= golds)
             {
-                if (GameConfig.GetGreenVersions() == 0)
+                if (GameConfig.GetGreenVersions() == GreenVersions.All)
                 {
                     string mConFirmText = string.Empty;
                     if (shopdata.tab == 1)
                     {
-                        HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data) as HeroData;
+                        HeroData herodata = ConfigManager.Instance.HeroConfigClass.GetHeroData(data);
                         mConFirmText = "[ffcc33]"+herodata.name;
                     }
                     else if (shopdata.tab == 2)
@@ -436,12 +436,12 @@ public class ShopRecommend : UIDragItem
             MsgHintController.getInstance().ShopHint(mStrText);
             mShopBtn.SetActive(false);
             mShopBtnOff.SetActive(true);
-            shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+            shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
             ServiceManager.ServiceScene.GetMainRole().AddCoin(-shopsdata.coin);
             ServiceManager.ServiceScene.GetMainRole().AddGold(-shopsdata.gold);
             ServiceManager.AddItem(data, 1);
             CSharpRoot.Instance.BuyItem(data.ToString(), 1, 10);
-            ServiceManager.CheckUserTask(5);
+            ServiceManager.CheckUserTask(GameGoalConfig.NOMAL_TYPE);
             ServiceManager.CheckUserTask(7);
             ShopController.getInstance().PlayBuySuccessedSound();
         }
@@ -449,19 +449,19 @@ public class ShopRecommend : UIDragItem
         {
             string mStrText = TextItemManager.getInstance().GetText("Shoppingwin");
             MsgHintController.getInstance().ShopHint(mStrText);
-            shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+            shopsdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
             ServiceManager.ServiceScene.GetMainRole().AddCoin(-shopsdata.coin);
             ServiceManager.ServiceScene.GetMainRole().AddGold(-shopsdata.gold);
             ServiceManager.AddItem(data, 1);
             CSharpRoot.Instance.BuyItem(data.ToString(), 1, 10);
-            ServiceManager.CheckUserTask(5);
+            ServiceManager.CheckUserTask(GameGoalConfig.NOMAL_TYPE);
             ShopController.getInstance().PlayBuySuccessedSound();
         }
     }
     private void propconfirm(int id,int num)
     {
         id = data;
-        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data) as ShopsData;
+        ShopsData shopdata = ConfigManager.Instance.ShopConfigClass.getShopsData(data);
         int coins = ServiceManager.ServiceScene.GetMainRole().GetCoin();
         int golds = ServiceManager.ServiceScene.GetMainRole().GetGold();
         int costcoin = shopdata.coin * num; 

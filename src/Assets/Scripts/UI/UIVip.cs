@@ -31,7 +31,7 @@ public class UIVip : UITop
 
     int mid;
     List<int> mListid;
-    List<int> isHavaVip;
+    List<int> mShownVips;
     int pos;
 
     bool isLeft;
@@ -68,7 +68,7 @@ public class UIVip : UITop
         mEffect2 = mGetItemPanel.FindChild("Effect").gameObject;
         mPs = transform.FindChild("content/CC/content/Effect").GetComponent<ParticleSystem>();
 
-        isHavaVip = new List<int>();
+        mShownVips = new List<int>();
         mListid = VipController.getInstance().GetListid();
 
         mVipMono = new VipMono();
@@ -90,13 +90,13 @@ public class UIVip : UITop
 
         mShopVips = new Dictionary<int, DetailShopVip>();
 
-        GrilPos();
+        GridPos();
 
         CreateShopVip();
         RisEventListener();
     }
 
-    private void GrilPos()
+    private void GridPos()
     {
         mCurrentVip = ServiceManager.ServiceScene.GetMainRole().GetVip();
         if (mCurrentVip == 0)
@@ -227,10 +227,10 @@ public class UIVip : UITop
             string str = string.Format(s, s2);
             mNameLabel.gameObject.SetActive(true);
             mEffect2.SetActive(false);
-            if (!isHavaVip.Contains(mCurrentVip))
+            if (!mShownVips.Contains(mCurrentVip))
             {
                 MsgHintController.getInstance().BigHint(str);
-                isHavaVip.Add(mCurrentVip);
+                mShownVips.Add(mCurrentVip);
             }
         }
     }
@@ -283,19 +283,16 @@ public class UIVip : UITop
                         {
                             AsynTexture texture = mVipItem.transform.FindChild(vip + "/info/d/" + i + "/icon").GetComponent<AsynTexture>();
                             ServiceManager.ServiceScene.GetMainRole().MarkSign(i + "-" + j);
-                            string s2 = j + "-" + i;
-                            VipData data = ConfigManager.Instance.VipConfigClass.GetVipData(s2);
-                            if (data.item1 == 1)
+                            VipData data = ConfigManager.Instance.VipConfigClass.GetVipData(j + "-" + i);
+                            if (data.item1 == SignInConfig.GOLD_ID)
                             {
                                 ServiceManager.ServiceScene.GetMainRole().AddGold(data.num);
-                                string str = TextItemManager.getInstance().GetText("diamond");
-                                VipController.getInstance().ShowVipEffect(texture, str);
+                                VipController.getInstance().ShowVipEffect(texture, TextItemManager.getInstance().GetText("diamond"));
                             }
-                            else if (data.item1 == 2)
+                            else if (data.item1 == SignInConfig.COIN_ID)
                             {
                                 ServiceManager.ServiceScene.GetMainRole().AddCoin(data.num);
-                                string str = TextItemManager.getInstance().GetText("gold");
-                                VipController.getInstance().ShowVipEffect(texture, str);
+                                VipController.getInstance().ShowVipEffect(texture, TextItemManager.getInstance().GetText("gold"));
                             }
                             else if (data.item1 == 4000007)
                             {
@@ -315,7 +312,7 @@ public class UIVip : UITop
             }
             mVipItem.gameObject.SetActive(true);
             mGetItemPanel.gameObject.SetActive(false);
-            GrilPos();
+            GridPos();
 
             if (VipController.getInstance().GetTryBaby())
             {
@@ -371,8 +368,7 @@ public class UIVip : UITop
             newVip1.transform.localPosition = v3;
             newVip1.transform.localScale = Vector3.one;
 
-            DetailShopVip ddmall = DetailShopVip.CreateDetailShopVip(i, newVip1);
-            mShopVips.Add(i, ddmall);
+            mShopVips.Add(i, DetailShopVip.CreateDetailShopVip(i, newVip1));
             Debug.Log("shop vip count :" + mShopVips.Count);
         }
     }
@@ -478,7 +474,7 @@ public class UIVip : UITop
         }
         for (int i = 1; i < 5; i++)
         {
-            mShopVips[i].Destory();
+            mShopVips[i].Destroy();
             mShopVips[i] = null;
         }
         RemoveListener();

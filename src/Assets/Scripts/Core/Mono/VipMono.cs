@@ -54,17 +54,15 @@ public class VipMono : IMonoBase
 			
 			if (this.mTargetTextureList.Count > 0)
 			{
-				AsynTexture t = (AsynTexture)this.mTargetTextureList[0];
-                string name = (string)this.mNameList[0];
+				AsynTexture t = this.mTargetTextureList[0];
+                string name = this.mNameList[0];
                 this.mNameList.RemoveAt(0);
 				this.mTargetTextureList.RemoveAt(0);
 				this.mPs.gameObject.SetActive(true);    // 打开粒子物体
                 this.mPs.GetComponent<Renderer>().material.SetTexture("_MainTex", t.GetTexture());
 
 
-                string str = TextItemManager.getInstance().GetText("lottery_hint_get_hint");
-                string msg = string.Format(str, name);
-                MsgHintController.getInstance().Hint(msg);
+                MsgHintController.getInstance().Hint(string.Format(TextItemManager.getInstance().GetText("lottery_hint_get_hint"), name));
 				
 				this.mPs.Play();
 

@@ -128,24 +128,19 @@ public class GiftInfoItem
             mType1Icon.ClearData();
             if (chargeshopdata.id == 1024)
             {
-                string titleIcon3 = "force/modelicons/suit/suit3";
-                mType1Icon.SetData(titleIcon3, Vector3.one);
+                mType1Icon.SetData("force/modelicons/suit/suit3", Vector3.one);
             }
             else if (chargeshopdata.id == 1025)
             {
-                string titleIcon1 = "force/modelicons/suit/suit1";
-                mType1Icon.SetData(titleIcon1, Vector3.one);
+                mType1Icon.SetData("force/modelicons/suit/suit1", Vector3.one);
             }
             else if (chargeshopdata.id == 1026)
             {
-                string titleIcon2 = "force/modelicons/suit/suit2";
-
-                mType1Icon.SetData(titleIcon2, Vector3.one);
+                mType1Icon.SetData("force/modelicons/suit/suit2", Vector3.one);
             }
             else if (chargeshopdata.id == 1029)
             {
-                string titleIcon4 = "force/modelicons/suit/suit4";
-                mType1Icon.SetData(titleIcon4, Vector3.one);
+                mType1Icon.SetData("force/modelicons/suit/suit4", Vector3.one);
             }
 
 
@@ -157,7 +152,7 @@ public class GiftInfoItem
                 UISprite back = go.transform.FindChild("back").GetComponent<UISprite>();
                 GameObject btn = mType1.transform.FindChild("btn").gameObject;
                 mReward = mGifts[k];
-                if (mReward.type == 3)
+                if (mReward.type == (int)EResourceType.rtItem)
                 {
                     ItemsData item=ConfigManager.Instance.ItemsConfigClass.GetItemData(mReward.id);
                     kuang.spriteName = LHelp.GetFrameSpriteNameByQuality(item.quality);
@@ -166,7 +161,7 @@ public class GiftInfoItem
                     icon.SetData(item.icon, Vector3.one);
 
                 }
-                else if (mReward.type == 4)
+                else if (mReward.type == (int)EResourceType.rtFighter)
                 {
                     HeroData hero = ConfigManager.Instance.HeroConfigClass.GetHeroData(mReward.id);
                     kuang.spriteName = LHelp.GetFrameSpriteNameByQuality(hero.quality);
@@ -225,7 +220,7 @@ public class GiftInfoItem
                 GameObject btn = mType2.transform.FindChild("btn").gameObject;
                
                 mReward = mGifts[k];
-                if (mReward.type == 2)
+                if (mReward.type == (int)EResourceType.rtCoin)
                 {    icon.SetData("force/icons/item/coin", Vector3.one);
                     kuang.spriteName = LHelp.GetFrameSpriteNameByQuality(3);
                     kuangBg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(3);
@@ -233,7 +228,7 @@ public class GiftInfoItem
                     num.color = LHelp.GetNameColorByQuality(3);
                     num.text = TextItemManager.getInstance().GetText("gold")+mReward.num;
                 }
-                else if (mReward.type == 1)
+                else if (mReward.type == (int)EResourceType.rtGold)
                 {
                     icon.SetData("force/icons/item/gold", Vector3.one);
                     kuang.spriteName = LHelp.GetFrameSpriteNameByQuality(6);
@@ -242,7 +237,7 @@ public class GiftInfoItem
                     num.color = LHelp.GetNameColorByQuality(6);
                     num.text = TextItemManager.getInstance().GetText("diamond")+mReward.num;
                 }
-                else if (mReward.type == 3)
+                else if (mReward.type == (int)EResourceType.rtItem)
                 {
                     ItemsData item = ConfigManager.Instance.ItemsConfigClass.GetItemData(mReward.id);
                     icon.SetData(item.icon, Vector3.one);
@@ -279,7 +274,7 @@ public class GiftInfoItem
                     }
 
                 }
-                else if (mReward.type == 4)
+                else if (mReward.type == (int)EResourceType.rtFighter)
                 {
                     HeroData hero = ConfigManager.Instance.HeroConfigClass.GetHeroData(mReward.id);
                     icon.SetData(hero.icon, Vector3.one);
@@ -350,7 +345,7 @@ public class GiftInfoItem
                 GameObject btn = mType3.transform.FindChild("btn").gameObject;
 
                 mReward = mGifts[k];
-                if (mReward.type == 2)
+                if (mReward.type == (int)EResourceType.rtCoin)
                 {
                     icon.SetData("force/icons/item/coin", Vector3.one);
                     kuang.spriteName = LHelp.GetFrameSpriteNameByQuality(3);
@@ -359,7 +354,7 @@ public class GiftInfoItem
                     num.color = LHelp.GetNameColorByQuality(3);
                     num.text = TextItemManager.getInstance().GetText("gold") + mReward.num;
                 }
-                else if (mReward.type == 1)
+                else if (mReward.type == (int)EResourceType.rtGold)
                 {
                     icon.SetData("force/icons/item/gold", Vector3.one);
                     kuang.spriteName = LHelp.GetFrameSpriteNameByQuality(6);
@@ -368,7 +363,7 @@ public class GiftInfoItem
                     num.color = LHelp.GetNameColorByQuality(6);
                     num.text = TextItemManager.getInstance().GetText("diamond") + mReward.num;
                 }
-                else if (mReward.type == 3)
+                else if (mReward.type == (int)EResourceType.rtItem)
                 {
                     ItemsData item = ConfigManager.Instance.ItemsConfigClass.GetItemData(mReward.id);
                     icon.SetData(item.icon, Vector3.one);
@@ -404,7 +399,7 @@ public class GiftInfoItem
                         star.gameObject.SetActive(false);
                     }
                 }
-                else if (mReward.type == 4)
+                else if (mReward.type == (int)EResourceType.rtFighter)
                 {
                     HeroData hero = ConfigManager.Instance.HeroConfigClass.GetHeroData(mReward.id);
                     icon.SetData(hero.icon, Vector3.one);
@@ -577,19 +572,19 @@ public class GiftInfoItem
     {
         int index = int.Parse(go.transform.parent.name);
         CarbonReward reward=mGifts[index];
-        if (reward.type==2)
+        if (reward.type==(int)EResourceType.rtCoin)
         {
             PropDetailController.getInstance().SetType(2);
             PropDetailController.getInstance().SetData(reward.num);
             PropDetailController.getInstance().InitUi();
         }
-        else if (reward.type == 1)
+        else if (reward.type == (int)EResourceType.rtGold)
         {
             PropDetailController.getInstance().SetType(3);
             PropDetailController.getInstance().SetData(reward.num);
             PropDetailController.getInstance().InitUi();
         }
-        else if (reward.type == 3)
+        else if (reward.type == (int)EResourceType.rtItem)
         {
             ItemsData item=ConfigManager.Instance.ItemsConfigClass.GetItemData(reward.id);
             if (item.type==2)
@@ -605,7 +600,7 @@ public class GiftInfoItem
                 PropDetailController.getInstance().InitUi();
             }
         }
-        else if (reward.type == 4)
+        else if (reward.type == (int)EResourceType.rtFighter)
         {
             HeroData hero = ConfigManager.Instance.HeroConfigClass.GetHeroData(reward.id);
             HeroDetailController.getInstance().SetType(4);
@@ -672,23 +667,23 @@ public class GiftInfoItem
         for (int i = 0; i < mArr.Length; i++)
         {
             CarbonReward temp = mGifts[i];
-            if (temp.type == 2)
+            if (temp.type == (int)EResourceType.rtCoin)
             {
                 ServiceManager.AddCoin(temp.num);
                 text = string.Format(TextItemManager.getInstance().GetText("coin_formation"), temp.num);
             }
-            else if (temp.type == 1)
+            else if (temp.type == (int)EResourceType.rtGold)
             {
                 ServiceManager.AddGold(temp.num);
                 text = string.Format(TextItemManager.getInstance().GetText("gold_formation"), temp.num);
             }
-            else if (temp.type == 3)
+            else if (temp.type == (int)EResourceType.rtItem)
             {
                 ServiceManager.AddItem(temp.id, temp.num);
                 ItemsData item = ConfigManager.Instance.ItemsConfigClass.GetItemData(temp.id);
                 text = item.name;
             }
-            else if (temp.type == 4)
+            else if (temp.type == (int)EResourceType.rtFighter)
             {
                 ServiceManager.AddNPC(temp.id);
                 HeroData hero = ConfigManager.Instance.HeroConfigClass.GetHeroData(temp.id);

@@ -50,8 +50,8 @@ public class GiftTabItem : UIDragItem
 
 	private void RisEventListener()
 	{
-		UIEventListener.Get(mOnBtn).onClick = ClickComPoseItemEvent;
-		UIEventListener.Get (mOffBtn).onClick = ClickComPoseItemEvent;
+		UIEventListener.Get(mOnBtn).onClick = OnClickTab;
+		UIEventListener.Get (mOffBtn).onClick = OnClickTab;
 	}
 	
 	private void RemoveListener()
@@ -74,7 +74,7 @@ public class GiftTabItem : UIDragItem
 	}
 
 	//组合道具点击事件
-	private  void ClickComPoseItemEvent(GameObject go)
+	private  void OnClickTab(GameObject go)
 	{
 		GiftShoppingController.getInstance().DispatchEvent("GiftShopChangeTab", root.name);
 	}

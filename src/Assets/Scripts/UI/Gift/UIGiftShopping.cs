@@ -20,8 +20,8 @@ public class UIGiftShopping : UIBase
 	private GameObject mInfoItem;
 
 	//列表
-	public Dictionary<string, GiftTabItem> mGIftTabItems;              
-	public Dictionary<string, GiftInfoItem> mGIftInfoItems;   
+	public Dictionary<string, GiftTabItem> mGiftTabItems;              
+	public Dictionary<string, GiftInfoItem> mGiftInfoItems;   
 
 	//点击的列表
 	private GiftTabItem mGiftTabItem = null;    
@@ -63,8 +63,8 @@ public class UIGiftShopping : UIBase
 
 		mAstrictshopsList = ServiceManager.ServiceScene.GetMainRole().GetAstrictshops();
 
-		mGIftTabItems = new Dictionary<string, GiftTabItem>();
-		mGIftInfoItems = new Dictionary<string, GiftInfoItem>();
+		mGiftTabItems = new Dictionary<string, GiftTabItem>();
+		mGiftInfoItems = new Dictionary<string, GiftInfoItem>();
 		
 		InitTabList();
 		InitInfoList();
@@ -81,17 +81,17 @@ public class UIGiftShopping : UIBase
 	{
 		for(int i = 0; i< mIdList.Count; i ++)
 		{
-			float a = -85;
+			float tabStep = -85;
 
 			GiftTabItem item = null;
 			DragItemData parameter = new DragItemData ();
-			parameter.position = new Vector3 (0, i *a , 0);
+			parameter.position = new Vector3 (0, i *tabStep , 0);
 			parameter.scale = Vector3.one;
 			parameter.parent = mTabParent;
 			parameter.root = mTabItem;
 			parameter.index = mIdList [i];
 			item = GiftTabItem.CreateItem (mIdList [i], parameter);
-			mGIftTabItems.Add (mIdList[i].ToString(), item);
+			mGiftTabItems.Add (mIdList[i].ToString(), item);
 		}
 		
 	}
@@ -113,7 +113,7 @@ public class UIGiftShopping : UIBase
 			_obj.transform.localScale = Vector3.one;
 
 			GiftInfoItem info = GiftInfoItem.CreateItem(mIdList[i], _obj);
-			mGIftInfoItems.Add(mIdList[i].ToString(), info);
+			mGiftInfoItems.Add(mIdList[i].ToString(), info);
 		}
 	}
 
@@ -144,7 +144,7 @@ public class UIGiftShopping : UIBase
 			mGiftTabItem.BtnOffItem ();
 		}
 		
-		mGiftTabItem = mGIftTabItems [name];
+		mGiftTabItem = mGiftTabItems [name];
 		mGiftTabItem.BtnOnItem ();
 	}
 	
@@ -157,7 +157,7 @@ public class UIGiftShopping : UIBase
 			mGiftInfoItem.Activefalse ();
 		}
 		
-		mGiftInfoItem = mGIftInfoItems [name];
+		mGiftInfoItem = mGiftInfoItems [name];
 		mGiftInfoItem.Activetrue ();
 	}
 
@@ -171,18 +171,18 @@ public class UIGiftShopping : UIBase
 	public override void Destroy()
 	{
 		RemoveListener ();
-		for(int i =0;i<mGIftTabItems.Count;i++)
+		for(int i =0;i<mGiftTabItems.Count;i++)
 		{
-			mGIftTabItems[mIdList[i].ToString()].OnDestroy();
-			mGIftTabItems[mIdList[i].ToString()] = null;
+			mGiftTabItems[mIdList[i].ToString()].OnDestroy();
+			mGiftTabItems[mIdList[i].ToString()] = null;
 			
 		}
 		
-		for(int i =0;i<mGIftInfoItems.Count;i++)
+		for(int i =0;i<mGiftInfoItems.Count;i++)
 		{
 			
-			mGIftInfoItems[mIdList[i].ToString()].Destroy();
-			mGIftInfoItems[mIdList[i].ToString()] = null;
+			mGiftInfoItems[mIdList[i].ToString()].Destroy();
+			mGiftInfoItems[mIdList[i].ToString()] = null;
 		}
 		mIdList.Clear();
 		mIdList = null;

@@ -51,7 +51,7 @@ public class DetailShopVip
 
 	private AsynTexture t;
 	private GameObject mVipEffect;//升级前特效
-	private string mTemp;
+	private string mRewardKey;
 	private int mSortOrder;
 
 
@@ -108,8 +108,7 @@ public class DetailShopVip
 	public void Reuse()
 	{
 		mSortOrder = VipController.getInstance().GetSortOrder();
-		string mcomstr = TextItemManager.getInstance().GetText("diamondshoplabel2");
-		mBecomelabel.text = mcomstr;
+		mBecomelabel.text = TextItemManager.getInstance().GetText("diamondshoplabel2");
 		if(data == 1)
 		{
 			mBecomeSprite.spriteName = "qingtongdoushi";
@@ -157,8 +156,7 @@ public class DetailShopVip
 			mRmbbg.fontSize = 25;
 			mRmbbg.color = new Color(255, 255, 0, 255);
 			mRmbbg.transform.localPosition = new Vector3(290, 165, 0);
-			string mstr = TextItemManager.getInstance().GetText("viplabel2");
-			mRmbbg.text = mstr;
+			mRmbbg.text = TextItemManager.getInstance().GetText("viplabel2");
 			mVipPic.gameObject.SetActive(false);
 		}
 		else
@@ -183,8 +181,7 @@ public class DetailShopVip
 			mnextlv = mcurrentlv + 1;
 
 			mrmb = mchangeData;
-			string mstr = TextItemManager.getInstance().GetText("diamondshoplabel1");
-			mRmbbg.text = string.Format(mstr, mrmb);
+			mRmbbg.text = string.Format(TextItemManager.getInstance().GetText("diamondshoplabel1"), mrmb);
 			mNextlvpic.gameObject.SetActive(true);
 			mNextlvpic.spriteName = "vip" + data;
 				
@@ -194,12 +191,10 @@ public class DetailShopVip
 		mInfo.text = rewardinfodata.desc.Replace("\\n","\n");
         reward = data + "-" + 8;
 		vipdata = ConfigManager.Instance.VipConfigClass.GetVipData(reward);
-        HeroData mHeoData = ConfigManager.Instance.HeroConfigClass.GetHeroData(vipdata.item1);
-		mIconmodel.SetData (mHeoData.modelicon, Vector3.one);
-		int mQuality = mHeoData.quality;
-		ShowStar (mQuality);
-        int mStrength = LHelp.GetHeroPower(mHeoData.attack, mHeoData.hp);
-		SetText("gj", LabelHelp.ParseNum(mStrength));
+        HeroData mHeroData = ConfigManager.Instance.HeroConfigClass.GetHeroData(vipdata.item1);
+		mIconmodel.SetData (mHeroData.modelicon, Vector3.one);
+		ShowStar (mHeroData.quality);
+		SetText("gj", LabelHelp.ParseNum(LHelp.GetHeroPower(mHeroData.attack, mHeroData.hp)));
         for(int i = 1; i < 8; i++)
 		{
             reward = data + "-" + i;
@@ -208,17 +203,15 @@ public class DetailShopVip
 			mFrame = root.transform.FindChild("info/d/"+i+"/kuang").GetComponent<UISprite>();
 			mFramebg = root.transform.FindChild("info/d/"+i+"/kuangbg").GetComponent<UISprite>();
 
-            if (vipdata.item1 == 1)
+            if (vipdata.item1 == SignInConfig.GOLD_ID)
             {
-				string mStr = "force/icons/item/gold";
-				mRewardicon.SetData(mStr, Vector3.one);
+				mRewardicon.SetData("force/icons/item/gold", Vector3.one);
 				mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(3);
 				mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(3);
             }
-            else if (vipdata.item1 == 2)
+            else if (vipdata.item1 == SignInConfig.COIN_ID)
             {
-				string mStr = "force/icons/item/coin";
-				mRewardicon.SetData(mStr, Vector3.one);
+				mRewardicon.SetData("force/icons/item/coin", Vector3.one);
 				mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(3);
 				mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(3);
             }
@@ -371,42 +364,42 @@ public class DetailShopVip
 
 	private void OpenTitle1(GameObject go)
 	{
-		mTemp = data + "-" + 1;
+		mRewardKey = data + "-" + 1;
 		Title();
 	}
 	
 	private void OpenTitle2(GameObject go)
 	{
-		mTemp = data + "-" + 2;
+		mRewardKey = data + "-" + 2;
 		Title();
 	}
 	
 	private void OpenTitle3(GameObject go)
 	{
-		mTemp = data + "-" + 3;
+		mRewardKey = data + "-" + 3;
 		Title();
 	}
 	private void OpenTitle4(GameObject go)
 	{
-		mTemp = data + "-" + 4;
+		mRewardKey = data + "-" + 4;
 		Title();
 	}
 
 	private void OpenTitle5(GameObject go)
 	{
-		mTemp = data + "-" + 5;
+		mRewardKey = data + "-" + 5;
 		Title();
 	}
 
 	private void OpenTitle6(GameObject go)
 	{
-		mTemp = data + "-" + 6;
+		mRewardKey = data + "-" + 6;
 		Title();
 	}
 
 	private void OpenTitle7(GameObject go)
 	{
-		mTemp = data + "-" + 7;
+		mRewardKey = data + "-" + 7;
 		Title();
 	}
 
@@ -414,14 +407,14 @@ public class DetailShopVip
 
 	private void Title()
 	{
-		VipData vipdata = ConfigManager.Instance.VipConfigClass.GetVipData(mTemp);
-		if(vipdata.item1 == 1)
+		VipData vipdata = ConfigManager.Instance.VipConfigClass.GetVipData(mRewardKey);
+		if(vipdata.item1 == SignInConfig.GOLD_ID)
 		{
 			PropDetailController.getInstance().SetType(3);
 			PropDetailController.getInstance().SetData(vipdata.num);
 			PropDetailController.getInstance().InitUi();
 		}
-		else if(vipdata.item1 == 2)
+		else if(vipdata.item1 == SignInConfig.COIN_ID)
 		{
 			PropDetailController.getInstance().SetType(2);
 			PropDetailController.getInstance().SetData(vipdata.num);
@@ -480,22 +473,21 @@ public class DetailShopVip
         {
 			if(i != mcurrentlv)
 			{
-				string mStr = i + "-" + 8;
-				vipdata = ConfigManager.Instance.VipConfigClass.GetVipData(mStr);
+				vipdata = ConfigManager.Instance.VipConfigClass.GetVipData(i + "-" + 8);
 
 				VipController.getInstance().AddListid (vipdata.item1);
 			}
         }
 
 		IClientEventManager.ClientDispatcher.DispatchEvent("Event_ShowGetHeroPanel", data);
-		IClientEventManager.ClientDispatcher.DispatchEvent("Event_UIReFresh", 12);
+		IClientEventManager.ClientDispatcher.DispatchEvent("Event_UIReFresh", UIREFRESH.REFRESH_DIAMONDSHOP_VIP);
 	}
 
 	private void Cancel()
 	{
 
 	}
-	public void Destory()
+	public void Destroy()
 	{
 		RemoveListener();
 		root = null;

@@ -87,8 +87,7 @@ public class UIDiamondshop : UIBase
 				mVipMicon.gameObject.SetActive (false);
 				mVipMoney.gameObject.SetActive (false);
 				mVipMoney2.gameObject.SetActive (false);
-				string temp_diamondshop_label2 = TextItemManager.getInstance ().GetText ("viplabel2");
-				mTable.text = temp_diamondshop_label2;
+				mTable.text = TextItemManager.getInstance ().GetText ("viplabel2");
 			}
 		}
 	}
@@ -116,10 +115,8 @@ public class UIDiamondshop : UIBase
 		
 		mCurrentVip = ServiceManager.ServiceScene.GetMainRole ().GetVip ();
 		mVipL.spriteName = "v0" + mCurrentVip;
-		string temp_diamondshop_label = TextItemManager.getInstance ().GetText ("diamondshoplabel3");
-		mTable.text = temp_diamondshop_label;
-		string temp_diamondshop_label2 = TextItemManager.getInstance ().GetText ("diamondshoplabel4");
-		mBlabel.text = temp_diamondshop_label2;
+		mTable.text = TextItemManager.getInstance ().GetText ("diamondshoplabel3");
+		mBlabel.text = TextItemManager.getInstance ().GetText ("diamondshoplabel4");
 		if (mCurrentVip < 4) {
 			mVipRp.gameObject.SetActive (false);
 			mVipR.gameObject.SetActive (false);
@@ -165,8 +162,7 @@ public class UIDiamondshop : UIBase
 			mVipMicon.gameObject.SetActive (false);
 			mVipMoney.gameObject.SetActive (false);
 			mVipMoney2.gameObject.SetActive (false);
-			string temp_viplabel2 = TextItemManager.getInstance ().GetText ("viplabel2");
-			mTable.text = temp_viplabel2;
+			mTable.text = TextItemManager.getInstance ().GetText ("viplabel2");
 		}
 		
 		mScrollView.onDragStarted += isDragStart;
@@ -199,8 +195,7 @@ public class UIDiamondshop : UIBase
 			diamondshop diamondshop = null;
 
 			DragItemData itemData = new DragItemData ();
-			Vector3 pos = new Vector3 (i * 250, 0, 0);
-			itemData.position = pos;
+			itemData.position = new Vector3 (i * 250, 0, 0);
 			itemData.parent = mDiamondItem;
 			itemData.scale = Vector3.one;
 			itemData.root = mDiamondli;
@@ -264,9 +259,7 @@ public class UIDiamondshop : UIBase
 	{
 		
 		ServiceManager.ServiceScene.GetMainRole ().SetVip (mCurrentVip + 1);
-		string temp_buy_vip_success = TextItemManager.getInstance ().GetText ("buy_vip_success");	
-		string temp_buy_vip_success2 = string.Format (temp_buy_vip_success, (mCurrentVip + 1).ToString ());
-		MsgHintController.getInstance ().Hint (temp_buy_vip_success2);
+		MsgHintController.getInstance ().Hint (string.Format (TextItemManager.getInstance ().GetText ("buy_vip_success"), (mCurrentVip + 1).ToString ()));
 		IClientEventManager.ClientDispatcher.DispatchEvent ("Event_UIReFresh", UIREFRESH.REFRESH_DIAMONDSHOP_VIP);			
 	}
 

@@ -42,21 +42,21 @@ public class ShopGem : UIDragItem
     public override void Init()
     {
         base.Init();
-        mTopLbg = (UISprite)transform.FindChild("content/kuangbg/top/l").GetComponent<UISprite>();
-        mTopRbg = (UISprite)transform.FindChild("content/kuangbg/top/r").GetComponent<UISprite>();
-        mCenterbg = (UISprite)transform.FindChild("content/kuangbg/centre").GetComponent<UISprite>();
-        mBtmLbg = (UISprite)transform.FindChild("content/kuangbg/btm/l").GetComponent<UISprite>();
-        mBtmRbg = (UISprite)transform.FindChild("content/kuangbg/btm/r").GetComponent<UISprite>();
-        mFightPic = (UISprite)transform.FindChild("content/kuangbg/font").GetComponent<UISprite>();
+        mTopLbg = transform.FindChild("content/kuangbg/top/l").GetComponent<UISprite>();
+        mTopRbg = transform.FindChild("content/kuangbg/top/r").GetComponent<UISprite>();
+        mCenterbg = transform.FindChild("content/kuangbg/centre").GetComponent<UISprite>();
+        mBtmLbg = transform.FindChild("content/kuangbg/btm/l").GetComponent<UISprite>();
+        mBtmRbg = transform.FindChild("content/kuangbg/btm/r").GetComponent<UISprite>();
+        mFightPic = transform.FindChild("content/kuangbg/font").GetComponent<UISprite>();
 
-        mFightPicAttack = (UISprite)transform.FindChild("content/kuangbg/font1").GetComponent<UISprite>();
-        mFightPicBlood = (UISprite)transform.FindChild("content/kuangbg/font2").GetComponent<UISprite>();
+        mFightPicAttack = transform.FindChild("content/kuangbg/font1").GetComponent<UISprite>();
+        mFightPicBlood = transform.FindChild("content/kuangbg/font2").GetComponent<UISprite>();
 
-        mIcon = (AsynTexture)transform.FindChild("content/head/icon").GetComponent<AsynTexture>();
+        mIcon = transform.FindChild("content/head/icon").GetComponent<AsynTexture>();
 
-        mName = (UILabel)transform.FindChild("content/kuangbg/name").GetComponent<UILabel>();
-        mSalepic = (UISprite)transform.FindChild("content/btn/bg2").GetComponent<UISprite>();
-        mSalenum = (UILabel)transform.FindChild("content/btn/goldnum").GetComponent<UILabel>();
+        mName = transform.FindChild("content/kuangbg/name").GetComponent<UILabel>();
+        mSalepic = transform.FindChild("content/btn/bg2").GetComponent<UISprite>();
+        mSalenum = transform.FindChild("content/btn/goldnum").GetComponent<UILabel>();
         mShopBtn = transform.FindChild("content/btn").gameObject;
         mStars = new List<GameObject>();
         mStars.Add(transform.FindChild("content/stars/star1").gameObject);
@@ -68,11 +68,11 @@ public class ShopGem : UIDragItem
 
         mFight = new UISprite[5];
         mFights = transform.FindChild("content/kuangbg/fightnum");
-        mFight[0] = (UISprite)transform.FindChild("content/kuangbg/fightnum/4").GetComponent<UISprite>();
-        mFight[1] = (UISprite)transform.FindChild("content/kuangbg/fightnum/3").GetComponent<UISprite>();
-        mFight[2] = (UISprite)transform.FindChild("content/kuangbg/fightnum/2").GetComponent<UISprite>();
-        mFight[3] = (UISprite)transform.FindChild("content/kuangbg/fightnum/1").GetComponent<UISprite>();
-        mFight[4] = (UISprite)transform.FindChild("content/kuangbg/fightnum/0").GetComponent<UISprite>();
+        mFight[0] = transform.FindChild("content/kuangbg/fightnum/4").GetComponent<UISprite>();
+        mFight[1] = transform.FindChild("content/kuangbg/fightnum/3").GetComponent<UISprite>();
+        mFight[2] = transform.FindChild("content/kuangbg/fightnum/2").GetComponent<UISprite>();
+        mFight[3] = transform.FindChild("content/kuangbg/fightnum/1").GetComponent<UISprite>();
+        mFight[4] = transform.FindChild("content/kuangbg/fightnum/0").GetComponent<UISprite>();
         mHot = transform.FindChild("content/hot").gameObject;
         mFightPic.gameObject.SetActive(false);
         mHot.SetActive(false);
@@ -120,9 +120,9 @@ public class ShopGem : UIDragItem
         }
 
         int _value = mProp.value;
-        int _count = 5 - _value.ToString().Length;
-        int _count2 = 17 * _count;
-        mFights.localPosition = new Vector3(mFights.localPosition.x - _count2, mFights.localPosition.y, mFights.localPosition.z);
+        int blankDigits = 5 - _value.ToString().Length;
+        int offset = 17 * blankDigits;
+        mFights.localPosition = new Vector3(mFights.localPosition.x - offset, mFights.localPosition.y, mFights.localPosition.z);
 
         SetFight("gj", LabelHelp.ParseNum(_value));
 
@@ -196,7 +196,7 @@ public class ShopGem : UIDragItem
         int gold = ServiceManager.ServiceScene.GetMainRole().GetGold();
         if (mShops.coin <= coin && mShops.gold <= gold)
         {
-            if (GameConfig.GetGreenVersions() == 0)
+            if (GameConfig.GetGreenVersions() == GreenVersions.All)
             {
                 string name = string.Empty;
                 if (mShops.tab == 1)
