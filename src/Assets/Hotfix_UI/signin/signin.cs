@@ -16,7 +16,7 @@ public class signin : UIDragItem
     SignData signdata;
     ItemsData itemdata;
     string sign;
-    int mTemp;
+    int mSignDay;
     string mFirstWeek;
     int mfirstweek;
     string mCurrWeek;
@@ -26,7 +26,7 @@ public class signin : UIDragItem
     {
     }
 
-    public static signin CreateSigin(int _data, GameObject _root)
+    public static signin CreateSignin(int _data, GameObject _root)
     {
         signin v = new signin();
         v.root = _root;
@@ -40,7 +40,7 @@ public class signin : UIDragItem
     {
         mVip = gameObject.FindChild("content");
         mDay = gameObject.FindChild("content/day").GetComponent<UILabel>();
-        mTemp = 1;
+        mSignDay = 1;
         mSignList = new List<string>();
         mDay.text = "" + data;
         for (int i = 0; i < 5; i++)
@@ -50,21 +50,21 @@ public class signin : UIDragItem
             mIcon = gameObject.FindChild("content/" + i + "/on/icon").GetComponent<AsynTexture>();
             mFrame = gameObject.FindChild("content/" + i + "/on/kuang").GetComponent<UISprite>();
             mFramebg = gameObject.FindChild("content/" + i + "/on/kuangbg").GetComponent<UISprite>();
-            if (signdata.item == 1)
+            if (signdata.item == SignInConfig.GOLD_ID)
             {
                 string icon = "force/icons/item/gold";
                 mIcon.SetData(icon, Vector3.one);
-                mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(3);
-                mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(3);
+                mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
+                mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(EnumEquitColor.PURPLE);
             }
-            else if (signdata.item == 2)
+            else if (signdata.item == SignInConfig.COIN_ID)
             {
                 string icon = "force/icons/item/coin";
                 mIcon.SetData(icon, Vector3.one);
-                mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(3);
-                mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(3);
+                mFrame.spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
+                mFramebg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(EnumEquitColor.PURPLE);
             }
-            else if (signdata.item == 4000007)
+            else if (signdata.item == SignInConfig.HERO_ID)
             {
                 OccData occdata = ConfigManager.Instance.OccConfigClass.GetOccData(signdata.item);
                 mIcon.SetData(occdata.icon, Vector3.one);
@@ -96,7 +96,7 @@ public class signin : UIDragItem
         }
         vip = ServiceManager.ServiceScene.GetMainRole().GetVip();
         setSignData();
-        RisEvemtListener();
+        RisEventListener();
     }
 
     private void setSignData()
@@ -120,40 +120,40 @@ public class signin : UIDragItem
         {
             ChangeCurrWeek(mCurrWeek);
         }
-        mTemp = mcurrweek - mfirstweek + 1;
+        mSignDay = mcurrweek - mfirstweek + 1;
         if (mfirstweek > mcurrweek)
         {
-            mTemp = mTemp + 7;
+            mSignDay = mSignDay + 7;
             mSignList = ServiceManager.ServiceScene.GetMainRole().GetSign();
             for (int i = 0; i <= vip; i++)
             {
                 
-                if (!mSignList.Contains(mTemp + "-" + i) && mTemp == data)
+                if (!mSignList.Contains(mSignDay + "-" + i) && mSignDay == data)
                 {
 
                     mVip.FindChild(i + "/off").gameObject.SetActive(true);
                     mVip.FindChild(i + "/on").GetComponent<UIWidget>().alpha = 0.5f;
-                    ServiceManager.ServiceScene.GetMainRole().MarkSign(mTemp + "-" + i);
+                    ServiceManager.ServiceScene.GetMainRole().MarkSign(mSignDay + "-" + i);
                     AsynTexture _mIcon = gameObject.FindChild("content/" + i + "/on/icon").GetComponent<AsynTexture>();
-                    sign = mTemp + "-" + i;
+                    sign = mSignDay + "-" + i;
                     signdata = ConfigManager.Instance.SignConfigClass.GetSignData(sign);
-                    if (signdata.item == 1)
+                    if (signdata.item == SignInConfig.GOLD_ID)
                     {
                         ServiceManager.ServiceScene.GetMainRole().AddGold(signdata.num);
-                        string icon = TextItemManager.getInstance().GetText("diamond");
-                        SigninController.getInstance().ShowSignEffect(_mIcon, icon);
+                        string rewardName = TextItemManager.getInstance().GetText("diamond");
+                        SigninController.getInstance().ShowSignEffect(_mIcon, rewardName);
                     }
-                    else if (signdata.item == 2)
+                    else if (signdata.item == SignInConfig.COIN_ID)
                     {
                         ServiceManager.ServiceScene.GetMainRole().AddCoin(signdata.num);
-                        string icon = TextItemManager.getInstance().GetText("gold");
-                        SigninController.getInstance().ShowSignEffect(_mIcon, icon);
+                        string rewardName = TextItemManager.getInstance().GetText("gold");
+                        SigninController.getInstance().ShowSignEffect(_mIcon, rewardName);
                     }
-                    else if (signdata.item == 4000007)
+                    else if (signdata.item == SignInConfig.HERO_ID)
                     {
-                        OccData itemdata = ConfigManager.Instance.OccConfigClass.GetOccData(signdata.item);
-                        ServiceManager.AddOcc(itemdata.id);
-                        SigninController.getInstance().ShowSignEffect(_mIcon, itemdata.name);
+                        OccData occdata = ConfigManager.Instance.OccConfigClass.GetOccData(signdata.item);
+                        ServiceManager.AddOcc(occdata.id);
+                        SigninController.getInstance().ShowSignEffect(_mIcon, occdata.name);
                     }
                     else
                     {
@@ -172,31 +172,31 @@ public class signin : UIDragItem
             for (int i = 0; i <= vip; i++)
             {
                 
-                if (!mSignList.Contains(mTemp + "-" + i) && mTemp == data)
+                if (!mSignList.Contains(mSignDay + "-" + i) && mSignDay == data)
                 {
                     mVip.FindChild(i + "/off").gameObject.SetActive(true);
                     mVip.FindChild(i + "/on").GetComponent<UIWidget>().alpha = 0.5f;
-                    ServiceManager.ServiceScene.GetMainRole().MarkSign(mTemp + "-" + i);
-                    sign = mTemp + "-" + i;
+                    ServiceManager.ServiceScene.GetMainRole().MarkSign(mSignDay + "-" + i);
+                    sign = mSignDay + "-" + i;
                     AsynTexture _mIcon = gameObject.FindChild("content/" + i + "/on/icon").GetComponent<AsynTexture>();
                     signdata = ConfigManager.Instance.SignConfigClass.GetSignData(sign);
-                    if (signdata.item == 1)
+                    if (signdata.item == SignInConfig.GOLD_ID)
                     {
                         ServiceManager.ServiceScene.GetMainRole().AddGold(signdata.num);
-                        string icon = TextItemManager.getInstance().GetText("diamond");
-                        SigninController.getInstance().ShowSignEffect(_mIcon, icon);
+                        string rewardName = TextItemManager.getInstance().GetText("diamond");
+                        SigninController.getInstance().ShowSignEffect(_mIcon, rewardName);
                     }
-                    else if (signdata.item == 2)
+                    else if (signdata.item == SignInConfig.COIN_ID)
                     {
                         ServiceManager.ServiceScene.GetMainRole().AddCoin(signdata.num);
-                        string icon = TextItemManager.getInstance().GetText("gold");
-                        SigninController.getInstance().ShowSignEffect(_mIcon, icon);
+                        string rewardName = TextItemManager.getInstance().GetText("gold");
+                        SigninController.getInstance().ShowSignEffect(_mIcon, rewardName);
                     }
-                    else if (signdata.item == 4000007)
+                    else if (signdata.item == SignInConfig.HERO_ID)
                     {
-                        OccData itemdata = ConfigManager.Instance.OccConfigClass.GetOccData(signdata.item);
-                        ServiceManager.AddOcc(itemdata.id);
-                        SigninController.getInstance().ShowSignEffect(_mIcon, itemdata.name);
+                        OccData occdata = ConfigManager.Instance.OccConfigClass.GetOccData(signdata.item);
+                        ServiceManager.AddOcc(occdata.id);
+                        SigninController.getInstance().ShowSignEffect(_mIcon, occdata.name);
                     }
                     else
                     {
@@ -227,7 +227,7 @@ public class signin : UIDragItem
         }
     }
 
-    private void RisEvemtListener()
+    private void RisEventListener()
     {
         UIEventListener.Get(gameObject.FindChild("content/0/on/diceng").gameObject).onClick = OpenTitle0;
         UIEventListener.Get(gameObject.FindChild("content/1/on/diceng").gameObject).onClick = OpenTitle1;
@@ -278,21 +278,21 @@ public class signin : UIDragItem
     private void Title()
     {
         SignData signdata = ConfigManager.Instance.SignConfigClass.GetSignData(mTitle);
-        if (signdata.item == 1)//钻石
+        if (signdata.item == SignInConfig.GOLD_ID)//钻石
         {
-            PropDetailController.getInstance().SetType(3);
+            PropDetailController.getInstance().SetType(EnumPropState.COIN);
             PropDetailController.getInstance().SetData(signdata.num);
             PropDetailController.getInstance().InitUi();
         }
-        else if (signdata.item == 2)//金币
+        else if (signdata.item == SignInConfig.COIN_ID)//金币
         {
-            PropDetailController.getInstance().SetType(2);
+            PropDetailController.getInstance().SetType(EnumPropState.GOLD);
             PropDetailController.getInstance().SetData(signdata.num);
             PropDetailController.getInstance().InitUi();
         }
-        else if (signdata.item == 4000007)
+        else if (signdata.item == SignInConfig.HERO_ID)
         {
-            PropDetailController.getInstance().SetType(4);
+            PropDetailController.getInstance().SetType(EnumPropState.RES);
             PropDetailController.getInstance().SetData(signdata.item);
             PropDetailController.getInstance().InitUi();
         }
@@ -301,13 +301,13 @@ public class signin : UIDragItem
 
             if (itemdata.type == 2) //装备
             {
-                EquitmentDetailController.getInstance().SetType(4);
+                EquitmentDetailController.getInstance().SetType(EnumEquipState.NOROLEBAG);
                 EquitmentDetailController.getInstance().SetData(itemdata.id);
                 EquitmentDetailController.getInstance().InitUi();
             }
             else //道具
             {
-                PropDetailController.getInstance().SetType(1);
+                PropDetailController.getInstance().SetType(EnumPropState.NORESOURCE);
                 PropDetailController.getInstance().SetData(itemdata.id);
                 PropDetailController.getInstance().InitUi();
             }

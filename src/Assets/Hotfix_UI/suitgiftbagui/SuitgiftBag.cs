@@ -27,8 +27,8 @@ public class SuitgiftBag
 		string[] items = ConfigManager.Instance.ChargeConfigClass.GetChargeData(data).items.Split(';');
 		for (int i = 0; i < items.Length; i++)
 		{
-			string[] alls = items[i].Split(',');
-			CarbonReward reward = new CarbonReward { type = int.Parse(alls[0]), id = int.Parse(alls[1]), num = int.Parse(alls[2]) };
+			string[] oneGift = items[i].Split(',');
+			CarbonReward reward = new CarbonReward { type = int.Parse(oneGift[0]), id = int.Parse(oneGift[1]), num = int.Parse(oneGift[2]) };
 			DragItemData parameter = new DragItemData();
 			parameter.position = new Vector3(-150f + i * 150f, 0, 0);
 			parameter.parent = root.transform;

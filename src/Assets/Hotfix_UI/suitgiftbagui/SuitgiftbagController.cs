@@ -44,8 +44,7 @@ public class SuitgiftbagController:IController
 		{
 			return;
 		}
-		UISuitgiftbag ui = new UISuitgiftbag();
-		base.InitUI(ui);
+		base.InitUI(new UISuitgiftbag());
 	}
 
 	public void SetTimerCallBack(VoidDelegate callback)
@@ -58,12 +57,12 @@ public class SuitgiftbagController:IController
 		return mTime;
 	}
 
-	public void ReseTime()
+	public void ResetTime()
 	{
 		mTime = 300;
 	}
 
-	public void ReseTimeTitle()
+	public void ResetTimeTitle()
 	{
 		mTime = 800;
 	}

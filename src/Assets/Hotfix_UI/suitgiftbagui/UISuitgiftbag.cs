@@ -6,7 +6,7 @@ public  class UISuitgiftbag:UIBase
 {
 	private UIScrollView mScrollerView;
 	private Transform mGrid1,mGrid2;
-	private GameObject mSuitgiftbadli;
+	private GameObject mSuitgiftbagli;
 	private GameObject mCloseBtn;
 	private GameObject mLBtn;
 	private GameObject mRBtn;
@@ -37,7 +37,7 @@ public  class UISuitgiftbag:UIBase
         base.SetSortOrder(mScrollerView.panel);
 		mGrid1 = mScrollerView.transform.FindChild("uigrid1");
 		mGrid2 = mScrollerView.transform.FindChild("uigrid2");
-		mSuitgiftbadli = mScrollerView.transform.FindChild("case").gameObject;
+		mSuitgiftbagli = mScrollerView.transform.FindChild("case").gameObject;
 		mCloseBtn = transform.FindChild("content/CC/content/bg/btn/closebtn").gameObject;
 		mLBtn = transform.FindChild("content/CC/content/btn/Lbtn").gameObject;
 		mRBtn = transform.FindChild("content/CC/content/btn/Rbtn").gameObject;
@@ -136,7 +136,6 @@ public  class UISuitgiftbag:UIBase
 
 	void StartTime()
 	{
-		int time = SuitgiftbagController.getInstance().GetTime();
 		SuitgiftbagController.getInstance().SetTimerCallBack(UpdataTime);
 	}
 
@@ -146,7 +145,7 @@ public  class UISuitgiftbag:UIBase
 		if (time == 0)
 		{
 			RightBtn(null);
-			SuitgiftbagController.getInstance().ReseTime();
+			SuitgiftbagController.getInstance().ResetTime();
 		}
 	}
 
@@ -173,7 +172,7 @@ public  class UISuitgiftbag:UIBase
 		List<int> SuitIds = ConfigManager.Instance.ChargeConfigClass.GetSuitGiftbagId();
 		for (int i = 0; i < SuitIds.Count; i++)
 		{
-			GameObject caseGo = GameObjectTool.Instantiate(mSuitgiftbadli);
+			GameObject caseGo = GameObjectTool.Instantiate(mSuitgiftbagli);
 			caseGo.SetActive(true);
 			caseGo.name = "" + i;
 			Vector3 pos = new Vector3(i * 500, 0, 0);
@@ -204,7 +203,7 @@ public  class UISuitgiftbag:UIBase
 			{
 				isRight = false;
 			}
-			SuitgiftbagController.getInstance().ReseTime();
+			SuitgiftbagController.getInstance().ResetTime();
 			mXPos += 500;
 			iTween.MoveTo(mGrid1.gameObject, iTween.Hash("x", mXPos, "time", 1, "islocal", true));
 			int id1 = centerID - 1;
@@ -249,7 +248,7 @@ public  class UISuitgiftbag:UIBase
 			{
 				isLeft = false;
 			}
-			SuitgiftbagController.getInstance().ReseTime();
+			SuitgiftbagController.getInstance().ResetTime();
 			mXPos -= 500;
 			iTween.MoveTo(mGrid1.gameObject, iTween.Hash("x", mXPos, "time", 1, "islocal", true));
 			int id1 = centerID - 1;
@@ -332,23 +331,23 @@ public  class UISuitgiftbag:UIBase
 		for (int i = 0; i < mArrs.Length; i++)
 		{
 			mData = gifts[i];
-			if (mData.type == 2)
+			if (mData.type == (int)EResourceType.rtCoin)
 			{
 				ServiceManager.AddCoin(mData.num);
 				name = string.Format(TextItemManager.getInstance().GetText("coin_formation"), mData.num);
 			}
-			else if (mData.type == 1)
+			else if (mData.type == (int)EResourceType.rtGold)
 			{
 				ServiceManager.AddGold(mData.num);
 				name = string.Format(TextItemManager.getInstance().GetText("gold_formation"), mData.num);
 			}
-			else if (mData.type == 3)
+			else if (mData.type == (int)EResourceType.rtItem)
 			{
 				ServiceManager.AddItem(mData.id, mData.num);
 				ItemsData itemData= ConfigManager.Instance.ItemsConfigClass.GetItemData(mData.id);
 				name = itemData.name;
             }
-			else if (mData.type == 4)
+			else if (mData.type == (int)EResourceType.rtFighter)
 			{
 				ServiceManager.AddNPC(mData.id);
                 HeroData heroData= ConfigManager.Instance.HeroConfigClass.GetHeroData(mData.id);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A screen that the files open but whose window is not in this assembly: one instance (getInstance) whose view,
+/// A screen that the game opens but whose window is not in this assembly: one instance (getInstance) whose view,
 /// the path it is made with, opens as a plain window whose top/close closes it.
 /// </summary>
 public class BlankScreenController<T> : IController where T : BlankScreenController<T>, new()

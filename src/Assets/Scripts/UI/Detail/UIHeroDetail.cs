@@ -104,12 +104,10 @@ public class UIHeroDetail : UIBase
 			transform.FindChild ("content/CC/content/level").gameObject.SetActive (true);
 			transform.FindChild ("content/CC/content/babyhint").gameObject.SetActive (false);
 			int levelmax = heroData.levelmax;
-			float prec = (float)level / (float)levelmax;
+			float prec = (float)level / levelmax;
 			mPowerBar.width = (int)(mBarLength * prec);
 
-			string levelStr = string.Empty;
-			levelStr = TextItemManager.getInstance ().GetText ("levelformal2");
-			mLevel.text = string.Format (levelStr, level, levelmax);
+			mLevel.text = string.Format (TextItemManager.getInstance ().GetText ("levelformal2"), level, levelmax);
 		} else {
 			transform.FindChild ("content/CC/content/level").gameObject.SetActive (false);
 			transform.FindChild ("content/CC/content/babyhint").gameObject.SetActive (true);

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class UIPartnerDetail : UIBase
 {
 	private Transform mCardTran;
-	private Transform mSkillPaenl;
+	private Transform mSkillPanel;
 	public GameObject mCloseBtn;
 	public UIPartnerDetail ()
 	{
@@ -23,7 +23,7 @@ public class UIPartnerDetail : UIBase
 	private void Init ()
 	{
 		mCardTran = transform.FindChild ("content/CC/content/carditem");
-		mSkillPaenl = transform.FindChild ("content/CC/content/panel");
+		mSkillPanel = transform.FindChild ("content/CC/content/panel");
 		mCloseBtn = transform.FindChild ("content/CC/content/btn/close").gameObject;
 
 		int occId = (int)PartnerDetailController.getInstance ().GetData ();
@@ -45,12 +45,12 @@ public class UIPartnerDetail : UIBase
 		}
 		// 技能
 		SkillData skillData = ConfigManager.Instance.SkillConfigClass.GetSkillData (occData.skillId);
-		mSkillPaenl.FindChild ("skill/name").GetComponent<UILabel> ().text = skillData.name;
-		mSkillPaenl.FindChild ("skill/desc").GetComponent<UILabel> ().text = skillData.desc;
-		mSkillPaenl.FindChild ("skill/pic").GetComponent<AsynTexture> ().SetData (skillData.icon, Vector3.one);
+		mSkillPanel.FindChild ("skill/name").GetComponent<UILabel> ().text = skillData.name;
+		mSkillPanel.FindChild ("skill/desc").GetComponent<UILabel> ().text = skillData.desc;
+		mSkillPanel.FindChild ("skill/pic").GetComponent<AsynTexture> ().SetData (skillData.icon, Vector3.one);
 
 		// 描述
-		mSkillPaenl.FindChild ("info").GetComponent<UILabel> ().text = occData.desc;
+		mSkillPanel.FindChild ("info").GetComponent<UILabel> ().text = occData.desc;
 		RisEventListener ();
 	}
 
@@ -75,7 +75,7 @@ public class UIPartnerDetail : UIBase
 	{
 		RemoveListener ();
 		mCardTran = null;
-		mSkillPaenl = null;
+		mSkillPanel = null;
 		mCloseBtn = null;
 		base.Destroy ();
 	}

@@ -35,23 +35,23 @@ public class UIPropDetail : UIBase
 		int type = PropDetailController.getInstance ().GetType ();
 		string name = string.Empty;
 		string desc = string.Empty;
-		if (type == 1) {	// 物品
+		if (type == EnumPropState.NORESOURCE) {	// 物品
 			int itemId = (int)PropDetailController.getInstance ().GetData ();	
 			ItemsData itemsData = ConfigManager.Instance.ItemsConfigClass.GetItemData (itemId);
 			mName.color = LHelp.GetNameColorByQuality (itemsData.quality);
 			name = itemsData.name;
 			desc = itemsData.desc;
-		} else if (type == 2) {
+		} else if (type == EnumPropState.GOLD) {
 			int num = (int)PropDetailController.getInstance ().GetData ();	
 			name = string.Format (TextItemManager.getInstance ().GetText ("coin_formation"), num);
 			mName.color = LHelp.GetNameColorByQuality (5);
 			desc = TextItemManager.getInstance ().GetText ("coin_infomation");
-		} else if (type == 3) {
+		} else if (type == EnumPropState.COIN) {
 			int num = (int)PropDetailController.getInstance ().GetData ();	
 			name = string.Format (TextItemManager.getInstance ().GetText ("gold_formation"), num);
 			mName.color = LHelp.GetNameColorByQuality (6);
 			desc = TextItemManager.getInstance ().GetText ("gold_infomation");	
-		} else if (type == 4) {	// 伙伴
+		} else if (type == EnumPropState.RES) {	// 伙伴
 			int num = (int)PropDetailController.getInstance ().GetData ();	
 			OccData occData = ConfigManager.Instance.OccConfigClass.GetOccData (num);
 			name = occData.name;

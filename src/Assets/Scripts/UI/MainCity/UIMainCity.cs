@@ -20,7 +20,7 @@ public class UIMainCity : UIBase
     private GameObject mFormation;
     private GameObject mLottery;
     private GameObject mCompose;
-    private GameObject mNoviceBack;
+    private GameObject mNovicePack;
     private GameObject mBaoshi;
     private GameObject mGrownup;
     private GameObject mSuitGift;
@@ -75,7 +75,7 @@ public class UIMainCity : UIBase
         mVip = transform.FindChild("content/LC/content/items01/pic").gameObject;
         mExchange = transform.FindChild("content/LT/content/items04/pic").gameObject;
         
-        mNoviceBack = transform.FindChild("content/RC/content/items03/pic").gameObject;
+        mNovicePack = transform.FindChild("content/RC/content/items03/pic").gameObject;
         mBaoshi = transform.FindChild("content/RC/content/items05/pic").gameObject;
         
         mOnline = transform.FindChild("content/RC/content/items04/pic").gameObject;
@@ -205,7 +205,7 @@ public class UIMainCity : UIBase
     {
         if (ServiceManager.ServiceScene.GetMainRole().CheckSuitLimit())
         {
-            mNoviceBack.transform.parent.gameObject.SetActive(true);
+            mNovicePack.transform.parent.gameObject.SetActive(true);
             mBaoshi.transform.parent.gameObject.SetActive(false);
         }
         else
@@ -213,9 +213,9 @@ public class UIMainCity : UIBase
             mBaoshi.transform.parent.gameObject.SetActive(true);
         }
 
-        if (GameConfig.GetChargeSuit() == 0 && mNoviceBack.activeSelf)
+        if (GameConfig.GetChargeSuit() == 0 && mNovicePack.activeSelf)
         {
-            mOnline.transform.parent.localPosition = mNoviceBack.transform.parent.localPosition;
+            mOnline.transform.parent.localPosition = mNovicePack.transform.parent.localPosition;
         }
     }
 
@@ -279,8 +279,7 @@ public class UIMainCity : UIBase
     void ShowOnlineAward()
     {
         int time = OnlineAwardController.getInstance().GetTime();
-        string result = IHelp.GetTimeFormal(time);
-        mOnlineLabel.text = result;
+        mOnlineLabel.text = IHelp.GetTimeFormal(time);
         OnlineAwardController.getInstance().SetTimerCallBack(OnlineTimerCallBack);
     }
 
@@ -305,8 +304,7 @@ public class UIMainCity : UIBase
                 mOnlineLabel.gameObject.SetActive(true);
                 mOnlineLabel2.gameObject.SetActive(false);
                 mOnlineRed.SetActive(false);
-                string result = IHelp.GetTimeFormal(time);
-                mOnlineLabel.text = result;
+                mOnlineLabel.text = IHelp.GetTimeFormal(time);
             }
         }
     }
@@ -367,9 +365,9 @@ public class UIMainCity : UIBase
         IClientEventManager.ClientDispatcher.AddEventListener("Event_UserUserBuyGift", OnRefreshPack);
 
         UIEventListener.Get(mBtnFight).onClick = OnClickFight;
-        UIEventListener.Get(mBackPack).onClick = OnClickKanpsack;
+        UIEventListener.Get(mBackPack).onClick = OnClickKnapsack;
         UIEventListener.Get(mShop).onClick = OnClickShop;
-        UIEventListener.Get(mAdjustments).onClick = OnClickAdjustmetns;
+        UIEventListener.Get(mAdjustments).onClick = OnClickAdjustments;
         UIEventListener.Get(mSignin).onClick = OnClickSignin;
         UIEventListener.Get(mGoldShop).onClick = OnClickGoldShop;
         UIEventListener.Get(mDiamondShop).onClick = OnClickDiamondShop;
@@ -388,7 +386,7 @@ public class UIMainCity : UIBase
         UIEventListener.Get(mHeroClickCenter).onPress = OnPressCenter;
         UIEventListener.Get(mHeroHint).onClick = OnClickHint;
 
-        UIEventListener.Get(mNoviceBack).onClick = OnClickNovicePack;
+        UIEventListener.Get(mNovicePack).onClick = OnClickNovicePack;
         UIEventListener.Get(mBaoshi).onClick = OnClickBaoshiPack;
 
         UIEventListener.Get(mSuitGift).onClick = OnClickSuitGift;
@@ -431,7 +429,7 @@ public class UIMainCity : UIBase
         UIEventListener.Get(mHeroClickCenter).onPress = null;
         UIEventListener.Get(mHeroHint).onClick = null;
 
-        UIEventListener.Get(mNoviceBack).onClick = null;
+        UIEventListener.Get(mNovicePack).onClick = null;
         UIEventListener.Get(mBaoshi).onClick = null;
         UIEventListener.Get(mSuitGift).onClick = null;
         UIEventListener.Get(mGameLabel).onClick = null;
@@ -479,7 +477,7 @@ public class UIMainCity : UIBase
         CSharpRoot.Instance.SendEvent("event_022");
     }
 
-    void OnClickKanpsack(GameObject go)
+    void OnClickKnapsack(GameObject go)
     {
         BackpackController.getInstance().InitUi();
     }
@@ -490,7 +488,7 @@ public class UIMainCity : UIBase
         ShopController.getInstance().InitUI();
     }
 
-    void OnClickAdjustmetns(GameObject go)
+    void OnClickAdjustments(GameObject go)
     {
         AdjustmentsController.getInstance().InitUi();
     }
@@ -550,7 +548,7 @@ public class UIMainCity : UIBase
         }
         else
         {
-            if (GameConfig.GetGreenVersions() == 0)
+            if (GameConfig.GetGreenVersions() == GreenVersions.All)
             {
                 MsgHintController.getInstance().Hint(TextItemManager.getInstance().GetText("boxonlinecooling"));
             }
@@ -732,18 +730,17 @@ public class UIMainCity : UIBase
 
     private void GetHeroClick(int pos)
     {
-        int tempPos = pos;
         if (mRoles == null)
         {
             isChange = false;
             return;
         }
         mHeroHint.SetActive(false);
-        if (tempPos == index)
+        if (pos == index)
         {
-            if (!mRoles[tempPos].name.Contains("left"))
+            if (!mRoles[pos].name.Contains("left"))
             {
-                TeamRolePose rolePos = mRoles[tempPos].GetComponent<TeamRolePose>();
+                TeamRolePose rolePos = mRoles[pos].GetComponent<TeamRolePose>();
                 if(!rolePos.GetPlayPosing())
                 {
                     rolePos.PlayPose();
@@ -759,12 +756,12 @@ public class UIMainCity : UIBase
         /////共9种状态
         if (index == 0)
         {
-            if (tempPos == 1)
+            if (pos == 1)
             {
                 mTargetRotation = mTarget.transform.localRotation.eulerAngles;
                 mTargetRotation.y += 120;
             }
-            else if (tempPos == 2)
+            else if (pos == 2)
             {
                 mTargetRotation = mTarget.transform.localRotation.eulerAngles;
                 mTargetRotation.y -= 120;
@@ -772,12 +769,12 @@ public class UIMainCity : UIBase
         }
         else if (index == 1)
         {
-            if (tempPos == 0)
+            if (pos == 0)
             {
                 mTargetRotation = mTarget.transform.localRotation.eulerAngles;
                 mTargetRotation.y -= 120;
             }
-            else if (tempPos == 2)
+            else if (pos == 2)
             {
                 mTargetRotation = mTarget.transform.localRotation.eulerAngles;
                 mTargetRotation.y += 120;
@@ -785,12 +782,12 @@ public class UIMainCity : UIBase
         }
         else if (index == 2)
         {
-            if (tempPos == 0)
+            if (pos == 0)
             {
                 mTargetRotation = mTarget.transform.localRotation.eulerAngles;
                 mTargetRotation.y += 120;
             }
-            else if (tempPos == 1)
+            else if (pos == 1)
             {
                 mTargetRotation = mTarget.transform.localRotation.eulerAngles;
                 mTargetRotation.y -= 120;
@@ -799,7 +796,7 @@ public class UIMainCity : UIBase
 
         mHeroClickCenter.GetComponent<UIPlaySound>().enabled = true;
         iTween.RotateTo(mTarget, iTween.Hash("rotation", mTargetRotation, "time", 1f, "easetype", "linear"));
-        index = tempPos;
+        index = pos;
         MainCityController.getInstance().SetIndex(index);
         CSharpEnumerator.Instance.YieldReturn(1.2f, Resume);
     }

@@ -50,19 +50,19 @@ public class GiftsItem : UIDragItem
 
     private void SetData()
     {
-        if (m_data.type == 2)
+        if (m_data.type == (int)EResourceType.rtCoin)
         {
             m_icon.SetData("force/icons/item/coin", Vector3.one);
-            mKuang.GetComponent<UISprite>().spriteName = LHelp.GetFrameSpriteNameByQuality(3);
+            mKuang.GetComponent<UISprite>().spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
             mNum.text = TextItemManager.getInstance().GetText("gold") + m_data.num;
         }
-        else if (m_data.type == 1)
+        else if (m_data.type == (int)EResourceType.rtGold)
         {
             m_icon.SetData("force/icons/item/gold", Vector3.one);
-            mKuang.GetComponent<UISprite>().spriteName = LHelp.GetFrameSpriteNameByQuality(3);
+            mKuang.GetComponent<UISprite>().spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
             mNum.text = TextItemManager.getInstance().GetText("diamond") + m_data.num;
         }
-        else if (m_data.type == 3)
+        else if (m_data.type == (int)EResourceType.rtItem)
         {
             ItemsData _data = ConfigManager.Instance.ItemsConfigClass.GetItemData(m_data.id);
             m_icon.SetData(_data.icon, Vector3.one);
@@ -84,7 +84,7 @@ public class GiftsItem : UIDragItem
                 }
             }
         }
-        else if (m_data.type == 4)
+        else if (m_data.type == (int)EResourceType.rtFighter)
         {
             HeroData _data = ConfigManager.Instance.HeroConfigClass.GetHeroData(m_data.id);
             m_icon.SetData(_data.icon, Vector3.one);

@@ -63,7 +63,7 @@ public class UIholidaygifts : UIBase
 
         FoundItems();
         
-        RiseventListener();
+        RisEventListener();
 
         switch (GameConfig.GetGreenVersions())
         {
@@ -121,14 +121,14 @@ public class UIholidaygifts : UIBase
         m_StrItem = m_ChargeData.items;
         m_Arrs = m_StrItem.Split(';');
 
-        foreach (string aa in m_Arrs)
+        foreach (string gift in m_Arrs)
         {
             CarbonReward reward = new CarbonReward();
 
-            string[] mArrs1 = aa.Split(',');
-            reward.type = int.Parse(mArrs1[0]);
-            reward.id = int.Parse(mArrs1[1]);
-            reward.num = int.Parse(mArrs1[2]);
+            string[] oneGift = gift.Split(',');
+            reward.type = int.Parse(oneGift[0]);
+            reward.id = int.Parse(oneGift[1]);
+            reward.num = int.Parse(oneGift[2]);
 
             m_ListGiftData.Add(reward);
         }
@@ -158,15 +158,13 @@ public class UIholidaygifts : UIBase
         for (int i = 0; i < m_Arrs.Length; i++)
         {
             Vector3 pos = new Vector3(-190f + i * 180f, 50f, 0);
-            GiftsItem _item;
             DragItemData _DragItemData = new DragItemData();
             _DragItemData.position = pos;
             _DragItemData.scale = Vector3.one;
             _DragItemData.parent = mItemsTrans;
             _DragItemData.root = mOneItem;
             _DragItemData.index = i;
-            _item = GiftsItem.CreatSendChargeGift(m_ListGiftData[i], _DragItemData);
-            GiftsItemsList.Add(_item);
+            GiftsItemsList.Add(GiftsItem.CreatSendChargeGift(m_ListGiftData[i], _DragItemData));
         }
 
 
@@ -179,7 +177,7 @@ public class UIholidaygifts : UIBase
     /// <summary>
     /// 注册侦听事件
     /// </summary>
-    private void RiseventListener()
+    private void RisEventListener()
     {
         UIEventListener.Get(m_CloseBtn).onClick = OnClickClose;
         UIEventListener.Get(m_buyBtn).onClick = OnClickBuyBtn;
@@ -268,23 +266,23 @@ public class UIholidaygifts : UIBase
         for (int i = 0; i < m_ListGiftData.Count; i++)
         {
             CarbonReward _CarbonReward = m_ListGiftData[i];
-            if (_CarbonReward.type == 2)
+            if (_CarbonReward.type == (int)EResourceType.rtCoin)
             {
                 ServiceManager.AddCoin(_CarbonReward.num);
                 _ItemName = string.Format(TextItemManager.getInstance().GetText("coin_formation"), _CarbonReward.num);
             }
-            else if (_CarbonReward.type == 1)//钻石
+            else if (_CarbonReward.type == (int)EResourceType.rtGold)//钻石
             {
                 ServiceManager.AddGold(_CarbonReward.num);
                 _ItemName = string.Format(TextItemManager.getInstance().GetText("gold_formation"), _CarbonReward.num);
             }
-            else if (_CarbonReward.type == 3)//物品
+            else if (_CarbonReward.type == (int)EResourceType.rtItem)//物品
             {
                 ServiceManager.AddItem(_CarbonReward.id, _CarbonReward.num);
                 ItemsData _ItemsData = ConfigManager.Instance.ItemsConfigClass.GetItemData(_CarbonReward.id);
                 _ItemName = _ItemsData.name + "x" + _CarbonReward.num;
             }
-            else if (_CarbonReward.type == 4)//武将
+            else if (_CarbonReward.type == (int)EResourceType.rtFighter)//武将
             {
                 ServiceManager.AddNPC(_CarbonReward.id);
                 HeroData _HeroData = ConfigManager.Instance.HeroConfigClass.GetHeroData(_CarbonReward.id);

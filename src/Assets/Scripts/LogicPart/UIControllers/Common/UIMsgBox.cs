@@ -74,15 +74,14 @@ public class UIMsgBox : UIBase
         }
 
         mText2.text = string.Empty;
-        ChargeBtnSprit(2);
+        ChangeBtnSprite(2);
 
 
         RigEventListener();
-        string str = MsgBoxController.getInstance().GetContent();
-        mText.text = str;
+        mText.text = MsgBoxController.getInstance().GetContent();
     }
 
-    private void ChargeBtnSprit(int p)
+    private void ChangeBtnSprite(int p)
     {
         if (p == 1)
         {
@@ -97,8 +96,7 @@ public class UIMsgBox : UIBase
             mbtnhelp.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "lightbtn";
             mguanyu.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "commonbtn";
             mText2.text = string.Empty;
-            string str = TextItemManager.getInstance().GetText("help");
-            mText2.text = str;
+            mText2.text = TextItemManager.getInstance().GetText("help");
             
             
         }
@@ -132,17 +130,17 @@ public class UIMsgBox : UIBase
 
     private void OnClickGuanyu(UnityEngine.GameObject go)
     {
-        ChargeBtnSprit(3);
+        ChangeBtnSprite(3);
     }
 
     private void OnClickHelp(UnityEngine.GameObject go)
     {
-        ChargeBtnSprit(2);
+        ChangeBtnSprite(2);
     }
 
     private void OnClickGengduo(UnityEngine.GameObject go)
     {
-        ChargeBtnSprit(1);
+        ChangeBtnSprite(1);
         mText2.text = string.Empty;
      
         DXIGame.Gengduoyouxi();

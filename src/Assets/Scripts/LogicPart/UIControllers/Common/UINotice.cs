@@ -124,10 +124,10 @@ public class UINotice : UIBase
 
             if (pData.type == (int)EResourceType.rtItem) 
             {
-                ItemsData pItemTrans = ConfigManager.Instance.ItemsConfigClass.GetItemData(pData.id);
-                pBg.spriteName = LHelp.GetFrameSpriteNameByQuality(pItemTrans.quality);
-                pBack.spriteName = LHelp.GetFrameBackSpriteNameByQuality(pItemTrans.quality);
-                pPic.SetData(pItemTrans.icon, UnityEngine.Vector3.one);
+                ItemsData pItemCfg = ConfigManager.Instance.ItemsConfigClass.GetItemData(pData.id);
+                pBg.spriteName = LHelp.GetFrameSpriteNameByQuality(pItemCfg.quality);
+                pBack.spriteName = LHelp.GetFrameBackSpriteNameByQuality(pItemCfg.quality);
+                pPic.SetData(pItemCfg.icon, UnityEngine.Vector3.one);
                
             }
             else if (pData.type == (int)EResourceType.rtFighter) 
@@ -160,14 +160,14 @@ public class UINotice : UIBase
         SetIntegralLabel((int)ServiceManager.ServiceScene.GetMainRole().GetUserCash());
         switch (GameConfig.GetGreenVersions())
         {
-            case 0: this.transform.FindChild("content/CC/btns/buyBtn").gameObject.SetActive(false);
+            case GreenVersions.All: this.transform.FindChild("content/CC/btns/buyBtn").gameObject.SetActive(false);
                     this.transform.FindChild("content/CC/type1").gameObject.SetActive(true);
                     this.transform.FindChild("content/CC/type1").transform.localPosition = new UnityEngine.Vector3(57,-10,0);
                     break;
-            case 1: this.transform.FindChild("content/CC/btns/buyBtn").gameObject.SetActive(true);
+            case GreenVersions.Macao: this.transform.FindChild("content/CC/btns/buyBtn").gameObject.SetActive(true);
                     this.transform.FindChild("content/CC/btns/buyBtn/Label").GetComponent<UILabel>().text = TextItemManager.getInstance().GetText("goumai");
                     break;
-            case 2: this.transform.FindChild("content/CC/btns/buyBtn").gameObject.SetActive(true);
+            case GreenVersions.RENBENEX: this.transform.FindChild("content/CC/btns/buyBtn").gameObject.SetActive(true);
                     this.transform.FindChild("content/CC/btns/buyBtn/Label").GetComponent<UILabel>().text = TextItemManager.getInstance().GetText("lingqu");
                     break;
         }
@@ -234,7 +234,7 @@ public class UINotice : UIBase
             this.isShowTreasureBox1(true);
             this.isShowTreasureBox2(false);
             this.isShowTreasureBox3(false);
-            GetRward50();
+            GetReward50();
         }
         else if (userNum >= 100 && userNum < 150)
         {
@@ -242,24 +242,24 @@ public class UINotice : UIBase
             this.isShowTreasureBox1(true);
             this.isShowTreasureBox2(true);
             this.isShowTreasureBox3(false);
-            GetRward50();
-            GetRward100();
+            GetReward50();
+            GetReward100();
         }
         else if (userNum >= 150) 
         {
             this.isShowTreasureBox1(true);
             this.isShowTreasureBox2(true);
             this.isShowTreasureBox3(true);
-            GetRward50();
-            GetRward100();
-            GetRward150();
+            GetReward50();
+            GetReward100();
+            GetReward150();
         }
 
         HolidaygiftsController.getInstance().InitUi();
         UIManager.CloseUI("force/ui/noticeui/noticeui");
     }
 
-    private void GetRward50() 
+    private void GetReward50() 
     {
         List<CarbonReward> rewards = new List<CarbonReward>();
         if ((ServiceManager.ServiceScene.GetMainRole().GetUserCashIndex()) < 50)
@@ -287,7 +287,7 @@ public class UINotice : UIBase
         }
     }
 
-    private void GetRward100()
+    private void GetReward100()
     {
         List<CarbonReward> rewards = new List<CarbonReward>();
         if ((ServiceManager.ServiceScene.GetMainRole().GetUserCashIndex()) < 100)
@@ -313,7 +313,7 @@ public class UINotice : UIBase
         }
     }
 
-    private void GetRward150()
+    private void GetReward150()
     {
         List<CarbonReward> rewards = new List<CarbonReward>();
         if ((ServiceManager.ServiceScene.GetMainRole().GetUserCashIndex()) < 150)
@@ -374,9 +374,9 @@ public class UINotice : UIBase
             HeroData npcCfg = ConfigManager.Instance.HeroConfigClass.GetHeroData(reward.id);
             getStr = npcCfg.name;
         }
-        string path = TextItemManager.getInstance().GetText("lottery_hint_get_hint");
-        path = string.Format(path, getStr);
-        MsgHintController.getInstance().DelayHint(path, 0.4f * _index);
+        string hint = TextItemManager.getInstance().GetText("lottery_hint_get_hint");
+        hint = string.Format(hint, getStr);
+        MsgHintController.getInstance().DelayHint(hint, 0.4f * _index);
     }
 
     void OnClickBox1(UnityEngine.GameObject go)
@@ -567,7 +567,7 @@ public class UINotice : UIBase
 
     void OnClickClose(UnityEngine.GameObject go)
     {
-        if (GameConfig.GetGreenVersions() == 2)
+        if (GameConfig.GetGreenVersions() == GreenVersions.RENBENEX)
         {
             if (!(ServiceManager.ServiceScene.GetMainRole().CheckGiftShopOverCount((1025) + string.Empty, 1)))
             {

@@ -22,7 +22,7 @@ public class UISignin : UIBase
     GameObject kuang;
     UISprite mkuang;
     UISprite mkuangbg;
-    AsynTexture mIcom;
+    AsynTexture mIcon;
     UILabel mNum;
 
     Transform mYetget;
@@ -52,20 +52,19 @@ public class UISignin : UIBase
         mSignMono.ClassName = "SignMono";
         SceneScriptManager.Reg(mSignMono);
 
-        mScrollView = (UIScrollView)transform.FindChild("content/CC/content/ItemList").GetComponent<UIScrollView>();
+        mScrollView = transform.FindChild("content/CC/content/ItemList").GetComponent<UIScrollView>();
         SetSortOrder(mScrollView.panel);
-        mScrollBar = (UIScrollBar)transform.FindChild("content/CC/content/dropdown").GetComponent<UIScrollBar>();
+        mScrollBar = transform.FindChild("content/CC/content/dropdown").GetComponent<UIScrollBar>();
         mSigninItem = mScrollView.transform.FindChild("uiGrid");
         mSigninLi = transform.FindChild("content/CC/content/one").gameObject;
         mCloseBtn = transform.FindChild("content/CC/content/bg/bg/close").gameObject;
         mClose = transform.FindChild("bg").gameObject;
-        mDay = (UILabel)transform.FindChild("content/CC/content/bg/bg/Sprite5/num").GetComponent<UILabel>();
+        mDay = transform.FindChild("content/CC/content/bg/bg/Sprite5/num").GetComponent<UILabel>();
 
-        mIcom = (AsynTexture)transform.FindChild("content/CC/content/final/icon").GetComponent<AsynTexture>();
-        mkuang = (UISprite)transform.FindChild("content/CC/content/final/kuang").GetComponent<UISprite>();
-        UIAtlas atlast = (UIAtlas)transform.FindChild("content/CC/content/final/kuang").GetComponent<UIAtlas>();
-        mkuangbg = (UISprite)transform.FindChild("content/CC/content/final/kuangbg").GetComponent<UISprite>();
-        mNum = (UILabel)transform.FindChild("content/CC/content/final/num").GetComponent<UILabel>();
+        mIcon = transform.FindChild("content/CC/content/final/icon").GetComponent<AsynTexture>();
+        mkuang = transform.FindChild("content/CC/content/final/kuang").GetComponent<UISprite>();
+        mkuangbg = transform.FindChild("content/CC/content/final/kuangbg").GetComponent<UISprite>();
+        mNum = transform.FindChild("content/CC/content/final/num").GetComponent<UILabel>();
         kuang = transform.FindChild("content/CC/content/final/kuang").gameObject;
         mYetget = transform.FindChild("content/CC/content/final/kuang1");
         mPs = transform.FindChild("content/CC/Effect").GetComponent<ParticleSystem>();
@@ -79,28 +78,28 @@ public class UISignin : UIBase
         if (mSigns.item == SignInConfig.HERO_ID)
         {
             OccData mOcc = ConfigManager.Instance.OccConfigClass.GetOccData(mSigns.item);
-            mIcom.SetData(mOcc.icon, Vector3.one);
+            mIcon.SetData(mOcc.icon, Vector3.one);
             mkuang.spriteName = LHelp.GetFrameSpriteNameByQuality(mOcc.quality);
             mkuangbg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(mOcc.quality);
         }
         else if (mSigns.item == SignInConfig.GOLD_ID)
         {
             string url = "force/icons/item/gold";
-            mIcom.SetData(url, Vector3.one);
+            mIcon.SetData(url, Vector3.one);
             mkuang.spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
             mkuangbg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(EnumEquitColor.PURPLE);
         }
         else if (mSigns.item == SignInConfig.COIN_ID)
         {
             string url = "force/icons/item/coin";
-            mIcom.SetData(url, Vector3.one);
+            mIcon.SetData(url, Vector3.one);
             mkuang.spriteName = LHelp.GetFrameSpriteNameByQuality(EnumEquitColor.PURPLE);
             mkuangbg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(EnumEquitColor.PURPLE);
         }
         else
         {
             ItemsData mItems = ConfigManager.Instance.ItemsConfigClass.GetItemData(mSigns.item);
-            mIcom.SetData(mItems.icon, Vector3.one);
+            mIcon.SetData(mItems.icon, Vector3.one);
             mkuang.spriteName = LHelp.GetFrameSpriteNameByQuality(mItems.quality);
             mkuangbg.spriteName = LHelp.GetFrameBackSpriteNameByQuality(mItems.quality);
         }
@@ -121,8 +120,8 @@ public class UISignin : UIBase
         mLastWeek = ServiceManager.ServiceScene.GetMainRole().GetLastSign();
         ChangeLastWeek(mLastWeek);
         System.DateTime nowtime = System.DateTime.Now;
-        string mNowWeekInt = nowtime.DayOfWeek.ToString();
-        ChangeNowWeek(mNowWeekInt);
+        string today = nowtime.DayOfWeek.ToString();
+        ChangeNowWeek(today);
 
 
         mConSign = ServiceManager.ServiceScene.GetMainRole().GetContinueSign();
@@ -138,13 +137,13 @@ public class UISignin : UIBase
                 {
                     mConSign++;
                     //签到设置日期
-                    ServiceManager.ServiceScene.GetMainRole().SetLastSign(mNowWeekInt);
+                    ServiceManager.ServiceScene.GetMainRole().SetLastSign(today);
                 }
                 else
                 {
                     mConSign = 1;
-                    ServiceManager.ServiceScene.GetMainRole().SetFirstSign(mNowWeekInt);
-                    ServiceManager.ServiceScene.GetMainRole().SetLastSign(mNowWeekInt);
+                    ServiceManager.ServiceScene.GetMainRole().SetFirstSign(today);
+                    ServiceManager.ServiceScene.GetMainRole().SetLastSign(today);
                 }
 
             }
@@ -152,15 +151,15 @@ public class UISignin : UIBase
             {
                 mConSign++;
                 //签到设置
-                ServiceManager.ServiceScene.GetMainRole().SetLastSign(mNowWeekInt);
+                ServiceManager.ServiceScene.GetMainRole().SetLastSign(today);
             }
             else
             {
                 mConSign = 1;
-                ServiceManager.ServiceScene.GetMainRole().SetFirstSign(mNowWeekInt);
-                ServiceManager.ServiceScene.GetMainRole().SetLastSign(mNowWeekInt);
+                ServiceManager.ServiceScene.GetMainRole().SetFirstSign(today);
+                ServiceManager.ServiceScene.GetMainRole().SetLastSign(today);
             }
-            if (ServiceManager.ServiceScene.GetMainRole().GetFirstSign() == mNowWeekInt) ServiceManager.ServiceScene.GetMainRole().GetSign().Clear();
+            if (ServiceManager.ServiceScene.GetMainRole().GetFirstSign() == today) ServiceManager.ServiceScene.GetMainRole().GetSign().Clear();
             if (mConSign > 7)
             {
                 mConSign = 7;
@@ -220,7 +219,7 @@ public class UISignin : UIBase
             go.transform.parent = mSigninItem;
             go.transform.localPosition = v;
             go.transform.localScale = Vector3.one;
-            signin _signin = signin.CreateSigin(i, go);
+            signin.CreateSignin(i, go);
         }
     }
 
@@ -294,28 +293,28 @@ public class UISignin : UIBase
                 //钻石
                 ServiceManager.ServiceScene.GetMainRole().AddGold(mSigns.num);
                 string m = TextItemManager.getInstance().GetText("diamond");
-                SigninController.getInstance().ShowSignEffect(mIcom, m);
+                SigninController.getInstance().ShowSignEffect(mIcon, m);
             }
             else if (mSigns.item == SignInConfig.COIN_ID)
             {
                 //金币
                 ServiceManager.ServiceScene.GetMainRole().AddCoin(mSigns.num);
                 string m = TextItemManager.getInstance().GetText("gold");
-                SigninController.getInstance().ShowSignEffect(mIcom, m);
+                SigninController.getInstance().ShowSignEffect(mIcon, m);
             }
             else if (mSigns.item == SignInConfig.HERO_ID)
             {
                 //武将
                 OccData mHero = ConfigManager.Instance.OccConfigClass.GetOccData(mSigns.item);
                 ServiceManager.AddOcc(mHero.id);
-                SigninController.getInstance().ShowSignEffect(mIcom, mHero.name);
+                SigninController.getInstance().ShowSignEffect(mIcon, mHero.name);
             }
             else
             {
                 //道具
                 ItemsData mItems = ConfigManager.Instance.ItemsConfigClass.GetItemData(mSigns.item);
                 ServiceManager.AddItem(mItems.id, mSigns.num);
-                SigninController.getInstance().ShowSignEffect(mIcom, mItems.name);
+                SigninController.getInstance().ShowSignEffect(mIcon, mItems.name);
             }
         }
         else
