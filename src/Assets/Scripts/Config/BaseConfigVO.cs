@@ -6,7 +6,7 @@ public class BaseConfigVO
 {
     public bool LocalConfiged;
 
-    // The config classes of the first commit declare their own XmlName and Data; the others use these.
+    // The Sign, Task, SMission, Shop, Skill, Story, Rank and Recipeid config classes declare their own XmlName and Data (hiding these); the others use these.
     public string XmlName;
 
     protected string mData;

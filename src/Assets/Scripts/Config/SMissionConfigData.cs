@@ -129,8 +129,7 @@ public class SMissionConfigVO : BaseConfigVO
                 smdata.fightpower = int.Parse(sn.Attributes.GetNamedItem("fightpower").Value);
 
                 //	star_time="1,115;2,100;3,80"
-                string st = sn.Attributes.GetNamedItem("star_time").Value;
-                string[] stArr = st.Split(';');
+                string[] stArr = sn.Attributes.GetNamedItem("star_time").Value.Split(';');
                 string onest = stArr[0];
                 string twost = stArr[1];
                 string threest = stArr[2];
@@ -147,8 +146,7 @@ public class SMissionConfigVO : BaseConfigVO
 
                 smdata.starDic = stDic;
 
-                SMissionData smvo = mLocalDic[chapter];
-                smvo.subs.Add(smdata);
+                mLocalDic[chapter].subs.Add(smdata);
             }
 
             XmlNodeList xn1 = xml.SelectNodes("config/reward/field");
@@ -161,8 +159,7 @@ public class SMissionConfigVO : BaseConfigVO
                 starreward.chapter = int.Parse(xn.Attributes.GetNamedItem("chapter").Value);
                 starreward.starnum = int.Parse(xn.Attributes.GetNamedItem("starnum").Value);
                 starreward.index = int.Parse(xn.Attributes.GetNamedItem("index").Value);
-                string rewardinfo = xn.Attributes.GetNamedItem("rewards").Value;
-                string[] rewardarr = rewardinfo.Split('|');
+                string[] rewardarr = xn.Attributes.GetNamedItem("rewards").Value.Split('|');
                 for (int j = 0; j < rewardarr.Length; j++)
                 {
                     CarbonReward cbreward = new CarbonReward();
@@ -171,7 +168,7 @@ public class SMissionConfigVO : BaseConfigVO
                     cbreward.type = int.Parse(rarr[0]);
                     cbreward.id = 0;
                     cbreward.num = 0;
-                    if (cbreward.type == 2 || cbreward.type == 1)
+                    if (cbreward.type == (int)EResourceType.rtCoin || cbreward.type == (int)EResourceType.rtGold)
                     {
                         cbreward.num = int.Parse(rarr[1]);
                     }
@@ -236,8 +233,7 @@ public class SMissionConfigVO : BaseConfigVO
     {
         if (mLocalDic[chapter].starrewards == null)
         {
-            List<StarReward> rewardlist = new List<StarReward>();
-            mLocalDic[chapter].starrewards = rewardlist;
+            mLocalDic[chapter].starrewards = new List<StarReward>();
         }
         if (!mLocalDic[chapter].starrewards.Contains(reward))
         {

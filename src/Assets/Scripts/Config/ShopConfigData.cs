@@ -11,7 +11,7 @@ public class ShopConfigVO : BaseConfigVO
 
     private string mDebugPath = "force/config/shop_conf";
 
-    private Dictionary<int, ShopsData> mLocaDic;
+    private Dictionary<int, ShopsData> mLocalDic;
 
     public ShopConfigVO()
     {
@@ -38,7 +38,7 @@ public class ShopConfigVO : BaseConfigVO
     {
         if (!LocalConfiged)
         {
-            mLocaDic = new Dictionary<int, ShopsData>();
+            mLocalDic = new Dictionary<int, ShopsData>();
 
             XmlDocument xml = new XmlDocument();
             xml.LoadXml(mData);
@@ -56,7 +56,7 @@ public class ShopConfigVO : BaseConfigVO
                 vo.gold = int.Parse(xn.Attributes.GetNamedItem("gold").Value);
                 vo.sales = int.Parse(xn.Attributes.GetNamedItem("sales").Value);
                 vo.hot = int.Parse(xn.Attributes.GetNamedItem("hot").Value);
-                mLocaDic.Add(vo.id, vo);
+                mLocalDic.Add(vo.id, vo);
             }
 
             LocalConfiged = true;
@@ -67,8 +67,8 @@ public class ShopConfigVO : BaseConfigVO
         if (!LocalConfiged)
             Config();
 
-        if (mLocaDic.ContainsKey(id))
-            return mLocaDic[id];
+        if (mLocalDic.ContainsKey(id))
+            return mLocalDic[id];
 
         return null;
     }
@@ -76,7 +76,7 @@ public class ShopConfigVO : BaseConfigVO
     {
         List<int> result = new List<int>();
 
-        foreach (int id in mLocaDic.Keys)
+        foreach (int id in mLocalDic.Keys)
         {
             result.Add(id);
         }
@@ -87,7 +87,7 @@ public class ShopConfigVO : BaseConfigVO
     public List<int> GetAllHeroShopId()
     {
         List<int> list = new List<int>();
-        foreach (ShopsData vo in mLocaDic.Values)
+        foreach (ShopsData vo in mLocalDic.Values)
         {
             if (vo.tab == 1)
             {
@@ -100,7 +100,7 @@ public class ShopConfigVO : BaseConfigVO
     public List<int> GetAllPartnerShopId()
     {
         List<int> list = new List<int>();
-        foreach (ShopsData vo in mLocaDic.Values)
+        foreach (ShopsData vo in mLocalDic.Values)
         {
             if (vo.tab == 3)
             {
@@ -113,7 +113,7 @@ public class ShopConfigVO : BaseConfigVO
     public List<int> GetAllEquipmentShopId()
     {
         List<int> list = new List<int>();
-        foreach (ShopsData vo in mLocaDic.Values)
+        foreach (ShopsData vo in mLocalDic.Values)
         {
             if (vo.tab == 2)
             {
@@ -126,7 +126,7 @@ public class ShopConfigVO : BaseConfigVO
     public List<int> GetAllGemShopId()
     {
         List<int> list = new List<int>();
-        foreach (ShopsData vo in mLocaDic.Values)
+        foreach (ShopsData vo in mLocalDic.Values)
         {
             if (vo.tab == 4)
             {
@@ -140,7 +140,7 @@ public class ShopConfigVO : BaseConfigVO
     public List<int> GetAllPropShopId()
     {
         List<int> list = new List<int>();
-        foreach (ShopsData vo in mLocaDic.Values)
+        foreach (ShopsData vo in mLocalDic.Values)
         {
             if (vo.tab == 5)
             {
@@ -154,7 +154,7 @@ public class ShopConfigVO : BaseConfigVO
     public List<int> GetAllHotShopId()
     {
         List<int> list = new List<int>();
-        foreach (ShopsData vo in mLocaDic.Values)
+        foreach (ShopsData vo in mLocalDic.Values)
         {
             if (vo.hot == 1)
             {

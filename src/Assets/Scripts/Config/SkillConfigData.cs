@@ -104,9 +104,7 @@ public class SkillConfigVO : BaseConfigVO
                 for (int i1 = 0; i1 < arr1.Length; i1++)
                 {
                     string[] arr2 = arr1[i1].Split(new char[1] { ',' });
-                    int keyNum = int.Parse(arr2[0]);
-                    float timeNum = float.Parse(arr2[1]);
-                    tempDic.Add(keyNum, timeNum);
+                    tempDic.Add(int.Parse(arr2[0]), float.Parse(arr2[1]));
 
                 }
                 sVO.frame = tempDic;

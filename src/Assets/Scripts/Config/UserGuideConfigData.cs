@@ -18,16 +18,16 @@ public class UserGuideConfigVO : BaseConfigVO
             //<guide id="1"><step index="1" /></guide>
             foreach (XmlNode gn in Load().SelectNodes("config/guide"))
             {
-                StepDataDic sdd = new StepDataDic();
-                sdd.id = Int(gn, "id");
-                sdd.mUserSteps = new List<StepData>();
+                StepDataDic guide = new StepDataDic();
+                guide.id = Int(gn, "id");
+                guide.mUserSteps = new List<StepData>();
                 foreach (XmlNode sn in gn.SelectNodes("step"))
                 {
                     StepData sd = new StepData();
                     sd.index = Int(sn, "index");
-                    sdd.mUserSteps.Add(sd);
+                    guide.mUserSteps.Add(sd);
                 }
-                mLocalDic.Add(sdd.id, sdd);
+                mLocalDic.Add(guide.id, guide);
             }
 
             LocalConfiged = true;

@@ -51,8 +51,7 @@ public static class ServiceManager
         role.userid = userid;
 		
 		UserInfo info = DBUserInfoManager.GetUserInfo(userid);
-		string occs = info .occs;
-		string [] occArray = occs.Split(new char[]{','});
+		string [] occArray = info .occs.Split(new char[]{','});
 		for(int i = 0 ; i < occArray.Length;i++)
 		{
 			if(occArray[i] == string.Empty)
@@ -62,8 +61,7 @@ public static class ServiceManager
 			role.AddOcc(int.Parse(occArray[i]));
 		}
 		
-		int occ = info.occ;
-		role.SetOcc(occ);
+		role.SetOcc(info.occ);
 		
 		role.SetContinueSign(info.continuesign);
         int id = 0;
@@ -128,11 +126,9 @@ public static class ServiceManager
         role.SetFirstSign(firstsign);
         role.SetLastSign(lastsign);
 
-        int combo = info.combo;
-        role.SetCombo(combo);
+        role.SetCombo(info.combo);
 
-        string lastlogin = info.lastlogin;
-        role.SetLastLogin(lastlogin);
+        role.SetLastLogin(info.lastlogin);
 
         role.SetLastTime(lasttime);
 
@@ -191,8 +187,7 @@ public static class ServiceManager
                     continue;
                 }
                 string[] index = cms[i].Split(new char[] { '|' });
-                string cmsid = index[0];
-                string[] cmsids = cmsid.Split(new char[] { ',' });
+                string[] cmsids = index[0].Split(new char[] { ',' });
                 UserMission mission = new UserMission();
                 mission.chapter = int.Parse(cmsids[0]);
                 mission.type = int.Parse(cmsids[1]);
@@ -215,18 +210,15 @@ public static class ServiceManager
             }
         }
 
-        var userTasks = DBUserInfoManager.GetUserTasks();
-        role.SetUserTasks(userTasks);
+        role.SetUserTasks(DBUserInfoManager.GetUserTasks());
 
-        var guides = DBUserInfoManager.GetUserGuides();
-        role.SetUserGuides(guides);
+        role.SetUserGuides(DBUserInfoManager.GetUserGuides());
 
         System.DateTime dt = System.DateTime.Now;
         string today = dt.Year + "-" + dt.Month + "-" + dt.Day;
         if (info.lastlogin == string.Empty || today != info.lastlogin)
         {
-            int num = ConfigManager.Instance.GameConfigClass.GetBabyNum();
-            role.SetBabyNum(num);
+            role.SetBabyNum(ConfigManager.Instance.GameConfigClass.GetBabyNum());
             role.SetLastLogin(today);
             UpdateUserLastLogin();
             UpdateUserBabyNum();
@@ -254,14 +246,14 @@ public static class ServiceManager
         role.level = 1;
         role.AddOcc(4000013);
         role.SetVip(0);
-        List<HeroData> npcids = ConfigManager.Instance.HeroConfigClass.GetBabysData();
-        for (int i = 0; i < npcids.Count; i++)
+        List<HeroData> babys = ConfigManager.Instance.HeroConfigClass.GetBabysData();
+        for (int i = 0; i < babys.Count; i++)
         {
 			NpcObject npc = new NpcObject();
 			npc.id = ServiceScene.GetRandomNpcId();
 			npc.isFight = 0;
 			npc.isFormation = 0;
-			npc.npcId = npcids[i].id;
+			npc.npcId = babys[i].id;
 			npc.level = 1;
             npc.isBaby = 1;
 			role.AddNpcs(npc);
@@ -913,21 +905,19 @@ public static class ServiceManager
         {
             TaskData mt = tasks[i];
             int id = mt.id;
-            string tempCondition = mt.condition;
-            string[] conditions = tempCondition.Split(new char[] { ',' });
+            string[] conditions = mt.condition.Split(new char[] { ',' });
             int quilityCondition = int.Parse(conditions[1]);
             int leftCondition = int.Parse(conditions[0]);
-            int quality = 0;
+            int count = 0;
             for (int j = 0; j < diamonds.Count; j++)
             {
-                int itemid = diamonds[j].itemid;
-                ItemsData data = ConfigManager.Instance.ItemsConfigClass.GetItemData(itemid);
+                ItemsData data = ConfigManager.Instance.ItemsConfigClass.GetItemData(diamonds[j].itemid);
                 if (data != null)
                 {
                     if (data.quality == quilityCondition)
                     {
-                        quality += 1;
-                        if (quality >= leftCondition)
+                        count += 1;
+                        if (count >= leftCondition)
                         {
                             ServiceScene.GetMainRole().UpdateUserTaskInfo(id, 5, 1, "100");
                             break;
@@ -946,21 +936,19 @@ public static class ServiceManager
         {
             TaskData mt = tasks[i];
             int id = mt.id;
-            string tempCondition = mt.condition;
-            string[] conditions = tempCondition.Split(new char[] { ',' });
+            string[] conditions = mt.condition.Split(new char[] { ',' });
             int quilityCondition = int.Parse(conditions[1]);
             int leftCondition = int.Parse(conditions[0]);
-            int quality = 0;
+            int count = 0;
             for (int j = 0; j < heros.Count; j++)
             {
 				if(heros[j].isBaby==0)
 				{
-					int hid = heros[j].npcId;
-					HeroData data = ConfigManager.Instance.HeroConfigClass.GetHeroData(hid);
+					HeroData data = ConfigManager.Instance.HeroConfigClass.GetHeroData(heros[j].npcId);
 					if (data.quality == quilityCondition)
 					{
-						quality += 1;
-						if (quality >= leftCondition)
+						count += 1;
+						if (count >= leftCondition)
 						{
 							ServiceScene.GetMainRole().UpdateUserTaskInfo(id, 6, 1, "100");
 							break;
@@ -979,19 +967,17 @@ public static class ServiceManager
         {
             TaskData mt = tasks[i];
             int id = mt.id;
-            string tempCondition = mt.condition;
-            string[] conditions = tempCondition.Split(new char[] { ',' });
+            string[] conditions = mt.condition.Split(new char[] { ',' });
             int quilityCondition = int.Parse(conditions[1]);
             int leftCondition = int.Parse(conditions[0]);
-            int quality = 0;
+            int count = 0;
             for (int j = 0; j < equips.Count; j++)
             {
-                int itemid = equips[j].itemid;
-                ItemsData data = ConfigManager.Instance.ItemsConfigClass.GetItemData(itemid);
+                ItemsData data = ConfigManager.Instance.ItemsConfigClass.GetItemData(equips[j].itemid);
                 if (data.quality == quilityCondition)
                 {
-                    quality += 1;
-                    if (quality >= leftCondition)
+                    count += 1;
+                    if (count >= leftCondition)
                     {
                         ServiceScene.GetMainRole().UpdateUserTaskInfo(id, 7, 1, "100");
                         break;
@@ -1019,8 +1005,7 @@ public static class ServiceManager
         {
             TaskData mt = tasks[i];
             int id = mt.id;
-            string tempCondition = mt.condition;
-            string[] conditions = tempCondition.Split(new char[] { ',' });
+            string[] conditions = mt.condition.Split(new char[] { ',' });
            
             int cctype = int.Parse(conditions[0]);
 
