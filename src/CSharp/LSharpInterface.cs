@@ -107,8 +107,7 @@ namespace LSharpDLL
 
                 if (data != null)
                 {
-                    string itemStr = data.items;
-                    string[] itemArry = itemStr.Split(';');
+                    string[] itemArry = data.items.Split(';');
                     string itemText = string.Empty;
                     for (int i = 0; i < itemArry.Length; i++)
                     {
@@ -117,17 +116,17 @@ namespace LSharpDLL
                         int num = int.Parse(itemArry[i].Split(',')[2]);
 
                         //type:1 diamond,2 gold,3 item
-                        if (type == 1)
+                        if (type == (int)EResourceType.rtGold)
                         {
                             ServiceManager.ServiceScene.GetMainRole().AddGold(num);
                             itemText += TextItemManager.getInstance().GetText("diamond") + "*" + num + " ";
                         }
-                        if (type == 2)
+                        if (type == (int)EResourceType.rtCoin)
                         {
                             ServiceManager.ServiceScene.GetMainRole().AddCoin(num);
                             itemText += TextItemManager.getInstance().GetText("gold") + "*" + num + " ";
                         }
-                        if (type == 3)
+                        if (type == (int)EResourceType.rtItem)
                         {
                             ServiceManager.AddItem(itemId, num);
                             ItemsData item = ConfigManager.Instance.ItemsConfigClass.GetItemData(itemId);

@@ -41,14 +41,14 @@ public class CProperty : IProperty
     {
         buffer = _buffer;
 
-        short u32Count = PopShort(buffer);
+        short count = PopShort(buffer);
 
-        for (int i = 0; i < u32Count; ++i)
+        for (int i = 0; i < count; ++i)
         {
             CPropertyData pData = null;
 
-            short index = this.PopShort(buffer);
-            int type = CPropertyTable.GetType(index);
+            short propIndex = this.PopShort(buffer);
+            int type = CPropertyTable.GetType(propIndex);
             switch (type)
             {
                 case EPROPERTY_CHAR:
@@ -93,9 +93,7 @@ public class CProperty : IProperty
 
             if (pData != null)
             {
-                string strKey = GetKeyName(index);
-
-                m_DicPropData[index] = pData;
+                m_DicPropData[propIndex] = pData;
             }
 
         }
@@ -116,7 +114,7 @@ public class CProperty : IProperty
             switch (nProp)
             {
                 case EPROPERTY_CHAR:
-                    props.Add(nTag, (short)vIter.Current.Value.GetByte());
+                    props.Add(nTag, vIter.Current.Value.GetByte());
                     break;
                 case EPROPERTY_SHORT:
                     props.Add(nTag, vIter.Current.Value.GetShort());
@@ -423,7 +421,6 @@ public class CProperty : IProperty
 
         foreach (int iter in bak.Keys)
         {
-            string iterKey = other.GetKeyName(iter);
             if (m_DicPropData.ContainsKey(iter))
             {
                 m_DicPropData[iter] = bak[iter];

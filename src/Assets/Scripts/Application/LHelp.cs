@@ -66,11 +66,11 @@ public class LHelp
         Push(buffer, (short)0);
     }
 
-    public static string GetTimeStamp(bool bflag)
+    public static string GetTimeStamp(bool inSeconds)
     {
         TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
         string uniqueId = String.Empty;
-        if (bflag) {
+        if (inSeconds) {
             uniqueId = Convert.ToInt64(ts.TotalSeconds).ToString();
         } else {
             uniqueId = Convert.ToInt64(ts.TotalMilliseconds).ToString();
@@ -407,22 +407,20 @@ public class LHelp
     //    attack: #Attack# * 10 + #HP# * 1
     public static int GetHeroPower(int attack, int hp)
     {
-        int fightpower = 0;
-        fightpower = (int)((float)attack * 10f + (float)hp * 1f);
-        return fightpower;
+        return (int)(attack * 10f + hp * 1f);
     }
 
-    public static List<ItemObject> mFastEquipCountSort(List<ItemObject> arrrlist)
+    public static List<ItemObject> mFastEquipCountSort(List<ItemObject> arrylist)
     {
-        if (arrrlist.Count == 0)
+        if (arrylist.Count == 0)
         {
-            return arrrlist;
+            return arrylist;
         }
-        if (arrrlist == null || arrrlist.Count == 0)
+        if (arrylist == null || arrylist.Count == 0)
         {
             return new List<ItemObject>();
         }
-        ItemObject[] arry = arrrlist.ToArray();
+        ItemObject[] arry = arrylist.ToArray();
         ItemObject[] arry2 = new ItemObject[arry.Length];
         int max = arry[0].itemid;
         int min = arry[0].itemid;
@@ -455,13 +453,13 @@ public class LHelp
         return arry2.ToList();
     }
 
-    public static List<NpcObject> mFastHeroCountSort(List<NpcObject> arrrlist)
+    public static List<NpcObject> mFastHeroCountSort(List<NpcObject> arrylist)
     {
-        if (arrrlist.Count == 0)
+        if (arrylist.Count == 0)
         {
-            return arrrlist;
+            return arrylist;
         }
-        NpcObject[] arry = arrrlist.ToArray();
+        NpcObject[] arry = arrylist.ToArray();
         NpcObject[] arry2 = new NpcObject[arry.Length];
         int max = arry[0].npcId;
         int min = arry[0].npcId;
@@ -725,10 +723,10 @@ public class LHelp
             isActive = true;
         }
 
-        int matIndex = LayerMask.NameToLayer(layerName);
+        int layer = LayerMask.NameToLayer(layerName);
         Transform trans = go.transform;
 
-        go.layer = matIndex;
+        go.layer = layer;
 
         if (trans.childCount > 0)
         {
@@ -744,45 +742,45 @@ public class LHelp
         }
     }
 
-    public static void SetWhiteBlackBtn(int type, UISprite btnspirt)
+    public static void SetWhiteBlackBtn(int type, UISprite btnsprite)
     {
         if (type == 0)
         {
-            btnspirt.spriteName = "lingqutxt";
+            btnsprite.spriteName = "lingqutxt";
         }
         else if (type == 1)
         {
-            btnspirt.spriteName = "goumaitxt";
+            btnsprite.spriteName = "goumaitxt";
         }
 
-        btnspirt.MakePixelPerfect();
+        btnsprite.MakePixelPerfect();
 
     }
 
     //该方法用来统一钻石入口
-    public static void GreenVersionNotDiamondCase(int _ver, VoidDelegate _void = null)
+    public static void GreenVersionNotDiamondCase(int _ver, VoidDelegate _closeCallBack = null)
     {
         switch (_ver)
         {
-            case 0://免费无钻石
-                if (_void != null)
+            case GreenVersions.All://免费无钻石
+                if (_closeCallBack != null)
                 {
                     IHelp.SetGamePause(true);
-                    DiamondShopController.getInstance().SetCloseCallBack(_void);
+                    DiamondShopController.getInstance().SetCloseCallBack(_closeCallBack);
                 }
                 DiamondShopController.getInstance().InitUi();
                 break;
-            case 1://完整无钻石
+            case GreenVersions.Macao://完整无钻石
 
-                if (_void != null)
+                if (_closeCallBack != null)
                 {
                     IHelp.SetGamePause(true);
-                    NotDiamondshopController.getInstance().SetCloseCallBack(_void);
+                    NotDiamondshopController.getInstance().SetCloseCallBack(_closeCallBack);
                 }
                 NotDiamondshopController.getInstance().SetType(1);
                 NotDiamondshopController.getInstance().InitUI();
                 break;
-            case 2://直接购买
+            case GreenVersions.RENBENEX://直接购买
                 DXIGame.Pay("Gold_300");
                 break;
         }
@@ -792,45 +790,45 @@ public class LHelp
     {
         switch (_ver)
         {
-            case 0://免费无金币
+            case GreenVersions.All://免费无金币
                 GoldShopController.getInstance().InitUi();
                 break;
-            case 1://完整无金币
+            case GreenVersions.Macao://完整无金币
                 NotDiamondshopController.getInstance().SetType(2);
                 NotDiamondshopController.getInstance().InitUI();
                 break;
-            case 2://直接购买
+            case GreenVersions.RENBENEX://直接购买
                 DXIGame.Pay("Coin_300000");
                 break;
         }
     }
 
-    public static void GreenVersionBlackBtn(int _ver, UISprite btnspirt)
+    public static void GreenVersionBlackBtn(int _ver, UISprite btnsprite)
     {
-        if (_ver == 2)
+        if (_ver == GreenVersions.RENBENEX)
         {
-            btnspirt.spriteName = "lingqutxt";
+            btnsprite.spriteName = "lingqutxt";
         }
         else
         {
-            btnspirt.spriteName = "goumaitxt";
+            btnsprite.spriteName = "goumaitxt";
         }
 
-        btnspirt.MakePixelPerfect();
+        btnsprite.MakePixelPerfect();
     }
 
-    public static void GreenVersionBlackBtn(int _ver, UISprite btnspirt, Transform trans)
+    public static void GreenVersionBlackBtn(int _ver, UISprite btnsprite, Transform trans)
     {
-        if (_ver == 2)
+        if (_ver == GreenVersions.RENBENEX)
         {
-            btnspirt.spriteName = "lingqutxt";
+            btnsprite.spriteName = "lingqutxt";
             trans.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
         }
         else
         {
-            btnspirt.spriteName = "goumaitxt";
+            btnsprite.spriteName = "goumaitxt";
         }
 
-        btnspirt.MakePixelPerfect();
+        btnsprite.MakePixelPerfect();
     }
 }

@@ -4,26 +4,22 @@ public class LTool
 {
     public static int GetHpByLevel(int _hp, int _level)
     {
-        int hp = _hp * _level;
-        return hp;
+        return _hp * _level;
     }
 
     public static int GetAttackByLevel(int _attack, int _level)
     {
-        int attack = _attack * _level;
-        return attack;
+        return _attack * _level;
     }
 
     public static int GetDefByLevel(int _def, int _level)
     {
-        int def = _def * _level;
-        return def;
+        return _def * _level;
     }
 
     public static int GetCritByLevel(int _crit, int _level)
     {
-        int crit = _crit + 3 * _level;
-        return crit;
+        return _crit + 3 * _level;
     }
 
     public static int GetHurt(int attack, int def, int hurtmiss)
@@ -33,16 +29,12 @@ public class LTool
             return 0;
         }
 
-        int low = Mathf.FloorToInt((attack - def) * (100 - hurtmiss) / 100);
-
-        return low;
+        return Mathf.FloorToInt((attack - def) * (100 - hurtmiss) / 100);
     }
 
     public static int GetSkillHurt(int attack, float per)
     {
-        int hurt = Mathf.FloorToInt(attack * per);
-
-        return hurt;
+        return Mathf.FloorToInt(attack * per);
     }
 
     public static float Lerp(float from, float to, float t)

@@ -7,7 +7,7 @@ public class LoadingLogin : ILoadingBase
     bool mChargeConfigReady = false;
     bool mStoryConfigReady = false;
     bool mRankConfigReady = false;
-    bool mRandomCinfigReady = false;
+    bool mRandomConfigReady = false;
 
     LoadingWatch lw;
 
@@ -36,7 +36,7 @@ public class LoadingLogin : ILoadingBase
         {
             return;
         }
-        if (mResReady && mGameConfigReady &&  mStoryConfigReady && mChargeConfigReady && mRankConfigReady && mRandomCinfigReady)
+        if (mResReady && mGameConfigReady &&  mStoryConfigReady && mChargeConfigReady && mRankConfigReady && mRandomConfigReady)
         {
             lw.SetProgress(1);
             LoadComplete = true;
@@ -93,10 +93,10 @@ public class LoadingLogin : ILoadingBase
             YieldReturn(0.1f);
         }
 
-        if (!mRandomCinfigReady)
+        if (!mRandomConfigReady)
         {
             RandomNameManager.getInstance().Config();
-            mRandomCinfigReady = RandomNameManager.getInstance().GetConfiged();
+            mRandomConfigReady = RandomNameManager.getInstance().GetConfiged();
         }
         else
         {

@@ -84,10 +84,10 @@ public class MainSceneManager
         //开始武将动作前音效预加载
         for (int i = 0; i < _skill.Count; i++)
         {
-            SkillData _skilldate = ConfigManager.Instance.SkillConfigClass.GetSkillData(_skill[i]);
-            string _action = _skilldate.effect;
-            string _sound = _skilldate.sound;
-            string _skillsound = _skilldate.skillsound;
+            SkillData _skilldata = ConfigManager.Instance.SkillConfigClass.GetSkillData(_skill[i]);
+            string _action = _skilldata.effect;
+            string _sound = _skilldata.sound;
+            string _skillsound = _skilldata.skillsound;
             if (!mPreLoadList.Contains(_action))
             {
                 mPreLoadList.Add(_action);
