@@ -102,7 +102,7 @@ public class DetailShopVip
 		LHelp.SetWhiteBlackBtn(GameConfig.GetWhite(),  mShopBtn.transform.FindChild("label").GetComponent<UISprite>());
 		
 		Reuse();
-		RiseventListener();
+		RisEventListener();
     }
 
 	public void Reuse()
@@ -340,7 +340,7 @@ public class DetailShopVip
 
 	}
 
-	private void RiseventListener()
+	private void RisEventListener()
 	{
 		UIEventListener.Get(mShopBtn).onClick = ShopVipBtn;
 		UIEventListener.Get(root.transform.FindChild("info/d/"+1+"/icon").gameObject).onClick = OpenTitle1;
